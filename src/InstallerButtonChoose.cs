@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class InstallerButtonChoose : MonoBehaviour {
+    public InstallerSystem installerSystem;
+
+    void OnClick()
+    {
+        installerSystem.ShowSelectPackages();
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class InstallerButtonOpen : MonoBehaviour {
+    public InstallerSystem installerSystem;
+    
+    void OnClick()
+    {
+        installerSystem.OpenApplication();
+    }
+}
