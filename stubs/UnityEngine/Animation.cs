@@ -1,0 +1,5 @@
+// Stand-in for the engine (UnityEngine): legacy Animation.
+namespace UnityEngine
+{
+	public class Animation : Behaviour { }
+}
