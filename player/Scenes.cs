@@ -1,0 +1,14 @@
+// The scenes the code loads, registered by index and name as the build settings list them. Each
+// builder creates the objects that the code finds by name or tag, with the inspector values and
+// assets it expects, and nothing else.
+using UnityEngine;
+
+namespace Player
+{
+	public static class Scenes
+	{
+		public static void RegisterAll()
+		{
+		}
+	}
+}
