@@ -116,6 +116,7 @@ namespace UnityEngine
 			LoadedLevel = -1; LoadedLevelName = string.Empty;
 			Time.ResetClock();
 			Input.ResetState();
+			PhysicsEvents.ResetState();
 			OpenedUrls.Clear();
 			LogLines.Clear();
 		}
