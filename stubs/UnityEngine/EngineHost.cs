@@ -117,6 +117,7 @@ namespace UnityEngine
 			Time.ResetClock();
 			Input.ResetState();
 			PhysicsEvents.ResetState();
+			GUI.ResetState();
 			OpenedUrls.Clear();
 			LogLines.Clear();
 		}
