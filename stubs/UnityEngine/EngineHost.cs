@@ -164,6 +164,7 @@ namespace UnityEngine
 		internal static Component AddComponent(GameObject go, Type type)
 		{
 			if (type == typeof(Transform)) return go.transform;
+			if (type == typeof(RectTransform)) { go.UseRectTransform(); return go.transform; }
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
 					if (req != null && go.GetComponent(req) == null) AddComponent(go, req);
@@ -307,6 +308,8 @@ namespace UnityEngine
 		static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
 		{
 			GameObject go = new GameObject(src.name);
+			RectTransform srcRect = src.transform as RectTransform;
+			if (srcRect != null) { go.UseRectTransform(); ((RectTransform)go.transform).CopyLayout(srcRect); }
 			map[src] = go;
 			map[src.transform] = go.transform;
 			go.tag = src.tag;

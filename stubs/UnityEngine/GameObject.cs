@@ -34,6 +34,17 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return tr; } }
+
+		/// <summary>AddComponent&lt;RectTransform&gt;: the RectTransform replaces the plain Transform.</summary>
+		internal void UseRectTransform()
+		{
+			if (tr is RectTransform) return;
+			RectTransform rt = new RectTransform();
+			rt.AttachTo(this);
+			rt.TakePlaceOf(tr);
+			components[components.IndexOf(tr)] = rt;
+			tr = rt;
+		}
 		public GameObject gameObject { get { return this; } }
 		public string tag { get { return tagName; } set { tagName = value; } }
 		public int layer { get { return layerIndex; } set { layerIndex = value; } }

@@ -163,6 +163,18 @@ namespace UnityEngine
 
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
+		/// <summary>A RectTransform takes the place of the plain Transform: same parent, children and local values.</summary>
+		internal void TakePlaceOf(Transform old)
+		{
+			localPos = old.localPos; localRot = old.localRot; localScl = old.localScl;
+			parentTransform = old.parentTransform;
+			if (parentTransform != null) parentTransform.children[parentTransform.children.IndexOf(old)] = this;
+			children.AddRange(old.children);
+			foreach (Transform c in children) c.parentTransform = this;
+			old.children.Clear();
+			old.destroyed = true;
+		}
+
 		/// <summary>This transform and all below it, depth first.</summary>
 		internal IEnumerable<Transform> AllInHierarchy()
 		{
