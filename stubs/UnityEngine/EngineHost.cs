@@ -118,6 +118,7 @@ namespace UnityEngine
 			Input.ResetState();
 			PhysicsEvents.ResetState();
 			GUI.ResetState();
+			PlayerPrefs.ResetState();
 			OpenedUrls.Clear();
 			LogLines.Clear();
 		}
