@@ -77,7 +77,7 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(type.ToString());
 			go.AddComponent<MeshFilter>();
-			go.AddComponent<MeshRenderer>();
+			go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
 			if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>(); else go.AddComponent<BoxCollider>();
 			return go;
 		}
