@@ -1,3 +1,5 @@
+namespace PowerUI
+{
 /// <summary>
 /// Atlas is 0, so an unset RenderMode field reads as Atlas.
 /// </summary>
@@ -5,4 +7,5 @@ public enum RenderMode
 {
 	Atlas,
 	NoAtlas
+}
 }
