@@ -21,6 +21,12 @@ namespace Player
 			EngineHost.PersistentDataPath = dataFolder;
 			EngineHost.DataPath = Path.Combine(dataFolder, "Data");
 			EngineHost.SetScreenSize(1024, 768);
+			EngineHost.Hosts.Clear();
+			EngineHost.LoadHosts(Path.Combine(AppContext.BaseDirectory, "hosts.txt"));
+			// The project's layers, as its tag manager names them.
+			EngineHost.SetLayerName(8, "2D GUI");
+			EngineHost.SetLayerName(9, "Details");
+			EngineHost.SetLayerName(10, "Details3");
 			Scenes.RegisterAll();
 		}
 

@@ -119,6 +119,8 @@ namespace UnityEngine
 			PhysicsEvents.ResetState();
 			GUI.ResetState();
 			PlayerPrefs.ResetState();
+			global::NGUIHost.ResetState();
+			PowerUI.UI.ResetState();
 			OpenedUrls.Clear();
 			LogLines.Clear();
 		}
