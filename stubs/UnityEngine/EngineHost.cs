@@ -231,6 +231,7 @@ namespace UnityEngine
 
 		internal static void ScheduleDestroy(Object obj, float t)
 		{
+			if (t <= 0f) obj.doomed = true;
 			toDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
 		}
 
@@ -587,11 +588,18 @@ namespace UnityEngine
 		static partial void GuiPass();
 		static partial void EndOfFrame();
 
+		static bool Doomed(Component c)
+		{
+			if (c.doomed) return true;
+			for (Transform t = c.transform; t != null; t = t.parent) if (t.gameObject.doomed) return true;
+			return false;
+		}
+
 		static void Run(string message, bool needsStart)
 		{
 			foreach (Component c in all.ToArray())
 			{
-				if (c.destroyed || !c.awoken || (needsStart && !c.started) || !c.gameObject.activeInHierarchy) continue;
+				if (c.destroyed || !c.awoken || (needsStart && !c.started) || !c.gameObject.activeInHierarchy || Doomed(c)) continue;
 				if (c is Behaviour && !((Behaviour)c).enabled) continue;
 				Call(c, message, null, false);
 			}

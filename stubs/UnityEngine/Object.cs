@@ -16,6 +16,8 @@ namespace UnityEngine
 		readonly int instanceId = nextId++;
 		string objName = string.Empty;
 		internal bool destroyed;
+		/// <summary>Destroy was called without delay: the end of the frame removes it, and no more updates reach it.</summary>
+		internal bool doomed;
 
 		public virtual string name { get { return objName; } set { objName = value; } }
 		public HideFlags hideFlags { get; set; }

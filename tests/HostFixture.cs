@@ -1,0 +1,43 @@
+// Each test starts a fresh engine through the player's host, with its own data folder; the engine
+// is one static world, so tests run one at a time.
+using System;
+using System.IO;
+using Player;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+	public abstract class HostTest : IDisposable
+	{
+		protected readonly string DataFolder = Path.Combine(Path.GetTempPath(), "player-tests", Guid.NewGuid().ToString("N"));
+		protected readonly PlayerHost Host;
+
+		protected HostTest()
+		{
+			Host = new PlayerHost(DataFolder);
+			EngineHost.LogWriter = null;
+		}
+
+		/// <summary>Loads a scene that this test builds, as the player loads a registered one.</summary>
+		protected void LoadTestScene(Action build)
+		{
+			EngineHost.RegisterScene(99, "TestScene", build);
+			Host.Load("TestScene");
+		}
+
+		/// <summary>Set by a test whose scripts throw as the code is written (Unity logs and goes on).</summary>
+		protected bool ScriptErrorsExpected;
+
+		public virtual void Dispose()
+		{
+			string errors = string.Join("\n", EngineHost.Exceptions);
+			EngineHost.Reset();
+			EngineHost.LogWriter = Console.Out;
+			try { Directory.Delete(DataFolder, true); } catch (IOException) { }
+			if (!ScriptErrorsExpected) Assert.True(errors.Length == 0, "the scripts threw:\n" + errors);
+		}
+	}
+}
