@@ -49,9 +49,10 @@ namespace Player
 			Frames(SettleFrames);
 		}
 
-		/// <summary>Text typed into whatever has the focus.</summary>
+		/// <summary>Text typed into whatever has the focus: an HTML input, an NGUI input or an IMGUI field.</summary>
 		public void Type(string text)
 		{
+			PowerUI.HtmlHost.Type(text);
 			EngineHost.TypeText(text);
 			Frames(SettleFrames);
 		}
@@ -67,14 +68,41 @@ namespace Player
 			Frames(SettleFrames);
 		}
 
-		/// <summary>Clicks an active object by name; false when there is none.</summary>
+		/// <summary>
+		/// Clicks an active object by name (an NGUI widget as NGUI's camera does, a 3D object with the
+		/// mouse), else the first displayed HTML element that matches a CSS selector, else an IMGUI
+		/// control showing that text; false when there is none.
+		/// </summary>
 		public bool Click(string target)
 		{
 			GameObject go = GameObject.Find(target);
-			if (go == null) return false;
-			Vector3 p = ScreenPointOf(go);
-			ClickAt(p.x, p.y);
-			return true;
+			if (go != null && go.GetComponentInParent<UIRoot>() != null)
+			{
+				NGUIHost.Click(go);
+				Frames(SettleFrames);
+				return true;
+			}
+			if (go != null)
+			{
+				Vector3 p = ScreenPointOf(go);
+				ClickAt(p.x, p.y);
+				return true;
+			}
+			bool html;
+			try { html = PowerUI.HtmlHost.Click(target); }
+			catch (AngleSharp.Dom.DomException) { html = false; }
+			if (html)
+			{
+				Frames(SettleFrames);
+				return true;
+			}
+			foreach (GuiControl c in EngineHost.GuiControls)
+				if (c.Text == target && (c.Kind == "Button" || c.Kind == "TextField" || c.Kind == "TextArea"))
+				{
+					ClickAt(c.Rect.center.x, Screen.height - c.Rect.center.y);
+					return true;
+				}
+			return false;
 		}
 
 		/// <summary>Where an object shows on screen, through the camera that draws its layer.</summary>
@@ -92,6 +120,11 @@ namespace Player
 		{
 			StringBuilder sb = new StringBuilder();
 			sb.AppendLine("[scene " + Application.loadedLevel + " " + Application.loadedLevelName + "]");
+			string html = PowerUI.HtmlHost.VisibleText();
+			if (html.Trim().Length > 0) sb.AppendLine(html.TrimEnd());
+			foreach (string label in NGUIHost.VisibleLabels()) sb.AppendLine("(label) " + label);
+			foreach (GuiControl c in EngineHost.GuiControls)
+				if (c.Kind != "DrawTexture" && c.Kind != "Draw") sb.AppendLine("(" + c.Kind + ") " + c.Text);
 			return sb.ToString().TrimEnd();
 		}
 
