@@ -36,7 +36,20 @@ namespace Player
 		public void Load(string scene) { EngineHost.LoadScene(scene); }
 		public void Load(int scene) { EngineHost.LoadScene(scene); }
 
-		public void Frames(int n) { EngineHost.Frames(n); }
+		/// <summary>
+		/// The interactive player keeps to the engine's clock (a frame each Time.FrameStep of real
+		/// time), so web requests answer within the frames that wait for them; tests run at full speed.
+		/// </summary>
+		public bool RealTime { get; set; }
+
+		public void Frames(int n)
+		{
+			for (int i = 0; i < n && !EngineHost.QuitRequested; i++)
+			{
+				EngineHost.Frame();
+				if (RealTime) System.Threading.Thread.Sleep((int)(Time.FrameStep * 1000));
+			}
+		}
 
 		public bool Quitting { get { return EngineHost.QuitRequested; } }
 
@@ -44,7 +57,7 @@ namespace Player
 		public void Key(KeyCode key)
 		{
 			EngineHost.Key(key, true);
-			EngineHost.Frame();
+			Frames(1);
 			EngineHost.Key(key, false);
 			Frames(SettleFrames);
 		}
@@ -61,9 +74,9 @@ namespace Player
 		public void ClickAt(float x, float y)
 		{
 			EngineHost.SetMousePosition(x, y);
-			EngineHost.Frame();
+			Frames(1);
 			EngineHost.MouseButton(0, true);
-			EngineHost.Frame();
+			Frames(1);
 			EngineHost.MouseButton(0, false);
 			Frames(SettleFrames);
 		}

@@ -12,6 +12,7 @@ namespace Player
 			if (string.IsNullOrEmpty(data))
 				data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "lessons-player");
 			PlayerHost host = new PlayerHost(data);
+			host.RealTime = true;
 			host.Start();
 			host.Frames(PlayerHost.SettleFrames);
 			Console.WriteLine("ready; type 'help' for the commands");

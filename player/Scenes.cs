@@ -9,6 +9,7 @@ namespace Player
 	{
 		public static void RegisterAll()
 		{
+			EngineHost.RegisterScene(0, ActivationScene.Name, ActivationScene.Build);
 		}
 	}
 }

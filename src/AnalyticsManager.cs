@@ -26,12 +26,12 @@ public class AnalyticsManager : MonoBehaviour {
   public  enum                        ToolType                        { Unknown, Snapshot, FreeHand, Writer, Highlight, Joystick, LaserPointer, Save, Load, FullScreen, Windowed}
   private enum                        Languages                       { EN, PT, ES, Unknown }
   [Serializable] public class AnalyticsData {
-    [Serializable] public class LoginTry                                              { public enum ErrorType               { None, IncorrectKey, AskForOverride, TooManyDevices, Unknown } public string productKey = string.Empty; public bool sucessfull = true; public ErrorType error; public DateTime date = DateTime.Now; public LoginTry(string productKey, bool sucessfull, ErrorType error) { this.productKey = productKey; this.sucessfull = sucessfull; this.error = error; }}
-    [Serializable] public class Log                                                  { public int collapse; public string log = string.Empty; public string stackTrace = string.Empty; public LogType type = LogType.Log; public DateTime date = DateTime.Now; public Log(string log, string stackTrace, LogType type = LogType.Log) { this.log = log; this.stackTrace = stackTrace; this.type = type; }}
+    [Serializable] public class LoginTry                                              { public enum ErrorType               { None, IncorrectKey, AskForOverride, TooManyDevices, Unknown } public string productKey = string.Empty; public bool sucessfull = true; public ErrorType error; public DateTime date = DateTime.Now; public LoginTry() {} public LoginTry(string productKey, bool sucessfull, ErrorType error) { this.productKey = productKey; this.sucessfull = sucessfull; this.error = error; }}
+    [Serializable] public class Log                                                  { public int collapse; public string log = string.Empty; public string stackTrace = string.Empty; public LogType type = LogType.Log; public DateTime date = DateTime.Now; public Log() {} public Log(string log, string stackTrace, LogType type = LogType.Log) { this.log = log; this.stackTrace = stackTrace; this.type = type; }}
     [Serializable] public class Launch                                               { public enum LaunchType               { Open, Resume } public float time; public int count; }
-    [Serializable] public class Tool                                                 { public string scene = "#"; public string step = "#"; public ToolType type; public int count = 1; public Tool(string scene, string step, ToolType type) { this.scene = scene; this.step = step; this.type = type; } }
-    [Serializable] public class StepUse                                              { public string scene = "#"; public string step = "#"; public float time; public int count = 1; public StepSelectType type = StepSelectType.Other; public StepUse(string scene, string step, float time, StepSelectType type) { this.scene = scene; this.step = step; this.time = time; this.type = type; }}
-    [Serializable] public class Event                                                { public string scene = "#"; public string step = "#"; public string name = "#"; public string param = "#"; public int count = 1; public DateTime date = DateTime.Now; public Event(string step, string scene, string name, string param) { this.step = step; this.scene = scene; this.name = name; this.param = param; }}
+    [Serializable] public class Tool                                                 { public string scene = "#"; public string step = "#"; public ToolType type; public int count = 1; public Tool() {} public Tool(string scene, string step, ToolType type) { this.scene = scene; this.step = step; this.type = type; } }
+    [Serializable] public class StepUse                                              { public string scene = "#"; public string step = "#"; public float time; public int count = 1; public StepSelectType type = StepSelectType.Other; public StepUse() {} public StepUse(string scene, string step, float time, StepSelectType type) { this.scene = scene; this.step = step; this.time = time; this.type = type; }}
+    [Serializable] public class Event                                                { public string scene = "#"; public string step = "#"; public string name = "#"; public string param = "#"; public int count = 1; public DateTime date = DateTime.Now; public Event() {} public Event(string step, string scene, string name, string param) { this.step = step; this.scene = scene; this.name = name; this.param = param; }}
     [Serializable] public class KeyInformation                                       { public enum InstitutionType          { Unknown, School, Individual } public enum PersonType { Unknown, Teacher, Student, Other } public string key = "#"; public InstitutionType schoolInstitution; public string schoolDistrict = string.Empty; public string schoolName = string.Empty; public string schoolClass = string.Empty; public string schoolState = string.Empty; public string schoolCity = string.Empty; public PersonType person; public string name = string.Empty; public string email = string.Empty; public string phone = string.Empty; public string birth = string.Empty; }
     [Serializable] public class Quizz                                                { 
       [Serializable] public class Question                                           { public enum Type                     { Single, Multiple, FillSpaces, Unknown } public Type type = Type.Unknown; public float time; public float score; public bool leftFromApp; public int responseSingle = -1; public List<bool> responseMultiple = new List<bool>(); public List<string> responseFillSpaces = new List<string>(); }
@@ -46,6 +46,9 @@ public class AnalyticsManager : MonoBehaviour {
     public  Launch                      launchOpen                    = new Launch();
     public  Launch                      launchResume                  = new Launch();
     public  KeyInformation              keyInformation                = new KeyInformation();
+    // XmlSerializer can't write a Dictionary, so quiz results go out with the next send but are not
+    // kept in the local file; the other entries need the parameterless constructors it calls.
+    [XmlIgnore]
     public  Dictionary<string, Quizz>   quizzs                        = new Dictionary<string, Quizz>();
   }
   bool                                isSendingData           = false;
@@ -194,11 +197,12 @@ public class AnalyticsManager : MonoBehaviour {
 
          // Staged upload driven by Update about once per second: each call starts the next sender
          // only when the previous one has cleared isSendingData, so at most one request of the
-         // chain is in flight. The order is launch, quiz, step, hardware, events, tools, logs,
-         // support, register, crash, then FINISH. A stage whose sender sets no busy flag, such as
+         // chain is in flight. The order is launch, login, quiz, step, hardware, events, tools,
+         // logs, support, register, crash, then FINISH. A stage whose sender sets no busy flag, such as
          // crash with no crash log stored, lets the chain move on at the next tick.
          if (currentSendingData == "START")                             { XCoroutine.Call(instance.OnSendLaunchDataToServer());                               currentSendingData = "OnSendLaunchDataToServer"; }
-    else if (currentSendingData == "OnSendLaunchDataToServer")          { XCoroutine.Call(instance.OnSendQizzDataToServer());                                 currentSendingData = "OnSendQizzDataToServer"; }
+    else if (currentSendingData == "OnSendLaunchDataToServer")          { XCoroutine.Call(instance.OnSendLoginDataToServer());                                currentSendingData = "OnSendLoginDataToServer"; }
+    else if (currentSendingData == "OnSendLoginDataToServer")           { XCoroutine.Call(instance.OnSendQizzDataToServer());                                 currentSendingData = "OnSendQizzDataToServer"; }
     else if (currentSendingData == "OnSendQizzDataToServer")            { XCoroutine.Call(instance.OnSendStepDataToServer());                                 currentSendingData = "OnSendStepDataToServer"; }
     else if (currentSendingData == "OnSendStepDataToServer")            { XCoroutine.Call(instance.OnSendHardwareDataToServer());                             currentSendingData = "OnSendHardwareDataToServer"; }
     else if (currentSendingData == "OnSendHardwareDataToServer")        { XCoroutine.Call(instance.OnSendEventsDataToServer());                               currentSendingData = "OnSendEventsDataToServer"; }
