@@ -3,8 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Security.Cryptography;
-using System.Text;
 
 /// <summary>
 /// The licence back end of the activation screen: the device ids, the stored product key and
@@ -97,19 +95,8 @@ public class SecurityHelper : MonoBehaviour {
 		AnalyticsManager.OnRegisterInformation(GetPKFromTxtFile(), schoolDistrict, schoolName, schoolClass, schoolState, schoolCity, institution, person, (givenName + " " + lastName).Trim(), email, phone, birthDate);
 	}
 
-	/// <summary>
-	/// AES with a key derived from the given one; a random IV leads the Base64 text.
-	/// </summary>
 	public static string Encrypt(string plain, string key) {
-		using(Aes aes = Aes.Create()) {
-			aes.Key = SHA256.HashData(Encoding.UTF8.GetBytes(key));
-			aes.GenerateIV();
-			byte[] data = aes.EncryptCbc(Encoding.UTF8.GetBytes(plain), aes.IV);
-			byte[] all = new byte[aes.IV.Length + data.Length];
-			aes.IV.CopyTo(all, 0);
-			data.CopyTo(all, aes.IV.Length);
-			return Convert.ToBase64String(all);
-		}
+		return XCrypto.ToRijndael(plain, key);
 	}
 
 	/// <summary>
@@ -117,15 +104,7 @@ public class SecurityHelper : MonoBehaviour {
 	/// </summary>
 	public static string Decrypt(string cipher, string key) {
 		try {
-			byte[] all = Convert.FromBase64String(cipher.Trim());
-			using(Aes aes = Aes.Create()) {
-				aes.Key = SHA256.HashData(Encoding.UTF8.GetBytes(key));
-				byte[] iv = new byte[16];
-				Array.Copy(all, iv, 16);
-				byte[] data = new byte[all.Length - 16];
-				Array.Copy(all, 16, data, 0, data.Length);
-				return Encoding.UTF8.GetString(aes.DecryptCbc(data, iv));
-			}
+			return XCrypto.FromRijndael(cipher.Trim(), key);
 		} catch(Exception) {
 			return string.Empty;
 		}
