@@ -342,7 +342,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized) continue;
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					bool serialized = engine || f.IsPublic || f.IsDefined(typeof(SerializeField), false);
 					if (!serialized) continue;
 					f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
@@ -373,11 +373,11 @@ namespace UnityEngine
 				return list;
 			}
 			bool system = type.Namespace != null && type.Namespace.StartsWith("System");
-			if (type.IsSerializable && !system && type.IsClass && type.GetConstructor(Type.EmptyTypes) != null)
+			if (type.IsDefined(typeof(SerializableAttribute), false) && !system && type.IsClass && type.GetConstructor(Type.EmptyTypes) != null)
 			{
 				object copy = Activator.CreateInstance(type);
 				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-					if (!f.IsInitOnly && !f.IsNotSerialized) f.SetValue(copy, CopyValue(f.GetValue(v), map, depth + 1));
+					if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false)) f.SetValue(copy, CopyValue(f.GetValue(v), map, depth + 1));
 				return copy;
 			}
 			return v;

@@ -80,14 +80,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		/// <summary>Nothing is freed here; the operation is done at once.</summary>
-		public static AsyncOperation UnloadUnusedAssets()
-		{
-			AsyncOperation op = new AsyncOperation();
-			op.Complete();
-			return op;
-		}
-
 		static bool IsImage(string file)
 		{
 			string ext = Path.GetExtension(file).ToLowerInvariant();
@@ -184,42 +176,21 @@ namespace UnityEngine
 		static Dictionary<string, object> table;
 		static string file;
 
-		public static string GetString(string key) { return GetString(key, string.Empty); }
-		public static string GetString(string key, string defaultValue)
+		public static string GetString(string key)
 		{
 			object v;
-			return Table().TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
+			return Table().TryGetValue(key, out v) && v is string ? (string)v : string.Empty;
 		}
 		public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue)
+		public static int GetInt(string key)
 		{
 			object v;
-			return Table().TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
+			return Table().TryGetValue(key, out v) && v is int ? (int)v : 0;
 		}
 		public static void SetInt(string key, int value) { Set(key, value); }
 
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue)
-		{
-			object v;
-			return Table().TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
-		}
-		public static void SetFloat(string key, float value) { Set(key, value); }
-
 		public static bool HasKey(string key) { return Table().ContainsKey(key); }
-
-		public static void DeleteKey(string key)
-		{
-			if (Table().Remove(key)) Write();
-		}
-
-		public static void DeleteAll()
-		{
-			Table().Clear();
-			Write();
-		}
 
 		public static void Save()
 		{

@@ -26,7 +26,6 @@ namespace UnityEngine
 			public byte[] bytes;
 			public string error;
 			public Encoding encoding = Encoding.UTF8;
-			public readonly Dictionary<string, string> headers = new Dictionary<string, string>();
 		}
 
 		static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { UseProxy = false, AllowAutoRedirect = false, UseCookies = false });
@@ -34,7 +33,6 @@ namespace UnityEngine
 		readonly Task<Response> task;
 		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		readonly int startFrame = Time.frameCount;
-		long received, expected;
 		volatile bool sent;
 
 		public WWW(string url) : this(url, (byte[])null, null) { }
@@ -76,36 +74,8 @@ namespace UnityEngine
 				return r == null ? null : r.error;
 			}
 		}
-		/// <summary>Header names upper-cased, plus "STATUS" with the status line.</summary>
-		public Dictionary<string, string> responseHeaders
-		{
-			get
-			{
-				Response r = Result;
-				return r == null ? new Dictionary<string, string>() : r.headers;
-			}
-		}
-		public float progress
-		{
-			get
-			{
-				if (isDone) return 1f;
-				long total = Interlocked.Read(ref expected);
-				return total > 0 ? Math.Min(1f, (float)Interlocked.Read(ref received) / total) : 0f;
-			}
-		}
 		/// <summary>1 once the request has been sent (its response began), 0 before.</summary>
 		public float uploadProgress { get { return isDone || sent ? 1f : 0f; } }
-		/// <summary>A new texture from the downloaded bytes at each call.</summary>
-		public Texture2D texture
-		{
-			get
-			{
-				Texture2D tex = new Texture2D(2, 2);
-				tex.LoadImage(bytes);
-				return tex;
-			}
-		}
 		public override bool keepWaiting { get { return !isDone; } }
 
 		/// <summary>Aborts a request still running.</summary>
@@ -143,8 +113,6 @@ namespace UnityEngine
 			try
 			{
 				r.bytes = File.ReadAllBytes(path);
-				Interlocked.Exchange(ref expected, r.bytes.Length);
-				Interlocked.Exchange(ref received, r.bytes.Length);
 			}
 			catch (Exception)
 			{
@@ -191,16 +159,12 @@ namespace UnityEngine
 								}
 								continue;
 							}
-							r.headers["STATUS"] = "HTTP/" + res.Version + " " + code + " " + res.ReasonPhrase;
-							foreach (KeyValuePair<string, IEnumerable<string>> h in res.Headers) r.headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-							foreach (KeyValuePair<string, IEnumerable<string>> h in res.Content.Headers) r.headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
 							string charset = res.Content.Headers.ContentType == null ? null : res.Content.Headers.ContentType.CharSet;
 							if (!string.IsNullOrEmpty(charset))
 							{
 								try { r.encoding = Encoding.GetEncoding(charset.Trim('"')); }
 								catch (ArgumentException) { }
 							}
-							Interlocked.Exchange(ref expected, res.Content.Headers.ContentLength ?? 0);
 							using (Stream s = await res.Content.ReadAsStreamAsync(cancel.Token))
 							{
 								MemoryStream ms = new MemoryStream();
@@ -209,7 +173,6 @@ namespace UnityEngine
 								while ((n = await s.ReadAsync(buf, 0, buf.Length, cancel.Token)) > 0)
 								{
 									ms.Write(buf, 0, n);
-									Interlocked.Add(ref received, n);
 								}
 								r.bytes = ms.ToArray();
 							}
@@ -255,33 +218,6 @@ namespace UnityEngine
 			}
 			return sb.ToString();
 		}
-
-		public static string UnEscapeURL(string s)
-		{
-			if (s == null) return null;
-			byte[] src = Encoding.UTF8.GetBytes(s);
-			List<byte> dst = new List<byte>(src.Length);
-			for (int i = 0; i < src.Length; i++)
-			{
-				int hi, lo;
-				if (src[i] == '+') dst.Add((byte)' ');
-				else if (src[i] == '%' && i + 2 < src.Length && (hi = Hex(src[i + 1])) >= 0 && (lo = Hex(src[i + 2])) >= 0)
-				{
-					dst.Add((byte)(hi * 16 + lo));
-					i += 2;
-				}
-				else dst.Add(src[i]);
-			}
-			return Encoding.UTF8.GetString(dst.ToArray());
-		}
-
-		static int Hex(byte c)
-		{
-			if (c >= '0' && c <= '9') return c - '0';
-			if (c >= 'a' && c <= 'f') return c - 'a' + 10;
-			if (c >= 'A' && c <= 'F') return c - 'A' + 10;
-			return -1;
-		}
 	}
 
 	/// <summary>Url-encoded while it holds only fields; multipart/form-data once it holds binary data.</summary>
@@ -305,7 +241,6 @@ namespace UnityEngine
 			value = value ?? string.Empty;
 			fields.Add(new Field { name = fieldName, text = value, data = Encoding.UTF8.GetBytes(value) });
 		}
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString(CultureInfo.InvariantCulture)); }
 
 		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
 		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
