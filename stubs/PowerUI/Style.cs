@@ -258,6 +258,9 @@ namespace PowerUI.Css
 			if (WidthFromContent(e)) return ContentW(e);
 			string w = e.style.Get("width");
 			if (IsRoot(e) && w == null) return DocWidth(e);
+			// A fixed width needs no parent: a parent sized by its content would come back here.
+			float own = Length(w, 0f, FontSize(e));
+			if (!float.IsNaN(own) && !IsPercent(w)) return own;
 			float parent = IsRoot(e) ? DocWidth(e) : InnerWidth(e.parentNode);
 			float px = Length(w, parent, FontSize(e));
 			return float.IsNaN(px) ? parent : px;
@@ -332,6 +335,9 @@ namespace PowerUI.Css
 			if (HeightFromContent(e)) return ContentH(e);
 			string h = e.style.Get("height");
 			if (IsRoot(e) && h == null) return DocHeight(e);
+			// A fixed height needs no parent: a parent sized by its content would come back here.
+			float own = Length(h, 0f, FontSize(e));
+			if (!float.IsNaN(own) && !IsPercent(h)) return own;
 			float parent = IsRoot(e) ? DocHeight(e) : InnerHeight(e.parentNode);
 			float px = Length(h, parent, FontSize(e));
 			return float.IsNaN(px) ? parent : px;
