@@ -10,6 +10,7 @@ namespace Player
 		public static void RegisterAll()
 		{
 			EngineHost.RegisterScene(0, ActivationScene.Name, ActivationScene.Build);
+			EngineHost.RegisterScene(1, MenuScene.Name, MenuScene.Build);
 			EngineHost.RegisterScene(2, CirculatorioScene.Name, CirculatorioScene.Build);
 		}
 	}

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using PowerUI;
+using Input = UnityEngine.Input;
 
 /// <summary>
 /// Builds the main menu from the HTML page for the current language, keeps it sized to the screen,
@@ -87,7 +88,7 @@ public class UIMainHtmlCreator : MonoBehaviour, UIMainHtmlCreatorProtocol {
 		UI.SetRate (30);
 		myUI = new WorldUI("MainHtml", 0, 0);
 		myUI.Layer = LayerMask.NameToLayer("2D GUI");
-		Input.CameraFor3DInput = uiCamera;
+		PowerUI.Input.CameraFor3DInput = uiCamera;
 		myUI.SetDimensions(Screen.width, Screen.height);
 		myUI.SetResolution(Screen.height/2, Screen.height/2);
 		myUI.SetDepthResolution(0.05f);
