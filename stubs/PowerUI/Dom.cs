@@ -60,7 +60,6 @@ namespace PowerUI
 		public Element getElementById(string id) { return Element.For(html.GetElementById(id)); }
 		public List<Element> getElementsByTagName(string tag) { return Element.List(html.GetElementsByTagName(tag)); }
 		public List<Element> getElementsByClassName(string name) { return Element.List(html.GetElementsByClassName(name)); }
-		public Element createElement(string tag) { return Element.For(html.CreateElement(tag)); }
 	}
 
 	public class Element
@@ -186,11 +185,6 @@ namespace PowerUI
 			}
 		}
 
-		public Element appendChild(Element child)
-		{
-			node.AppendChild(child.node);
-			return child;
-		}
 
 		public Element removeChild(Element child)
 		{
@@ -198,11 +192,6 @@ namespace PowerUI
 			return child;
 		}
 
-		public Element insertBefore(Element child, Element before)
-		{
-			node.InsertBefore(child.node, before == null ? null : before.node);
-			return child;
-		}
 
 		/// <summary>Descendant elements with this tag, in document order.</summary>
 		public List<Element> getElementsByTagName(string tag)
@@ -221,7 +210,6 @@ namespace PowerUI
 
 		/// <summary>Typed text (HtmlHost.Type) goes to the focused input or textarea.</summary>
 		public void Focus() { Input.focused = this; }
-		public void Unfocus() { if (Input.focused == this) Input.focused = null; }
 
 		public int scrollLeft { get { return scrollX; } set { scrollX = value; } }
 		public int scrollTop { get { return scrollY; } set { scrollY = value; } }

@@ -151,7 +151,6 @@ namespace PowerUI.Css
 		public int ScrollTop { get { return element.scrollTop; } }
 		/// <summary>Offset from the parent's top left corner.</summary>
 		public int ParentOffsetLeft { get { return Round(OffsetX(element)); } }
-		public int ParentOffsetTop { get { return Round(OffsetY(element)); } }
 		/// <summary>Offset from the document's top left corner.</summary>
 		public int OffsetLeft { get { return Round(AbsoluteX(element)); } }
 		public int OffsetTop { get { return Round(AbsoluteY(element)); } }

@@ -22,21 +22,13 @@ namespace UnityEngine
 
 		public static int loadedLevel { get { return EngineHost.LoadedLevel; } }
 		public static string loadedLevelName { get { return EngineHost.LoadedLevelName; } }
-		public static int levelCount { get { int n = 0; foreach (string s in EngineHost.SceneNames) n++; return n; } }
-		public static bool isLoadingLevel { get { return false; } }
 		public static bool isPlaying { get { return true; } }
 		public static bool isEditor { get { return false; } }
-		public static bool isWebPlayer { get { return false; } }
 		public static bool genuine { get { return true; } }
-		public static bool runInBackground { get; set; }
-		public static int targetFrameRate { get; set; }
-		public static string unityVersion { get { return "4.6.0"; } }
 		public static RuntimePlatform platform { get { return EngineHost.Platform; } }
 		public static string dataPath { get { return EngineHost.DataPath; } }
 		public static string persistentDataPath { get { Directory.CreateDirectory(EngineHost.PersistentDataPath); return EngineHost.PersistentDataPath; } }
-		public static string temporaryCachePath { get { return Path.Combine(EngineHost.PersistentDataPath, "cache"); } }
 		public static string absoluteURL { get { return EngineHost.AbsoluteURL; } }
-		public static string srcValue { get { return EngineHost.AbsoluteURL; } }
 
 		public static void LoadLevel(int index) { EngineHost.RequestLoad(index, false); }
 		public static void LoadLevel(string name) { EngineHost.RequestLoad(name, false); }
@@ -44,7 +36,6 @@ namespace UnityEngine
 		public static void LoadLevelAdditive(string name) { EngineHost.RequestLoad(name, true); }
 		public static AsyncOperation LoadLevelAsync(int index) { return EngineHost.RequestLoad(index, false); }
 		public static AsyncOperation LoadLevelAsync(string name) { return EngineHost.RequestLoad(name, false); }
-		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return EngineHost.RequestLoad(name, true); }
 		public static bool CanStreamedLevelBeLoaded(string name) { return EngineHost.HasScene(name); }
 		public static bool CanStreamedLevelBeLoaded(int index) { return EngineHost.HasScene(index); }
 
@@ -91,7 +82,6 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return false; } }
 
 		public static void Log(object message) { EngineHost.Write(Text(message), LogType.Log); }
 		public static void Log(object message, Object context) { Log(message); }
@@ -105,7 +95,6 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void Break() { }
 
 		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 	}

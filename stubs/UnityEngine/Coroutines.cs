@@ -52,8 +52,6 @@ namespace UnityEngine
 
 		public bool isDone { get { return finished; } }
 		public float progress { get { return finished ? 1f : 0.9f; } }
-		public bool allowSceneActivation { get; set; }
-		public int priority { get; set; }
 		public override bool keepWaiting { get { return !finished; } }
 
 		internal void Complete() { finished = true; }

@@ -33,7 +33,6 @@ namespace UnityEngine
 		public static bool QuitRequested { get; internal set; }
 		public static int LoadedLevel { get; private set; }
 		public static string LoadedLevelName { get; private set; }
-		internal static float levelLoadTime;
 
 		// Scenes
 
@@ -85,7 +84,6 @@ namespace UnityEngine
 			}
 			LoadedLevel = e.index;
 			LoadedLevelName = e.name;
-			levelLoadTime = Time.time;
 			int first = all.Count;
 			loadingDepth++;
 			try { e.build(); }

@@ -46,7 +46,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public string tag { get { return tagName; } set { tagName = value; } }
 		public int layer { get { return layerIndex; } set { layerIndex = value; } }
-		public bool isStatic { get; set; }
 
 		public bool activeSelf { get { return activeSelfState; } }
 		public bool activeInHierarchy
@@ -62,11 +61,6 @@ namespace UnityEngine
 			bool before = activeInHierarchy;
 			activeSelfState = value;
 			EngineHost.ActiveChanged(this, before);
-		}
-		[Obsolete("Use SetActive")]
-		public void SetActiveRecursively(bool state)
-		{
-			foreach (Transform t in transform.AllInHierarchy()) t.gameObject.SetActive(state);
 		}
 
 		public bool CompareTag(string t) { return tagName == t; }
@@ -200,7 +194,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			GameObject[] all = FindGameObjectsWithTag(tag);

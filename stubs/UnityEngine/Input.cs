@@ -26,11 +26,8 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -44,13 +41,9 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get { return mouse; } }
 		public static string inputString { get { return typed; } }
-		public static bool anyKey { get { return held.Count > 0; } }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
 		public static int touchCount { get { return 0; } }
 		public static Touch[] touches { get { return new Touch[0]; } }
 		public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index", "Index out of bounds."); }
-		public static bool multiTouchEnabled { get; set; }
-		public static bool mousePresent { get { return true; } }
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
@@ -76,7 +69,6 @@ namespace UnityEngine
 			}
 			throw new ArgumentException("Input Axis " + axisName + " is not setup.");
 		}
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 
 		static KeyCode Parse(string name)
 		{
@@ -161,12 +153,8 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float unscaledTime { get; private set; }
-		public static float unscaledDeltaTime { get { return FrameStep; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float fixedDeltaTime { get; set; }
-		public static float fixedTime { get { return time; } }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return time - EngineHost.levelLoadTime; } }
 		public static int frameCount { get; private set; }
 		public static float timeScale { get; set; }
 
@@ -210,10 +198,7 @@ namespace UnityEngine
 		public static int width { get { return w; } internal set { w = value; } }
 		public static int height { get { return h; } internal set { h = value; } }
 		public static bool fullScreen { get; set; }
-		public static float dpi { get { return 96f; } }
 		public static ScreenOrientation orientation { get; set; }
-		public static int sleepTimeout { get; set; }
-		public static bool showCursor { get; set; }
 		public static Resolution currentResolution { get { return new Resolution { width = w, height = h, refreshRate = 60 }; } }
 		public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
 

@@ -185,11 +185,6 @@ namespace UnityEngine
 			if (string.IsNullOrEmpty(layerName)) return -1;
 			return Array.IndexOf(layerNames, layerName);
 		}
-		public static string LayerToName(int layer)
-		{
-			if (layer < 0 || layer >= 32) return string.Empty;
-			return layerNames[layer] ?? string.Empty;
-		}
 	}
 
 	public static class Physics

@@ -30,8 +30,6 @@ namespace UnityEngine
 		public Collider collider { get { return other; } }
 		public GameObject gameObject { get { return other.gameObject; } }
 		public Transform transform { get { return other.transform; } }
-		/// <summary>Nothing moves by physics here, so always zero.</summary>
-		public Vector3 relativeVelocity { get { return Vector3.zero; } }
 		public ContactPoint[] contacts { get { return points; } }
 	}
 

@@ -54,8 +54,8 @@ namespace UnityEngine
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 
 		/// <summary>
-		/// The asset at path (no extension) that is of the type asked for, or null: first what the host
-		/// registered, then the files in ResourcesPath whose name without extension is the path's last part.
+		/// The asset at path (no extension) that is of the type asked for, or null: the files in
+		/// ResourcesPath whose name without extension is the path's last part.
 		/// The same file gives the same object until it is destroyed.
 		/// </summary>
 		public static Object Load(string path, Type systemTypeInstance)
@@ -63,9 +63,6 @@ namespace UnityEngine
 			if (path == null) return null;
 			Type type = systemTypeInstance ?? typeof(Object);
 			path = EngineHost.ResourceKey(path);
-			Object registered;
-			if (EngineHost.registeredResources.TryGetValue(path, out registered) && registered && type.IsInstanceOfType(registered))
-				return registered;
 			foreach (string file in FindFiles(path))
 			{
 				if (!type.IsAssignableFrom(IsImage(file) ? typeof(Texture2D) : typeof(TextAsset))) continue;
@@ -142,13 +139,6 @@ namespace UnityEngine
 		/// <summary>The folder Resources.Load reads: by default the nearest "Resources" folder above the current directory or the program.</summary>
 		public static string ResourcesPath = FindResourcesFolder();
 
-		internal static readonly Dictionary<string, Object> registeredResources = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
-
-		/// <summary>An asset that is no file (a prefab, a material): Resources.Load(path) returns it before looking at files.</summary>
-		public static void RegisterResource(string path, Object asset)
-		{
-			registeredResources[ResourceKey(path)] = asset;
-		}
 
 		internal static string ResourceKey(string path) { return path.Replace('\\', '/').Trim().Trim('/'); }
 

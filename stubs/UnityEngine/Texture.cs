@@ -48,20 +48,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		int Wrap(int v, int size)
-		{
-			if (wrapMode == TextureWrapMode.Clamp) return v < 0 ? 0 : v >= size ? size - 1 : v;
-			v %= size;
-			return v < 0 ? v + size : v;
-		}
-
-		/// <summary>Coordinates outside the texture are repeated or clamped by wrapMode.</summary>
-		public Color GetPixel(int x, int y)
-		{
-			if (w == 0 || h == 0) return new Color(0, 0, 0, 0);
-			return pixels[Wrap(y, h) * w + Wrap(x, w)];
-		}
-
 		/// <summary>Rows bottom first, width*height of them.</summary>
 		public void SetPixels(Color[] colors)
 		{

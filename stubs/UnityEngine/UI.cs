@@ -17,8 +17,6 @@ namespace UnityEngine
 		Vector2 pivotValue = new Vector2(0.5f, 0.5f);
 
 		public Vector2 anchorMin { get { return anchorMinValue; } set { anchorMinValue = value; } }
-		public Vector2 anchorMax { get { return anchorMaxValue; } set { anchorMaxValue = value; } }
-		public Vector2 anchoredPosition { get { return anchoredPositionValue; } set { anchoredPositionValue = value; } }
 		public Vector2 sizeDelta { get { return sizeDeltaValue; } set { sizeDeltaValue = value; } }
 		public Vector2 pivot { get { return pivotValue; } set { pivotValue = value; } }
 
