@@ -77,6 +77,12 @@ public static class eXtendsString
 	public static string Replace(this string value, string oldValue, int newValue) { return value.Replace(oldValue, newValue.ToString(CultureInfo.InvariantCulture)); }
 }
 
+public static class eXtendsRect
+{
+	/// <summary>The same rect moved down by y.</summary>
+	public static Rect AddY(this Rect rect, float y) { rect.y += y; return rect; }
+}
+
 public static class eXtendsArray
 {
 	public static List<T> ToList<T>(this T[] array) { return new List<T>(array); }
