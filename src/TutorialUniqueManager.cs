@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using PowerUI;
+using Input = UnityEngine.Input;
 
 /// <summary>
 /// Drives the workbench tutorial. Each selected step moves and resizes the focus panel, swaps its
