@@ -75,6 +75,9 @@ public static class Unibiller
 		if (onPurchaseFailed != null) onPurchaseFailed(item);
 	}
 
+	/// <summary>A new run owns nothing.</summary>
+	internal static void ResetState() { purchaseCounts.Clear(); }
+
 	/// <summary>
 	/// For tests only: marks the item bought and reports the purchase complete, as the store does
 	/// once a payment clears.

@@ -119,6 +119,7 @@ namespace UnityEngine
 			PlayerPrefs.ResetState();
 			global::NGUIHost.ResetState();
 			PowerUI.UI.ResetState();
+			global::Unibiller.ResetState();
 			OpenedUrls.Clear();
 			LogLines.Clear();
 		}
