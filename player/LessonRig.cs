@@ -105,7 +105,8 @@ namespace Player
 			GameObject controls = Node("ObjectHtmlPanel", uiRoot);
 			controls.SetActive(false);
 			GameObject strip = Sprite("ObjectHtmlBackground", UIWidget.Pivot.Center, 512f, 100f, 512f, 60f, controls.transform);
-			strip.AddComponent<CenteredMenuPositioner>();
+			// Asked for its rectangle while its panel is still off, so its camera is set here.
+			strip.AddComponent<CenteredMenuPositioner>().uiCamera = uiCamera;
 			UIStretch stripStretch = strip.AddComponent<UIStretch>();
 			stripStretch.style = UIStretch.Style.Both;
 			stripStretch.relativeSize = new Vector2(0.5f, 0.08f);
