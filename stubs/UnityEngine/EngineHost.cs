@@ -44,7 +44,6 @@ namespace UnityEngine
 		}
 		public static bool HasScene(string name) { return FindScene(name) != null; }
 		public static bool HasScene(int index) { return FindScene(index) != null; }
-		public static IEnumerable<string> SceneNames { get { foreach (SceneEntry s in scenes) yield return s.name; } }
 
 		static SceneEntry FindScene(string name) { return scenes.Find(s => s.name == name); }
 		static SceneEntry FindScene(int index) { return scenes.Find(s => s.index == index); }
