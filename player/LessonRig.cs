@@ -8,7 +8,7 @@ using UnityEngine;
 
 namespace Player
 {
-	public static class LessonRig
+	public static partial class LessonRig
 	{
 		static int guiLayer;
 		static Transform uiRoot;

@@ -81,6 +81,50 @@ namespace Player
 			Frames(SettleFrames);
 		}
 
+		/// <summary>Moves the mouse to a screen point, a frame.</summary>
+		public void MoveMouse(float x, float y)
+		{
+			EngineHost.SetMousePosition(x, y);
+			Frames(1);
+		}
+
+		/// <summary>Presses the left button at a screen point, moves by (dx, dy) in steps, a frame each, and releases it.</summary>
+		public void DragAt(float x, float y, float dx, float dy, int steps = 10)
+		{
+			MoveMouse(x, y);
+			EngineHost.MouseButton(0, true);
+			Frames(1);
+			for (int i = 1; i <= steps; i++) MoveMouse(x + dx * i / steps, y + dy * i / steps);
+			EngineHost.MouseButton(0, false);
+			Frames(SettleFrames);
+		}
+
+		/// <summary>
+		/// Drags an active object by name by (dx, dy) screen pixels: an NGUI widget as NGUI's camera
+		/// does, a 3D object with the mouse from where it shows; false when there is none.
+		/// </summary>
+		public bool Drag(string target, float dx, float dy)
+		{
+			GameObject go = GameObject.Find(target);
+			if (go == null) return false;
+			if (go.GetComponentInParent<UIRoot>() != null)
+			{
+				NGUIHost.Drag(go, new Vector2(dx, dy), 10);
+				Frames(SettleFrames);
+				return true;
+			}
+			Vector3 p = ScreenPointOf(go);
+			DragAt(p.x, p.y, dx, dy);
+			return true;
+		}
+
+		/// <summary>Turns the mouse wheel by delta, a frame.</summary>
+		public void Scroll(float delta)
+		{
+			EngineHost.Scroll(delta);
+			Frames(SettleFrames);
+		}
+
 		/// <summary>
 		/// Clicks an active object by name (an NGUI widget as NGUI's camera does, a 3D object with the
 		/// mouse), else the first displayed HTML element that matches a CSS selector, else an IMGUI
@@ -141,6 +185,16 @@ namespace Player
 			return sb.ToString().TrimEnd();
 		}
 
+		/// <summary>The numbers of a command's argument, or null when one is not a number.</summary>
+		static float[] Numbers(string arg)
+		{
+			string[] parts = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			float[] values = new float[parts.Length];
+			for (int i = 0; i < parts.Length; i++)
+				if (!float.TryParse(parts[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out values[i])) return null;
+			return values;
+		}
+
 		/// <summary>One command line; returns what to print, or null to quit.</summary>
 		public string Execute(string line)
 		{
@@ -169,10 +223,32 @@ namespace Player
 				case "type":
 					Type(arg);
 					return "typed " + arg.Length + " characters";
+				case "move":
+					float[] at = Numbers(arg);
+					if (at == null || at.Length != 2) return "usage: move X Y";
+					MoveMouse(at[0], at[1]);
+					return "mouse at " + at[0] + " " + at[1];
+				case "drag":
+					float[] d = Numbers(arg);
+					if (d != null && d.Length == 4)
+					{
+						DragAt(d[0], d[1], d[2], d[3]);
+						return "dragged";
+					}
+					int last = arg.LastIndexOf(' ');
+					int mid = last < 0 ? -1 : arg.LastIndexOf(' ', last - 1);
+					float[] by = mid < 0 ? null : Numbers(arg.Substring(mid + 1));
+					if (by == null) return "usage: drag X Y DX DY | drag <name> DX DY";
+					return Drag(arg.Substring(0, mid).Trim(), by[0], by[1]) ? "dragged " + arg.Substring(0, mid).Trim() : "nothing to drag: " + arg;
+				case "scroll":
+					float[] w = Numbers(arg);
+					if (w == null || w.Length != 1) return "usage: scroll D";
+					Scroll(w[0]);
+					return "scrolled " + w[0];
 				case "show":
 					return Show();
 				default:
-					return "commands: frames N | click <name or CSS selector> | key <KeyCode> | type <text> | show | quit";
+					return "commands: frames N | click <name or CSS selector> | move X Y | drag X Y DX DY | drag <name> DX DY | scroll D | key <KeyCode> | type <text> | show | quit";
 			}
 		}
 	}
