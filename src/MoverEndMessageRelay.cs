@@ -5,7 +5,7 @@ public class MoverEndMessageRelay : MonoBehaviour
 {
     public List<DelayedMessage> messagers = new List<DelayedMessage>();
 
-    private void OnStart()
+    private void Start()
     {
         // With no messengers the component removes itself.
         if (messagers.Count == 0)

@@ -185,6 +185,22 @@ namespace UnityEngine
 
 		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
+		/// <summary>t is clamped to 0..1; the shorter way round.</summary>
+		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			float d = Dot(a, b);
+			if (d < 0) { d = -d; b = new Quaternion(-b.x, -b.y, -b.z, -b.w); }
+			float ka = 1f - t, kb = t;
+			if (d < 0.9995f)
+			{
+				double angle = Math.Acos(d), s = Math.Sin(angle);
+				ka = (float)(Math.Sin((1 - t) * angle) / s);
+				kb = (float)(Math.Sin(t * angle) / s);
+			}
+			return new Quaternion(a.x * ka + b.x * kb, a.y * ka + b.y * kb, a.z * ka + b.z * kb, a.w * ka + b.w * kb).Normalized();
+		}
+
 		public static Quaternion LookRotation(Vector3 forward, Vector3 up)
 		{
 			forward = forward.normalized;
