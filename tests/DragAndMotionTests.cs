@@ -20,6 +20,8 @@ namespace Tests
 		void DragEnd(Vector2 pos) { log.Add("DragEnd"); }
 		void OnMoverEnd(Mover m) { log.Add("OnMoverEnd"); }
 		void ColorFadeEnd() { log.Add("ColorFadeEnd"); }
+		void Heat(float f) { log.Add("Heat " + f); }
+		void Count(int n) { log.Add("Count " + n); }
 	}
 
 	public class DragAndMotionTests : HostTest
@@ -361,6 +363,374 @@ namespace Tests
 			float wider = right.transform.position.x - left.transform.position.x;
 			Host.Frames(20);
 			Assert.True(right.transform.position.x - left.transform.position.x > wider);
+		}
+
+		[Fact]
+		public void TheFanSpinsUpBlowsWindThenDustAndStopsOnTheNextClick()
+		{
+			RotateConstantly blades = null;
+			ParticleSystem wind = null, dust = null;
+			Animation leaves = null;
+			Mover offButton = null;
+			Scene(() =>
+			{
+				GameObject go = Block("Fan", 0, 0);
+				go.AddComponent<DragByCollider>();
+				blades = new GameObject("Blades").AddComponent<RotateConstantly>();
+				wind = new GameObject("Wind").AddComponent<ParticleSystem>();
+				dust = new GameObject("Dust").AddComponent<ParticleSystem>();
+				leaves = new GameObject("Leaves").AddComponent<Animation>();
+				leaves.clip = RiggingTests.MakeClip("blow", 2f);
+				Controlador_Ventilador fan = go.AddComponent<Controlador_Ventilador>();
+				fan.helice = blades;
+				fan.vento = wind;
+				fan.po = dust;
+				fan.animationControl = leaves.gameObject.AddComponent<AnimatorControl>();
+				fan.botaoLigado = MoverTo(Block("OnButton", 3, 0), 3, -0.2f, 0.1f).transform;
+				offButton = MoverTo(Block("OffButton", 4, 0), 4, -0.2f, 0.1f);
+				fan.botaoDesligado = offButton.transform;
+			});
+			Host.Click("Fan");
+			// From rest at 200 degrees a second squared: the wind at 3 s, the dust and the leaves at 6 s.
+			Host.Frames(150);
+			Assert.True(wind.enableEmission);
+			Assert.False(dust.enableEmission);
+			Assert.Equal(-0.2f, offButton.transform.position.y, 4);
+			Host.Frames(160);
+			Assert.True(dust.enableEmission);
+			Assert.True(leaves["blow"].speed > 0);
+			Assert.InRange(blades.degreesPerSecond, 1200f, 1204f);
+
+			Host.Click("Fan");
+			Assert.False(wind.enableEmission || dust.enableEmission);
+			Assert.Equal(0f, offButton.transform.position.y, 4);
+			Host.Frames(310);
+			Quaternion still = blades.transform.rotation;
+			Host.Frames(5);
+			Assert.Equal(still, blades.transform.rotation);
+		}
+
+		[Fact]
+		public void ClosenessDrivesTheMoversTheLightAndTheAlpha()
+		{
+			Transform hand = null;
+			Mover lid = null, gear = null;
+			Light lamp = null;
+			Renderer glass = null;
+			Scene(() =>
+			{
+				hand = Point("Hand", 6, 0);
+				lid = MoverTo(Block("Lid", 0, 3), 2, 3, 1f);
+				gear = MoverTo(Block("Gear", 0, -3), 2, -3, 1f);
+				gear.loop = true;
+				gear.autoMove = true;
+				lamp = new GameObject("Lamp").AddComponent<Light>();
+				LightFade fade = lamp.gameObject.AddComponent<LightFade>();
+				fade.fadeSpeed = 10;
+				glass = Block("Glass", 0, 0).renderer;
+				GameObject props = new GameObject("Props");
+				props.AddComponent<AproxMover>().targetMovers.Add(lid);
+				props.AddComponent<AproxMoverSpeed>().targetMovers.Add(gear);
+				props.AddComponent<AproxLamp>().targetLight = fade;
+				props.AddComponent<AproxAlpha>().targetRenderes.Add(glass);
+				foreach (AproxProp p in props.GetComponents<AproxProp>())
+				{
+					p.target2 = hand;
+					p.minDist = 1;
+					p.maxDist = 5;
+				}
+			});
+			Host.Frames(20);
+			// Beyond maxDist: the lid shut, the gear still, the lamp dark and the glass clear.
+			float gearAt = gear.transform.position.x;
+			Host.Frames(5);
+			Assert.Equal(gearAt, gear.transform.position.x);
+			Assert.Equal(0f, lid.transform.position.x);
+			Assert.Equal(0f, lamp.intensity);
+			Assert.Equal(0f, glass.material.color.a);
+
+			hand.position = new Vector3(3, 0, 0);
+			Host.Frames(30);
+			Assert.Equal(1f, lid.transform.position.x, 3);
+			Assert.Equal(2.5f, lamp.intensity, 3);
+			Assert.Equal(0.5f, glass.material.color.a, 3);
+			gearAt = gear.transform.position.x;
+			Host.Frames(5);
+			// Half speed: 5 frames of a 1 s loop over 2 units.
+			Assert.Equal(0.1f, (gear.transform.position.x - gearAt + 2f) % 2f, 3);
+
+			hand.position = new Vector3(0.5f, 0, 0);
+			Host.Frames(30);
+			Assert.Equal(2f, lid.transform.position.x, 3);
+			Assert.Equal(5f, lamp.intensity, 3);
+			Assert.Equal(1f, glass.material.color.a);
+		}
+
+		[Fact]
+		public void TheCranksSpeedTurnsAndTintsTheDialAndItsAmountMovesThePiston()
+		{
+			Accumulator acc = null;
+			Transform dial = null;
+			Renderer stove = null;
+			Mover piston = null;
+			Scene(() =>
+			{
+				GameObject crank = new GameObject("Crank");
+				acc = crank.AddComponent<Accumulator>();
+				acc.snapBackTime = 1000;
+				dial = Block("Dial", 0, 0).transform;
+				stove = Block("Stove", 2, 0).renderer;
+				piston = MoverTo(Block("Piston", 0, -2), 10, -2, 10);
+				AccumulatorHeat heat = crank.AddComponent<AccumulatorHeat>();
+				heat.acc = acc;
+				heat.rotationTarget = dial;
+				heat.colorTarget = stove.transform;
+				heat.defaultColor = Color.white;
+				heat.maxColor = Color.red;
+				heat.minColor = Color.blue;
+				heat.objectsToMove.Add(piston);
+			});
+			Host.Frames(1);
+			acc.AddSpeed(5);
+			Host.Frames(25);
+			// Half the top speed: half the angle and half the tint.
+			Assert.InRange(dial.eulerAngles.z, 59.5f, 60f);
+			Assert.InRange(stove.material.color.g, 0.49f, 0.51f);
+			Assert.Equal(acc.amount, piston.transform.position.x, 3);
+
+			acc.AddSpeed(-10);
+			Host.Frames(1);
+			Assert.InRange(dial.eulerAngles.z, 299.5f, 300.5f);
+			Assert.InRange(stove.material.color.r, 0.49f, 0.51f);
+
+			acc.AddSpeed(-acc.speed);
+			Host.Frames(1);
+			Assert.Equal(0f, acc.speed);
+			Assert.Equal(Quaternion.identity, dial.rotation);
+			Assert.Equal(Color.white, stove.material.color);
+		}
+
+		[Fact]
+		public void RubbingMakesHeatThatShowsPlaysItsMoversAndFadesAway()
+		{
+			Renderer spark = null;
+			Mover glow = null;
+			Scene(() =>
+			{
+				GameObject rubber = Block("Rubber", 0, 0);
+				rubber.AddComponent<DragObjectAlongAxis>().targetAxis = Vector3.right;
+				spark = Block("Spark", 0, 2).renderer;
+				glow = MoverTo(Block("Glow", 3, 0), 3, 1, 0.2f);
+				Atritorador friction = new GameObject("Friction").AddComponent<Atritorador>();
+				friction.target = rubber.transform;
+				friction.toFade.Add(spark);
+				friction.movers.Add(glow);
+				friction.fullAlpha = 6;
+				friction.degeneration = 4;
+			});
+			Host.Frames(2);
+			Host.Drag("Rubber", 200, 0);
+			Assert.InRange(spark.material.color.a, 0.3f, 0.6f);
+			Assert.Equal(0f, glow.transform.position.y);
+			Host.Drag("Rubber", -300, 0);
+			Host.Drag("Rubber", 300, 0);
+			Host.Frames(10);
+			Assert.Equal(1f, glow.transform.position.y);
+
+			// Left alone, the heat wears off: the movers go back and the spark fades out.
+			Host.Frames(150);
+			Assert.Equal(0f, glow.transform.position.y);
+			Assert.True(spark.material.color.a <= 0);
+		}
+
+		[Fact]
+		public void CollisionsAndTriggersSendTheirSignal()
+		{
+			GameObject ball = null;
+			MotionLog target = null;
+			Scene(() =>
+			{
+				target = new GameObject("Target").AddComponent<MotionLog>();
+				ball = Block("Ball", -3, 0);
+				ball.tag = "Player";
+				ball.AddComponent<Rigidbody>();
+				GameObject bin = Block("Bin", 0, 0);
+				bin.collider.isTrigger = true;
+				CollisionSendSignal inBin = bin.AddComponent<CollisionSendSignal>();
+				inBin.isTrigger = true;
+				inBin.namesToCheck = new[] { "Ball" };
+				inBin.tagsToCheck = new string[0];
+				inBin.messageTarget = target.gameObject;
+				inBin.type = CollisionSendSignal.MessageType.INT;
+				inBin.commandName = "Count";
+				inBin.commandValue = "7";
+				CollisionSendSignal wall = Block("Wall", 3, 0).AddComponent<CollisionSendSignal>();
+				wall.namesToCheck = new string[0];
+				wall.tagsToCheck = new[] { "Player" };
+				wall.messageTarget = target.gameObject;
+				wall.type = CollisionSendSignal.MessageType.FLOAT;
+				wall.commandName = "Heat";
+				wall.commandValue = "1.5";
+			});
+			Host.Frames(2);
+			Assert.Empty(target.log);
+			ball.transform.position = Vector3.zero;
+			Host.Frames(2);
+			ball.transform.position = new Vector3(3, 0, 0);
+			Host.Frames(2);
+			Assert.Equal(new[] { "Count 7", "Heat 1.5" }, target.log);
+		}
+
+		[Fact]
+		public void AClickSwitchPlaysItsMoversNowAndItsDelayedPartsLaterAndBack()
+		{
+			Mover lever = null, water = null;
+			GameObject bulb = null;
+			ParticleSystem steam = null;
+			Scene(() =>
+			{
+				GameObject go = Block("Switch", 0, 0);
+				go.AddComponent<DragByCollider>();
+				ClickActivate click = go.AddComponent<ClickActivate>();
+				lever = MoverTo(Block("Lever", 2, 0), 2, 1, 0.1f);
+				water = MoverTo(Block("Water", 4, 0), 4, 1, 0.1f);
+				bulb = new GameObject("Bulb");
+				steam = new GameObject("Steam").AddComponent<ParticleSystem>();
+				click.clickMovers.Add(lever);
+				click.delayMovers.Add(water);
+				click.activateObjest.Add(bulb);
+				click.particles.Add(steam);
+				click.delay = 0.5f;
+			});
+			Assert.False(bulb.activeSelf || steam.enableEmission);
+			Host.Click("Switch");
+			Host.Frames(5);
+			Assert.Equal(1f, lever.transform.position.y);
+			Assert.True(steam.enableEmission);
+			Assert.False(bulb.activeSelf);
+			Assert.Equal(0f, water.transform.position.y);
+			Host.Frames(25);
+			Assert.True(bulb.activeSelf);
+			Assert.Equal(1f, water.transform.position.y);
+
+			Host.Click("Switch");
+			Host.Frames(5);
+			Assert.Equal(0f, lever.transform.position.y);
+			Assert.False(bulb.activeSelf || steam.enableEmission);
+			Assert.Equal(1f, water.transform.position.y);
+			Host.Frames(25);
+			Assert.Equal(0f, water.transform.position.y);
+		}
+
+		[Fact]
+		public void ASwitcherShowsItsTokensOnHoverAndKeepsThemOnAClick()
+		{
+			GameObject token = null;
+			Scene(() =>
+			{
+				Block("Board", 0, 0).AddComponent<Switcher>().activateList.Add((token = new GameObject("Token")).AddComponent<SwitcherToken>());
+			});
+			Assert.False(token.activeSelf);
+			Host.MoveMouse(512, 384);
+			Host.Frames(1);
+			Assert.True(token.activeSelf);
+			Host.MoveMouse(10, 10);
+			Host.Frames(15);
+			Assert.False(token.activeSelf);
+
+			Host.Click("Board");
+			Host.MoveMouse(10, 10);
+			Host.Frames(15);
+			Assert.True(token.activeSelf);
+			Host.Click("Board");
+			Host.MoveMouse(10, 10);
+			Host.Frames(15);
+			Assert.False(token.activeSelf);
+		}
+
+		[Fact]
+		public void ThreeDButtonsSendTheirMessageOnAPressOrADoubleTap()
+		{
+			MotionLog target = null;
+			MessageButton widget = null;
+			Scene(() =>
+			{
+				target = new GameObject("Target").AddComponent<MotionLog>();
+				Message3DButton once = Block("Once", -2, 0).AddComponent<Message3DButton>();
+				once.messageTarget = target.gameObject;
+				once.messageMethod = "Heat";
+				once.messageType = Message3DButton.MessageType.Float;
+				once.message = "0.5";
+				Message3DButton twice = Block("Twice", 2, 0).AddComponent<Message3DButton>();
+				twice.messageTarget = target.gameObject;
+				twice.messageMethod = "Count";
+				twice.messageType = Message3DButton.MessageType.Int;
+				twice.message = "2";
+				twice.doubleTap = true;
+				GameObject root = new GameObject("UI Root");
+				root.AddComponent<UIRoot>();
+				widget = new GameObject("Widget").AddComponent<MessageButton>();
+				widget.transform.parent = root.transform;
+				widget.messageTarget = target.gameObject;
+				widget.messageMethod = "Count";
+				widget.message = "3";
+				widget.messageType = MessageButton.MessageType.Int;
+			});
+			Host.Click("Once");
+			Host.Click("Twice");
+			Assert.Equal(new[] { "Heat 0.5" }, target.log);
+			Host.Click("Twice");
+			Assert.Equal(new[] { "Heat 0.5", "Count 2" }, target.log);
+			Host.Frames(30);
+			Host.Click("Twice");
+			Assert.Equal(2, target.log.Count);
+
+			Host.Click("Widget");
+			Assert.Equal("Count 3", target.log[2]);
+		}
+
+		[Fact]
+		public void HoveringSendsAMessageAndHighlightsUntilTheMouseLeaves()
+		{
+			MessageLog target = null;
+			Renderer glow = null;
+			MouseHighlight highlight = null;
+			Scene(() =>
+			{
+				target = new GameObject("Target").AddComponent<MessageLog>();
+				ButtonCallSendMessageMO hot = Block("Hot", -2, 0).AddComponent<ButtonCallSendMessageMO>();
+				hot.target = target.gameObject;
+				hot.message = "Ping";
+				GameObject go = Block("Glow", 2, 0);
+				glow = go.renderer;
+				ColorFade fade = go.AddComponent<ColorFade>();
+				fade.fromColor = Color.yellow;
+				fade.toColor = Color.white;
+				fade.timeout = 0.2f;
+				fade.waitTime = 0.1f;
+				fade.inverted = true;
+				highlight = go.AddComponent<MouseHighlight>();
+			});
+			Host.Frames(1);
+			Vector3 hot = Camera.main.WorldToScreenPoint(new Vector3(-2, 0, 0));
+			Vector3 lit = Camera.main.WorldToScreenPoint(new Vector3(2, 0, 0));
+			Host.MoveMouse(hot.x, hot.y);
+			Assert.NotEmpty(target.log);
+			Host.MoveMouse(lit.x, lit.y);
+			int pings = target.log.Count;
+			Host.Frames(20);
+			Assert.Equal(pings, target.log.Count);
+			Assert.Equal(Color.yellow, glow.material.color);
+			Host.MoveMouse(10, 10);
+			Host.Frames(20);
+			Assert.Equal(Color.white, glow.material.color);
+
+			highlight.DisableFor(0.5f);
+			Host.MoveMouse(lit.x, lit.y);
+			Host.Frames(5);
+			Assert.Equal(Color.white, glow.material.color);
+			Host.Frames(25);
+			Assert.Equal(Color.yellow, glow.material.color);
 		}
 	}
 }
