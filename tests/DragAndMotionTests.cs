@@ -127,11 +127,20 @@ namespace Tests
 		public void ADragAlongAPlaneKeepsTheObjectInsideItsBox()
 		{
 			GameObject puck = null;
+			MessageLog label = null;
 			Scene(() =>
 			{
 				puck = Block("Puck", 0, 0);
 				DragObjectAlongPlane plane = puck.AddComponent<DragObjectAlongPlane>();
 				plane.planeNormal = Vector3.forward;
+				plane.sendMessage = true;
+				// A label that follows the puck is told after each step of the drag.
+				label = new GameObject("Label").AddComponent<MessageLog>();
+				DragByColliderForceUpdate forward = puck.AddComponent<DragByColliderForceUpdate>();
+				forward.objetos.Add(label.gameObject);
+				forward.updateMessage = "Ping";
+				forward.alongPlane = true;
+				forward.wasClicked = forward.wasDragged = forward.singleClick = forward.dragEnd = false;
 				BoxCollider box = new GameObject("Table").AddComponent<BoxCollider>();
 				box.size = new Vector3(4, 4, 4);
 				plane.limitBounds = box;
@@ -140,6 +149,7 @@ namespace Tests
 			Host.Drag("Puck", 60, -30);
 			Assert.InRange(puck.transform.position.x, 0.7f, 1.1f);
 			Assert.InRange(puck.transform.position.y, -0.6f, -0.3f);
+			Assert.InRange(label.log.Count, 8, 10);
 			Host.Drag("Puck", 400, 400);
 			Assert.Equal(2f, puck.transform.position.x, 4);
 			Assert.Equal(2f, puck.transform.position.y, 4);
@@ -731,6 +741,128 @@ namespace Tests
 			Assert.Equal(Color.white, glow.material.color);
 			Host.Frames(25);
 			Assert.Equal(Color.yellow, glow.material.color);
+		}
+
+		[Fact]
+		public void AMagnetPullsInTheTargetsWithinReachAndCarriesThem()
+		{
+			MagnetMover magnet = null;
+			Mover near = null, far = null;
+			Transform pile = null;
+			Scene(() =>
+			{
+				pile = new GameObject("Pile").transform;
+				near = MoverTo(Block("Near", 1.5f, 0), 0.5f, 0, 0.2f);
+				far = MoverTo(Block("Far", 5, 0), 0.5f, 0, 0.2f);
+				near.transform.parent = far.transform.parent = pile;
+				magnet = Block("Magnet", 0, 0).AddComponent<MagnetMover>();
+				magnet.targets.Add(near);
+				magnet.targets.Add(far);
+				magnet.minMarker = Point("Reach", 2, 0);
+			});
+			Host.Frames(15);
+			Assert.Same(magnet.transform, near.transform.parent);
+			Assert.Equal(0.5f, near.transform.position.x, 3);
+			Assert.Equal(5f, far.transform.position.x);
+			magnet.transform.position = new Vector3(0, 3, 0);
+			Assert.Equal(3f, near.transform.position.y, 3);
+
+			magnet.Reset();
+			Assert.Same(pile, near.transform.parent);
+			Assert.Equal(new Vector3(1.5f, 0, 0), near.transform.position);
+		}
+
+		[Fact]
+		public void AShakenObjectWandersRoundItsPlace()
+		{
+			GameObject leaf = null;
+			Scene(() =>
+			{
+				ObjectShake shake = (leaf = Block("Leaf", 1, 1)).AddComponent<ObjectShake>();
+				shake.sides = 3;
+				shake.range = 0.2f;
+				shake.speed = 2;
+			});
+			Host.Frames(1);
+			Assert.Equal("Leaf_movers", leaf.transform.parent.name);
+			float farthest = 0;
+			int moves = 0;
+			for (int i = 0; i < 100; i++)
+			{
+				Vector3 last = leaf.transform.position;
+				Host.Frames(1);
+				if (leaf.transform.position != last) moves++;
+				farthest = Mathf.Max(farthest, (leaf.transform.position - new Vector3(1, 1, 0)).magnitude);
+			}
+			// The anchors stand on a circle of the range times the size of its scale.
+			Assert.InRange(farthest, 0.1f, 0.2f * Mathf.Sqrt(3) + 1e-4f);
+			Assert.Equal(100, moves);
+		}
+
+		[Fact]
+		public void AStepObjectRunsTheBehavioursOfEachStateItIsGiven()
+		{
+			MessageLog target = null;
+			GameObject lid = null;
+			StepObjectBehavior step = null;
+			Scene(() =>
+			{
+				target = new GameObject("Target").AddComponent<MessageLog>();
+				lid = new GameObject("Lid");
+				GameObject chest = Block("Chest", 0, 0);
+				chest.AddComponent<DragByCollider>();
+				chest.AddComponent<ButtonCallSendMessage>().message = "Open";
+				step = chest.AddComponent<StepObjectBehavior>();
+				step.Behaviours = new[] {
+					new ObjectBehaviourAtribute { condition = "Start", inputOne = "Say", inputTwo = "open", target = target.gameObject },
+					new ObjectBehaviourAtribute { condition = "Idle", command = ObjectBehaviourAtribute.Operation.ToggleActive, inputTwo = "off", target = lid },
+					new ObjectBehaviourAtribute { condition = "End", command = ObjectBehaviourAtribute.Operation.SetPosition, inputOne = "2", inputTwo = "setx", target = lid }
+				};
+			});
+			Host.Click("Chest");
+			Assert.Equal(new[] { "Say open" }, target.log);
+			step.DelayedExecute(0.2f, "idle");
+			Assert.True(lid.activeSelf);
+			Host.Frames(12);
+			Assert.False(lid.activeSelf);
+			step.Close();
+			Assert.Equal(2f, lid.transform.position.x);
+			Assert.Equal("Sleep", step.currentState);
+		}
+
+		[Fact]
+		public void TheHelpSwitchPlaysItsParticlesAndShowsTheLineForALifetime()
+		{
+			InteractionIndicatorManager help = null;
+			ParticleSystem sparks = null, trail = null;
+			LineDrawer line = null;
+			Scene(() =>
+			{
+				help = new GameObject("HelpGeneralSwitch").AddComponent<InteractionIndicatorManager>();
+				help.indicators = new List<GameObject>();
+				sparks = new GameObject("Sparks").AddComponent<ParticleSystem>();
+				sparks.gameObject.AddComponent<ParticlePlayer>();
+				trail = new GameObject("Trail").AddComponent<ParticleSystem>();
+				trail.startLifetime = 0.5f;
+				line = trail.gameObject.AddComponent<LineDrawer>();
+				line.references = new GameObject[0];
+				trail.gameObject.AddComponent<DragButtonParticleBehaviour>().ld = line;
+				help.indicators.Add(trail.gameObject);
+			});
+			Host.Frames(1);
+			Assert.False(sparks.isPlaying || trail.isPlaying);
+			Assert.Equal(0f, line.lineSize);
+			help.Play();
+			Assert.True(sparks.isPlaying && trail.isPlaying);
+			Assert.Equal(0.05f, line.lineSize);
+			Host.Frames(30);
+			Assert.False(trail.isPlaying);
+			Assert.Equal(0f, line.lineSize);
+
+			// The sparks play again just before their run would end.
+			sparks.Stop();
+			Host.Frames(230);
+			Assert.True(sparks.isPlaying);
 		}
 	}
 }
