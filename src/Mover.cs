@@ -23,7 +23,7 @@ public class Mover : MonoBehaviour {
 	public bool loop;
 	public bool autoMove;
 	public bool randomStart;
-	// Keys then move the object by their offset from startPos, from where the object stood at Start.
+	// Keys then move the object by their offset from startPos, from where the object stood on waking.
 	public bool relativePositions;
 	public bool rotation;
 
@@ -41,9 +41,12 @@ public class Mover : MonoBehaviour {
 		set { endPos = value; }
 	}
 
-	void Start () {
+	void Awake () {
 		originPosition = transform.position;
 		originRotation = transform.rotation;
+	}
+
+	void Start () {
 		if (autoMove) {
 			Play();
 			if (randomStart) {
