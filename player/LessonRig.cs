@@ -121,6 +121,7 @@ namespace Player
 			thumb.AddComponent<BoxCollider>();
 			progress.thumb = thumb.transform;
 			Sprite("VelocitySlider", UIWidget.Pivot.Left, 312f, 140f, 200f, 20f, bar.transform).AddComponent<UISlider>();
+			BuildAnimationButtons(bar.transform);
 
 			BuildAnnotationWidgets(uiCamera);
 		}

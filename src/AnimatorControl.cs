@@ -255,7 +255,9 @@ public class AnimatorControl : MonoBehaviour
             if (state.name == name)
             {
                 // The end event fires fadeTime before the clip ends, so a 4 s clip with a 0.5 s
-                // fade fires at 3.5 s.
+                // fade fires at 3.5 s. It replaces the one an earlier play added, so each end is
+                // handled once.
+                state.clip.events = System.Array.FindAll(state.clip.events, e => e.functionName != "DoneAnimatingPart");
                 state.clip.AddEvent(GetEndAnimationEvent(state.clip.length - fadeTime));
             }
         }
