@@ -326,11 +326,12 @@ public abstract class Tween : MonoBehaviour
         //state palyed now and also in the last frame set to default values
         if (marked == null)
         {
-            // currentMark stays set after Idle, so Idle repeats every step until another mark
-            // matches.
+            // Idle runs once as the last mark is left; clearing it keeps FixedUpdate from
+            // calculating that mark again past its end.
             if (currentMark != null)
             {
                 Idle();
+                currentMark = null;
             }
         }
         else

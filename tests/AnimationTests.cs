@@ -1,6 +1,7 @@
-// An object's animation: the animation bar on the circulatory lesson's heart (play/pause, scrub,
-// speed, back), and the parts of an AnimatorControl with their end event, in a short scene holding
-// one animated placeholder part.
+// An object's animation and what is tied to its timeline: the animation bar on the circulatory
+// lesson's heart (play/pause, scrub, speed, back), the parts of an AnimatorControl and their end
+// event, and the Tweens that apply marks as the clip plays. All but the bar run in a short scene
+// holding one animated placeholder part.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -48,6 +49,21 @@ namespace Tests
 			if (parent != null) go.transform.parent = parent.transform;
 			go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
 			return go;
+		}
+
+		/// <summary>Moves the part to a frame of its timeline and holds it there; a frame lets the tweens read it.</summary>
+		void HoldAt(AnimatorControl part, float frame)
+		{
+			part.PlayAnimationAtNormalizedTime(frame / part.GetTotalAnimationFrames());
+			part.Pause();
+			Host.Frames(1);
+		}
+
+		/// <summary>A colour or a point, to a ten-thousandth.</summary>
+		static void Near(Vector4 expected, Vector4 actual)
+		{
+			float off = Math.Max(Math.Max(Math.Abs(expected.x - actual.x), Math.Abs(expected.y - actual.y)), Math.Max(Math.Abs(expected.z - actual.z), Math.Abs(expected.w - actual.w)));
+			Assert.True(off < 1e-4f, "expected " + expected + ", got " + actual);
 		}
 
 		[Fact]
@@ -109,6 +125,177 @@ namespace Tests
 				Assert.Equal(i % 2 == 1 ? 1f : 2f, part.GetCurrentAnimationTime());
 			}
 			Assert.Equal(new[] { "Open", "Close", "Open" }, order);
+		}
+
+		[Fact]
+		public void ATweenAppliesEachMarkWhileTheTimelineIsInsideItAndIdlesBetween()
+		{
+			Light light = null;
+			LightIntensityControl tween = null;
+			AnimatorControl part = LoadPart(go =>
+			{
+				light = go.AddComponent<Light>();
+				light.intensity = 8f;
+				tween = go.AddComponent<LightIntensityControl>();
+				tween.lights = new[] { light };
+				tween.marks = new List<LightMark>
+				{
+					new LightMark { startTime = 6f, endTime = 30f, startIntensity = 0f, endIntensity = 2f },
+					new LightMark { startTime = 36f, endTime = 54f, startIntensity = 4f, endIntensity = 1f },
+				};
+			}, "Open");
+			Host.Frames(3);
+			Assert.Equal(8f, light.intensity);
+
+			// As it plays: linear across the mark, by the frame the clip has reached.
+			part.Play();
+			Host.Frames(15);
+			part.Pause();
+			Host.Frames(1);
+			float frame = part.currentAnimation().time * 60f;
+			Assert.InRange(frame, 7f, 29f);
+			Assert.Equal(2f * (frame - 6f) / 24f, light.intensity, 3);
+
+			HoldAt(part, 33f);
+			Assert.Equal(0f, light.intensity);
+			HoldAt(part, 45f);
+			Assert.Equal(2.5f, light.intensity, 3);
+
+			// Only while playing: a paused timeline moves the marks but applies nothing.
+			tween.onlyWhenPlaying = true;
+			HoldAt(part, 51f);
+			Assert.Equal(2.5f, light.intensity, 3);
+			part.Unpause();
+			Host.Frames(1);
+			Assert.InRange(light.intensity, 1f, 2f);
+		}
+
+		[Fact]
+		public void ColoursBlendIntoTheListedShaderPropertiesTheMaterialHas()
+		{
+			Material cover = null;
+			AnimatorControl part = LoadPart(go =>
+			{
+				go.renderer.sharedMaterial.SetColor("_Emission", Color.black);
+				ColorControl colour = go.AddComponent<ColorControl>();
+				colour.marks = new List<ColorMark> { new ColorMark { startTime = 6f, endTime = 54f, startColor = Color.red, endColor = Color.blue, properties = new List<string> { "_Emission", "_Rim" } } };
+				GameObject child = Box("Cover", go);
+				Material from = new Material(Shader.Find("Diffuse")), to = new Material(Shader.Find("Diffuse"));
+				from.color = Color.white;
+				to.color = Color.black;
+				ColorControlM byMaterial = child.AddComponent<ColorControlM>();
+				byMaterial.marks = new List<ColorMarkM> { new ColorMarkM { startTime = 6f, endTime = 54f, startColor = from, endColor = to } };
+				byMaterial.properties.Add("_Emission");
+				cover = child.renderer.sharedMaterial;
+				cover.SetColor("_Emission", Color.red);
+			}, "Open");
+			Material main = part.renderer.material;
+
+			HoldAt(part, 30f);
+			Color half = new Color(0.5f, 0f, 0.5f, 1f);
+			Near(half, main.color);
+			Near(half, main.GetColor("_Emission"));
+			Assert.False(main.HasProperty("_Rim"));
+			Material coverNow = part.transform.Find("Cover").renderer.material;
+			Near(new Color(0.5f, 0.5f, 0.5f, 1f), coverNow.color);
+			Near(new Color(0.5f, 0.5f, 0.5f, 1f), coverNow.GetColor("_Emission"));
+
+			// Past the mark: the main colour rests on the end colour, the properties on their last blend.
+			HoldAt(part, 57f);
+			Near(Color.blue, main.color);
+			Near(half, main.GetColor("_Emission"));
+			Near(Color.black, coverNow.color);
+		}
+
+		[Fact]
+		public void TransformMarksMoveOnlyTheChosenPartsFromTheirStartPoseAndAFollowerRepeatsThemLater()
+		{
+			Transform start = null, end = null;
+			GameObject follower = null;
+			AnimatorControl part = LoadPart(go =>
+			{
+				start = new GameObject("Start").transform;
+				end = new GameObject("End").transform;
+				end.position = new Vector3(4f, 0f, 0f);
+				end.eulerAngles = new Vector3(0f, 90f, 0f);
+				end.localScale = new Vector3(3f, 3f, 3f);
+				TransformControl control = go.AddComponent<TransformControl>();
+				control.rotation = false;
+				control.marks.Add(new TransformMark { startTime = 6f, endTime = 54f, startTransform = start, endTransform = end });
+				follower = Box("Follower", go);
+				TransformControlFollower follow = follower.AddComponent<TransformControlFollower>();
+				follow.targetControl = control;
+				follow.delay = 12f;
+			}, "Open");
+			// The marks keep the points' pose at Start.
+			end.position = new Vector3(40f, 0f, 0f);
+
+			HoldAt(part, 30f);
+			Near(new Vector3(2f, 0f, 0f), part.transform.position);
+			Near(new Vector3(2f, 2f, 2f), part.transform.localScale);
+			Near(Vector3.zero, part.transform.eulerAngles);
+			// The follower's copy runs 12 frames later, rotation included.
+			Near(new Vector3(1f, 0f, 0f), follower.transform.position);
+			Assert.Equal(22.5f, follower.transform.eulerAngles.y, 3);
+		}
+
+		[Fact]
+		public void ParticlesEmitByTheirMarksAndSmokeOnlyInsideOne()
+		{
+			ParticleSystem sparks = null, smoke = null;
+			AnimatorControl part = LoadPart(go =>
+			{
+				// No emitter given nor beside it: it removes itself.
+				go.AddComponent<ParticleControl>();
+				GameObject spark = Box("Sparks", go);
+				sparks = spark.AddComponent<ParticleSystem>();
+				spark.AddComponent<ParticleControl>().marks = new List<ParticleMark>
+				{
+					new ParticleMark { startTime = 6f, endTime = 30f, emitParticle = false },
+					new ParticleMark { startTime = 36f, endTime = 54f, emitParticle = true },
+				};
+				GameObject puff = Box("Smoke", go);
+				smoke = puff.AddComponent<ParticleSystem>();
+				puff.AddComponent<SmokeControl>().marks = new List<SmokeMark> { new SmokeMark { startTime = 36f, endTime = 54f } };
+			}, "Open");
+			Assert.Null(part.GetComponent<ParticleControl>());
+			Assert.True(sparks.enableEmission);
+			Assert.False(smoke.enableEmission);
+
+			HoldAt(part, 20f);
+			Assert.False(sparks.enableEmission);
+			Assert.False(smoke.enableEmission);
+			HoldAt(part, 45f);
+			Assert.True(sparks.enableEmission && smoke.enableEmission);
+			HoldAt(part, 20f);
+			Assert.False(sparks.enableEmission || smoke.enableEmission);
+		}
+
+		[Fact]
+		public void ActiveObjectsAreSwitchedWhenTheMarkChangesAndLeftAloneWithinIt()
+		{
+			GameObject child = null;
+			AnimatorControl part = LoadPart(go =>
+			{
+				child = new GameObject("Child");
+				ActiveObjectsControl control = go.AddComponent<ActiveObjectsControl>();
+				control.childrenToControl = new[] { child };
+				control.marks = new List<ActiveControlMark>
+				{
+					new ActiveControlMark { startTime = 6f, endTime = 30f, goActive = false },
+					new ActiveControlMark { startTime = 36f, endTime = 54f, goActive = true },
+				};
+			}, "Open");
+			HoldAt(part, 20f);
+			Assert.False(child.activeSelf);
+			HoldAt(part, 45f);
+			Assert.True(child.activeSelf);
+			child.SetActive(false);
+			HoldAt(part, 50f);
+			Assert.False(child.activeSelf);
+			HoldAt(part, 20f);
+			HoldAt(part, 40f);
+			Assert.True(child.activeSelf);
 		}
 	}
 }
