@@ -1,7 +1,7 @@
 // An object's animation and what is tied to its timeline: the animation bar on the circulatory
 // lesson's heart (play/pause, scrub, speed, back), the parts of an AnimatorControl and their end
-// event, and the Tweens that apply marks as the clip plays. All but the bar run in a short scene
-// holding one animated placeholder part.
+// event, the Tweens that apply marks as the clip plays, and AnimationJumper on an Accumulator's gears.
+// All but the bar run in a short scene holding one animated placeholder part.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -296,6 +296,59 @@ namespace Tests
 			HoldAt(part, 20f);
 			HoldAt(part, 40f);
 			Assert.True(child.activeSelf);
+		}
+
+		[Fact]
+		public void AnimationJumperPlaysTheStateOfEachGearTheAccumulatorReaches()
+		{
+			Accumulator gears = null;
+			AnimatorControl part = LoadPart(go =>
+			{
+				gears = go.AddComponent<Accumulator>();
+				gears.threshold = 1f;
+				AnimationJumper jumper = go.AddComponent<AnimationJumper>();
+				jumper.states = new List<AnimationJumper.StateHolder>
+				{
+					new AnimationJumper.StateHolder { animationName = "Still", minLevel = 0, maxLevel = 0, nextAnimation = 1, previousAnimation = 0 },
+					new AnimationJumper.StateHolder { animationName = "Slow", minLevel = 1, maxLevel = 1, nextAnimation = 2, previousAnimation = 0 },
+					new AnimationJumper.StateHolder { animationName = "Fast", minLevel = 2, maxLevel = 9, nextAnimation = 2, previousAnimation = 1 },
+				};
+			}, "Still", "Slow", "Fast");
+			List<string> played = new List<string> { part.GetAnimationPlaying() };
+			foreach (float speed in new[] { 10f, -10f })
+				for (int i = 0; i < 25; i++)
+				{
+					gears.AddSpeed(speed);
+					Host.Frames(1);
+					if (part.GetAnimationPlaying() != played[played.Count - 1]) played.Add(part.GetAnimationPlaying());
+				}
+			Assert.Equal(new[] { "Still", "Slow", "Fast", "Slow", "Still" }, played);
+		}
+
+		[Fact]
+		public void TheTimeDebuggerShowsTheFrameOfAClipThatPlaysAtRandomSpeeds()
+		{
+			GUIText text = null;
+			AnimatorControl part = LoadPart(go =>
+			{
+				go.animation.wrapMode = WrapMode.Loop;
+				RandomAnimationSpeed random = go.AddComponent<RandomAnimationSpeed>();
+				random.animationName = "Open";
+				GameObject debug = new GameObject("TimeDebugger");
+				text = debug.AddComponent<GUIText>();
+				TimeDebugger debugger = debug.AddComponent<TimeDebugger>();
+				debugger.text = text;
+				debugger.animControl.Add(null);
+				debugger.animControl.Add(go.GetComponent<AnimatorControl>());
+			}, "Open");
+			part.Play();
+			Host.Frames(300);
+			float speed = part.animation["Open"].speed;
+			Assert.InRange(speed, 0.5f, 1.5f);
+			Assert.NotEqual(1f, speed);
+			part.Pause();
+			Host.Frames(1);
+			Assert.Equal("Part->" + (int)part.GetCurrentAnimationFrame() + "\n", text.text);
 		}
 	}
 }
