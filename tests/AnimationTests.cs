@@ -1,6 +1,7 @@
 // An object's animation and what is tied to its timeline: the animation bar on the circulatory
 // lesson's heart (play/pause, scrub, speed, back), the parts of an AnimatorControl and their end
-// event, the Tweens that apply marks as the clip plays, and AnimationJumper on an Accumulator's gears.
+// event, the Tweens that apply marks as the clip plays, AnimationJumper on an Accumulator's gears,
+// TimeDebugger and RandomAnimationSpeed.
 // All but the bar run in a short scene holding one animated placeholder part.
 using System;
 using System.Collections.Generic;
