@@ -47,6 +47,7 @@ namespace Player
 			main.AddComponent<CameraHover>();
 
 			BuildInterface();
+			BuildCameraControls(main);
 			return new GameObject("SceneObjects").transform;
 		}
 
