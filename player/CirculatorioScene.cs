@@ -1,6 +1,7 @@
 // The circulatory system lesson: the lesson rig, the lesson's selectables under SceneObjects (blank
 // boxes: the whole system, the lungs, and the heart with its chambers and valves, beating on a
-// looping clip), and its UniqueLessonManager with a StepSetup for each step of its header.
+// looping clip, its wall see-through on the steps inside it), and its UniqueLessonManager with a
+// StepSetup for each step of its header.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -29,6 +30,24 @@ namespace Player
 			heart.animatorControl = heart.gameObject.AddComponent<AnimatorControl>();
 			heart.showAnimationBar = true;
 
+			// The heart is looked at from nearer; its wall turns see-through on the steps inside it,
+			// and the small valves are picked by a hitbox in front of the wall.
+			heart.idealObservationDistance = 0.8f;
+			heart.minObservationDistance = 0.4f;
+			heart.maxObservationDistance = 2f;
+			MeshRenderer wall = heart.gameObject.AddComponent<MeshRenderer>();
+			wall.sharedMaterial = new Material(Shader.Find("Diffuse"));
+			Material seeThrough = new Material(Shader.Find("Transparent/Diffuse"));
+			seeThrough.color = new Color(1f, 1f, 1f, 0.3f);
+			AlphableObject alphable = new AlphableObject { alphaMaterial = seeThrough, solidMaterial = wall.sharedMaterial, objectsToSwitchMaterials = new Renderer[] { wall } };
+			heart.transparencySetup = new TransparencySetup { alphableObjects = new AlphableObject[] { alphable } };
+			heart.canAlpha = true;
+			GameObject hitbox = new GameObject("ValvasHitbox");
+			hitbox.transform.parent = heart.transform;
+			hitbox.transform.position = heart.transform.position + new Vector3(0f, 0.07f, 0.11f);
+			hitbox.AddComponent<BoxCollider>().size = new Vector3(0.08f, 0.05f, 0.02f);
+			valves.hitboxes.Add(hitbox);
+
 			CirculatorioUniqueManager lesson = new GameObject("UniqueLessonManager").AddComponent<CirculatorioUniqueManager>();
 			lesson.hearth = heart;
 			lesson.lungs = lungs;
@@ -39,12 +58,15 @@ namespace Player
 			lesson.stepsSetup.Add(pulmonary);
 			StepSetup heartStep = Step("Coracao", heart, new GameObject[] { heart.gameObject });
 			heartStep.specificBottomHtmlControls = LessonRig.Pages("htmls/controls/Coracao_EN");
+			heartStep.transparent.Add(new PropertySwitcherSetup { selectable = heart, turnOn = false });
 			lesson.stepsSetup.Add(heartStep);
 			StepSetup chambersStep = Step("CavidadesCardiacas", heart, new GameObject[] { heart.gameObject });
 			chambersStep.highlights.Add(new HighlightColorSetup { selectable = chambers, color = Color.red });
+			chambersStep.transparent.Add(new PropertySwitcherSetup { selectable = heart, turnOn = true });
 			lesson.stepsSetup.Add(chambersStep);
 			StepSetup valvesStep = Step("Valvulas", heart, new GameObject[] { heart.gameObject });
 			valvesStep.highlights.Add(new HighlightColorSetup { selectable = valves, color = Color.green });
+			valvesStep.transparent.Add(new PropertySwitcherSetup { selectable = heart, turnOn = true });
 			lesson.stepsSetup.Add(valvesStep);
 		}
 
