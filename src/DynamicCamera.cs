@@ -28,7 +28,8 @@ public class DynamicCamera : MonoBehaviour {
             modeManager.MomentarilyIgnoreCameraInput();
             if (!cameraPos.isPlaying && !cameraTarget.isPlaying){
                 playing = false;
-                if(!reverse)
+                // Play has already flipped reverse, so it is true after a forward run.
+                if(reverse)
                     selectManager.Select(end);
                 else
                     selectManager.Select(start);
