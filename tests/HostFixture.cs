@@ -21,11 +21,14 @@ namespace Tests
 			EngineHost.LogWriter = null;
 		}
 
-		/// <summary>Loads a scene that this test builds, as the player loads a registered one.</summary>
-		protected void LoadTestScene(Action build)
+		/// <summary>
+		/// Loads a scene that this test builds, as the player loads a registered one; a lesson's takes
+		/// the lesson's name, by which its pages are found.
+		/// </summary>
+		protected void LoadTestScene(Action build, string name = "TestScene")
 		{
-			EngineHost.RegisterScene(99, "TestScene", build);
-			Host.Load("TestScene");
+			EngineHost.RegisterScene(99, name, build);
+			Host.Load(name);
 		}
 
 		/// <summary>Set by a test whose scripts throw as the code is written (Unity logs and goes on).</summary>
