@@ -138,6 +138,10 @@ namespace UnityEngine
 		}
 		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
 		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+
+		/// <summary>The vertices set, read back as newer engines do (the host reads the line through these).</summary>
+		public int positionCount { get { return positions.Length; } }
+		public Vector3 GetPosition(int index) { return positions[index]; }
 	}
 
 	public sealed class Shader : Object
@@ -248,6 +252,11 @@ namespace UnityEngine
 		public Vector4 GetVector(string propertyName) { return GetColor(propertyName); }
 
 		public void SetMatrix(string propertyName, Matrix4x4 value) { matrices[propertyName] = value; }
+		public Matrix4x4 GetMatrix(string propertyName)
+		{
+			Matrix4x4 m;
+			return matrices.TryGetValue(propertyName, out m) ? m : Matrix4x4.identity;
+		}
 
 		public void SetTexture(string propertyName, Texture value) { textures[propertyName] = value; }
 		public Texture GetTexture(string propertyName)
