@@ -153,9 +153,7 @@ public class AngleArcDrawing : MonoBehaviour {
                 {
                     Vector3 v1 = (triangle.A + (triangle.B - triangle.A).normalized * radius);
                     Vector3 v2 = (triangle.A + (triangle.C - triangle.A).normalized * radius);
-                    // This scales the sum of two absolute positions, so the label lands near the
-                    // corner only when A is near the origin.
-                    textAnchor.transform.position = (v1 + v2) * 1.3f;
+                    textAnchor.transform.position = triangle.A + (v1 + v2 - 2 * triangle.A) * 1.3f;
                 }
             }
             else
@@ -168,12 +166,12 @@ public class AngleArcDrawing : MonoBehaviour {
                 lineDraw.SetPosition(0, triangle.A);
                 lineDraw.SetPosition(1, v1);
                 // Marks the square's outer corner.
-                lineDraw.SetPosition(2, v1 + v2);
+                lineDraw.SetPosition(2, v1 + v2 - triangle.A);
                 lineDraw.SetPosition(3, v2);
                 lineDraw.SetPosition(4, triangle.A);
                 if (textAnchor != null)
                 {
-                    textAnchor.transform.position = (v1 + v2) * 1.3f;
+                    textAnchor.transform.position = triangle.A + (v1 + v2 - 2 * triangle.A) * 1.3f;
                 }
             }
         }
