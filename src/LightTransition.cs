@@ -30,6 +30,10 @@ public class LightTransition : MonoBehaviour {
 
 	protected void BaseSetup(){
 
+		lights = target.GetComponentsInChildren<Light>();
+		originalValues = new float[lights.Length];
+		oldValues = new float[lights.Length];
+		newValues = new float[lights.Length];
 		if(lights.Length > 0){
 			for(int i = 0; i < lights.Length; i++){
 				originalValues[i] = lights[i].intensity;
