@@ -7,7 +7,7 @@ namespace Tests
 {
 	public class RiggingTests : HostTest
 	{
-		static void Near(Vector3 expected, Vector3 actual)
+		internal static void Near(Vector3 expected, Vector3 actual)
 		{
 			Assert.True((expected - actual).magnitude < 1e-3f, "expected " + expected.ToString("F3") + " but was " + actual.ToString("F3"));
 		}
