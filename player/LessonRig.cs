@@ -102,6 +102,13 @@ namespace Player
 			blocker.AddComponent<UIAnchor>();
 			blocker.SetActive(false);
 
+			// The panel behind full-screen pages (the file dialogs, saving and loading), off until one
+			// opens; a drag on it scrolls the file list.
+			GameObject fullScreenPanel = Sprite("FullScreenHtmlPanel", UIWidget.Pivot.Center, 512f, 384f, 1024f, 768f);
+			fullScreenPanel.AddComponent<ButtonCallFileBrowserManager>();
+			fullScreenPanel.AddComponent<BoxCollider>();
+			fullScreenPanel.SetActive(false);
+
 			// The strip of the selected object's controls, above the bottom bar.
 			GameObject controls = Node("ObjectHtmlPanel", uiRoot);
 			controls.SetActive(false);
