@@ -66,6 +66,8 @@ namespace UnityEngine
 		public static string PersistentDataPath = Path.Combine(Path.GetTempPath(), "player-data");
 		/// <summary>Where a web build would run from; empty for a desktop build.</summary>
 		public static string AbsoluteURL = string.Empty;
+		/// <summary>The player's command line, the program first: by default this process's.</summary>
+		public static string[] CommandLine = Environment.GetCommandLineArgs();
 		public static readonly List<string> OpenedUrls = new List<string>();
 		/// <summary>Everything logged, for the host and the tests.</summary>
 		public static readonly List<string> LogLines = new List<string>();

@@ -127,7 +127,8 @@ namespace UnityEngine
 				if (Input.GetMouseButtonUp(b)) events.Add(new Event { type = EventType.MouseUp, button = b, screenMouse = mouse });
 			foreach (KeyCode k in Enum.GetValues(typeof(KeyCode)))
 			{
-				if (k == KeyCode.None || k >= KeyCode.Mouse0 || !Input.GetKeyDown(k)) continue;
+				// Backspace comes with the typed text below, as its '\b'.
+				if (k == KeyCode.None || k == KeyCode.Backspace || k >= KeyCode.Mouse0 || !Input.GetKeyDown(k)) continue;
 				char c = k == KeyCode.Return || k == KeyCode.KeypadEnter ? '\n' : k == KeyCode.Tab ? '\t' : '\0';
 				events.Add(new Event { type = EventType.KeyDown, keyCode = k, character = c, screenMouse = mouse });
 			}

@@ -98,7 +98,13 @@ namespace UnityEngine
 
 		internal static void Queue(Action a) { queued.Add(a); }
 		internal static void SetMouse(Vector3 p) { mouse = p; }
-		internal static void Press(KeyCode k) { if (held.Add(k)) down.Add(k); }
+		/// <summary>Backspace also puts '\b' in the typed text, as the engine does.</summary>
+		internal static void Press(KeyCode k)
+		{
+			if (!held.Add(k)) return;
+			down.Add(k);
+			if (k == KeyCode.Backspace) typed += "\b";
+		}
 		internal static void Release(KeyCode k) { if (held.Remove(k)) up.Add(k); }
 		internal static void AddScroll(float d) { scroll += d; }
 		internal static void AddText(string s) { typed += s; }
