@@ -14,7 +14,7 @@ public static class XApplication
 	{
 		get
 		{
-			foreach (string arg in Environment.GetCommandLineArgs())
+			foreach (string arg in XEnvironment.commandLineArguments)
 				if (arg == "-batchmode" || arg == "-nographics") return true;
 			return false;
 		}

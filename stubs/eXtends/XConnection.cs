@@ -1,9 +1,10 @@
-// Replacement of the utility library (eXtends): the internet check and file downloads. Nothing here
+// Replacement of the utility library (eXtends): the connection check and file downloads. Nothing here
 // opens a socket itself: downloads go through UnityEngine.WWW, whose hosts map sends the project's
 // named hosts to this machine and refuses every other host.
 using System;
 using System.Collections;
 using System.IO;
+using System.Net.NetworkInformation;
 using UnityEngine;
 
 public static class XConnection
@@ -11,10 +12,11 @@ public static class XConnection
 	public enum Mode { Default }
 
 	/// <summary>
-	/// Always false: this machine reaches no outside address, and every address a check could try is
-	/// refused, so the answer is "no connection" (the installer then shows its connection dialog).
+	/// Whether the system has a network connection up (an interface other than loopback), as the
+	/// system's own connected state tells it; no request is made. Where none is up, the installer
+	/// shows its connection dialog. Downloads still reach only the hosts map.
 	/// </summary>
-	public static bool hasConnection { get { return false; } }
+	public static bool hasConnection { get { return NetworkInterface.GetIsNetworkAvailable(); } }
 
 	/// <summary>Downloads the address through WWW on the XCoroutine runner, and reports once it ends.</summary>
 	public class Download

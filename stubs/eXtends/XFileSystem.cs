@@ -32,8 +32,8 @@ public static class XPath
 	public static string GetFileName(string path) { return Path.GetFileName(Native(path)); }
 	/// <summary>The folder part of the path.</summary>
 	public static string GetDirectory(string path) { return Path.GetDirectoryName(Native(path)); }
-	/// <summary>The root with its separator ("C:\" on Windows, "/" here).</summary>
-	public static string GetRoot(string path) { return Path.GetPathRoot(Native(path)); }
+	/// <summary>The root with its separator, in the callers' form: "C:\" on Windows, "\" here.</summary>
+	public static string GetRoot(string path) { return Path.GetPathRoot(Native(path)).Replace(Path.DirectorySeparatorChar, '\\'); }
 	public static string Combine(string first, string second) { return Path.Combine(Native(first), Native(second)); }
 
 	internal static string Native(string path)
