@@ -23,6 +23,7 @@ namespace Player
 			EngineHost.SetScreenSize(1024, 768);
 			EngineHost.Hosts.Clear();
 			EngineHost.LoadHosts(Path.Combine(AppContext.BaseDirectory, "hosts.txt"));
+			LoadPrograms(Path.Combine(AppContext.BaseDirectory, "programs.txt"));
 			// The project's layers, as its tag manager names them.
 			EngineHost.SetLayerName(8, "2D GUI");
 			EngineHost.SetLayerName(9, "Details");
@@ -32,6 +33,27 @@ namespace Player
 
 		/// <summary>The app's start: scene 0.</summary>
 		public void Start() { if (EngineHost.HasScene(0)) EngineHost.LoadScene(0); }
+
+		/// <summary>The installer's start: its first scene.</summary>
+		public void StartInstaller() { EngineHost.LoadScene(InstallerScene.ServiceName); }
+
+		/// <summary>
+		/// Reads lines "Name.exe=arguments" into XProcess.Programs: each Windows program runs as this
+		/// player (dotnet and its assembly) with those arguments. Blank lines and # comments are skipped.
+		/// </summary>
+		static void LoadPrograms(string file)
+		{
+			XProcess.Programs.Clear();
+			foreach (string raw in File.ReadAllLines(file))
+			{
+				string line = raw.Trim();
+				int eq = line.IndexOf('=');
+				if (line.Length == 0 || line.StartsWith("#") || eq <= 0) continue;
+				List<string> command = new List<string> { "dotnet", typeof(PlayerHost).Assembly.Location };
+				command.AddRange(line.Substring(eq + 1).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+				XProcess.Programs[line.Substring(0, eq).Trim()] = command.ToArray();
+			}
+		}
 
 		public void Load(string scene) { EngineHost.LoadScene(scene); }
 		public void Load(int scene) { EngineHost.LoadScene(scene); }

@@ -12,6 +12,9 @@ namespace Player
 			EngineHost.RegisterScene(0, ActivationScene.Name, ActivationScene.Build);
 			EngineHost.RegisterScene(1, MenuScene.Name, MenuScene.Build);
 			EngineHost.RegisterScene(2, CirculatorioScene.Name, CirculatorioScene.Build);
+			// The installer is a build of its own; its scenes stand apart from the app's indices.
+			EngineHost.RegisterScene(100, InstallerScene.ServiceName, InstallerScene.BuildService);
+			EngineHost.RegisterScene(101, InstallerScene.RuntimeName, InstallerScene.BuildRuntime);
 		}
 	}
 }
