@@ -4,6 +4,7 @@
 // messages. As the service it starts the runtime (the player, through programs.txt) and waits for
 // it: the success code ends it quietly; without it the crash report goes to the analytics stand-in.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -105,9 +106,15 @@ namespace Tests
 		}
 
 		[Fact]
-		public void WithoutTheTermsAcceptedTheInstallIsRefusedWithItsMessage()
+		public void WithoutAConnectionOrTheTermsAcceptedTheInstallIsRefusedWithItsMessage()
 		{
 			Runtime();
+			Dictionary<string, string> hosts = new Dictionary<string, string>(EngineHost.Hosts);
+			EngineHost.Hosts.Clear();
+			Host.Click("InstallButton");
+			Assert.True(Shows("There is no internet connection. Check it and try again."));
+			Host.Click("OK");
+			foreach (KeyValuePair<string, string> h in hosts) EngineHost.Hosts[h.Key] = h.Value;
 			Host.Click("InstallButton");
 			Assert.True(Shows("Read and accept the terms of use before you install."));
 			Assert.False(GameObject.Find("ModeRunning"));

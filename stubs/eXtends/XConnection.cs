@@ -4,7 +4,6 @@
 using System;
 using System.Collections;
 using System.IO;
-using System.Net.NetworkInformation;
 using UnityEngine;
 
 public static class XConnection
@@ -12,11 +11,11 @@ public static class XConnection
 	public enum Mode { Default }
 
 	/// <summary>
-	/// Whether the system has a network connection up (an interface other than loopback), as the
-	/// system's own connected state tells it; no request is made. Where none is up, the installer
-	/// shows its connection dialog. Downloads still reach only the hosts map.
+	/// Whether a connection is there: the network this program reaches is the hosts map, so there is
+	/// one while the map names a host, and none when it is empty (the installer then shows its
+	/// connection dialog). No request is made.
 	/// </summary>
-	public static bool hasConnection { get { return NetworkInterface.GetIsNetworkAvailable(); } }
+	public static bool hasConnection { get { return EngineHost.Hosts.Count > 0; } }
 
 	/// <summary>Downloads the address through WWW on the XCoroutine runner, and reports once it ends.</summary>
 	public class Download
