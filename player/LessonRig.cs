@@ -123,6 +123,7 @@ namespace Player
 			Sprite("VelocitySlider", UIWidget.Pivot.Left, 312f, 140f, 200f, 20f, bar.transform).AddComponent<UISlider>();
 
 			BuildAnnotationWidgets(uiCamera);
+			BuildPanels(uiCamera);
 		}
 
 		static void BuildAnnotationWidgets(Camera uiCamera)

@@ -37,6 +37,8 @@ public class ModeManager : MonoBehaviour{
 	//The frame of the last request to ignore the camera input; -1 for none.
 	private int ignoreInputFrame = -1;
 
+	private bool wantsController = false;
+
 	public Mode GetMode(){
 		return mode;
 	}
@@ -89,5 +91,16 @@ public class ModeManager : MonoBehaviour{
 
 	public bool IgnoreCameraMoveInput(){
 		return ignoreInputFrame >= 0 && Time.frameCount - ignoreInputFrame <= 1;
+	}
+
+	/**
+	 * @brief Whether the user asked for the on-screen controller, which the right menu turns on and off.
+	 */
+	public bool UserWantsController(){
+		return wantsController;
+	}
+
+	public void ToggleController(){
+		wantsController = !wantsController;
 	}
 }

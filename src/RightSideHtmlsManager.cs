@@ -5,18 +5,26 @@ using PowerUI;
  * @class RightSideHtmlsManager
  *
  * @brief Shows, in the right side panel, either the controls of the current step or the app's
- * menu. Every div with an action runs it in the lesson (UniqueLessonManager.ExecuteUniqueAction)
- * when pressed and released on it.
+ * menu. A div with an action runs it when pressed and released on it: in the controls, in the
+ * lesson (UniqueLessonManager.ExecuteUniqueAction); in the menu, as one of the menu's entries.
  */
 public class RightSideHtmlsManager : MonoBehaviour{
 
 	//The menu page, by language.
 	public TextAsset[] menuHtmls = new TextAsset[0];
+	//The dialogs the menu opens, by language, and the skin and fonts of the registration's text fields.
+	public TextAsset[] registrationHtmls = new TextAsset[0];
+	public TextAsset[] goProHtmls = new TextAsset[0];
+	public GUISkin dialogSkin;
+	public Font[] dialogFonts = new Font[0];
+	//The panel of the camera sensitivity sliders, which the menu slides in.
+	public UISidePanel sensitivityPanel;
 
 	private WorldUI rightUI;
 	private UIPlaceHTMLRendererArea renderArea;
 	private TextAsset specificHtml;
 	private bool showingControls;
+	private bool showingMenu;
 	private Element clickDown;
 
 	//A small offset to make the content visible in front of the panel
@@ -31,6 +39,9 @@ public class RightSideHtmlsManager : MonoBehaviour{
 		rightUI.Layer = LayerMask.NameToLayer("2D GUI");
 		rightUI.SetOrigin(1f, 1f);
 		rightUI.transform.parent = transform;
+
+		GetComponent<RightSideFullScreenHelper>().Initialize(dialogSkin, dialogFonts);
+		sensitivityPanel.SetHiding(true);
 	}
 
 	void LateUpdate(){
@@ -56,11 +67,14 @@ public class RightSideHtmlsManager : MonoBehaviour{
 	public void SetContentAsSpecific(){
 		ShowPage(specificHtml);
 		showingControls = specificHtml != null;
+		showingMenu = false;
 	}
 
 	public void SetContentAsMenu(){
 		ShowPage(menuHtmls.Length > GlobalSettings.languageIndex ? menuHtmls[GlobalSettings.languageIndex] : null);
 		showingControls = false;
+		showingMenu = true;
+		ShowControllerChoice();
 	}
 
 	public bool IsShowingControls(){
@@ -84,6 +98,36 @@ public class RightSideHtmlsManager : MonoBehaviour{
 
 	public void OnClickUp(UIEvent myEvent){
 		if(clickDown == null || clickDown != myEvent.target) return;
-		UniqueLessonManager.Instance.ExecuteUniqueAction(myEvent.target["action"]);
+		if(showingMenu){
+			MenuAction(myEvent.target["action"]);
+		}else{
+			UniqueLessonManager.Instance.ExecuteUniqueAction(myEvent.target["action"]);
+		}
+	}
+
+	/**
+	 * @brief The menu's entries: the registration form and the Go Pro dialog (full-screen pages
+	 * that stay until answered, set up by the RightSideFullScreenHelper beside this), the panel of
+	 * the camera sensitivity sliders, and the on-screen controller.
+	 */
+	private void MenuAction(string action){
+		if(action == "Register"){
+			GetComponent<MessageHtmlHelper>().ShowFullScreenHtmlMessage(registrationHtmls[GlobalSettings.languageIndex], Mathf.Infinity, gameObject, "SetupRegistrationHtml");
+		}else if(action == "GoPro"){
+			GetComponent<MessageHtmlHelper>().ShowFullScreenHtmlMessage(goProHtmls[GlobalSettings.languageIndex], Mathf.Infinity, gameObject, "SetupGoProHtml");
+		}else if(action == "Sensitivity"){
+			sensitivityPanel.SetHiding(false);
+		}else if(action == "Controller"){
+			ModeManager.Instance.ToggleController();
+			ShowControllerChoice();
+		}
+	}
+
+	//The controller's entry is checked while the controller is wanted.
+	private void ShowControllerChoice(){
+		Element check = rightUI.document.getElementById("ControllerCheck");
+		if(check != null){
+			check.style.backgroundImage = ModeManager.Instance.UserWantsController() ? "/ExtraHtml/images/FormCheck.png" : "/ExtraHtml/images/FormCheckOff.png";
+		}
 	}
 }
