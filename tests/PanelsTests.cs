@@ -1,10 +1,11 @@
 // The side panels and what the right-hand menu opens, in the circulatory lesson (loaded directly, as
 // it stands behind the licence check): messages, the full-screen-only buttons, the panels' buttons
 // and handles, the step controls' actions, the menu's entries, the registration form and the Go Pro
-// dialog.
+// dialog; and the uGUI helpers of a scrolling list of settings, in a short scene of their own.
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -104,10 +105,10 @@ namespace Tests
 
 			// The font buttons step the content's text.
 			Host.Click("SideFontUpSize");
-			Assert.Contains("font-size:18px", AllHtml());
+			Assert.Equal("18px", FontSizeOf("The heart pumps the blood"));
 			Host.Click("SideFontDownSize");
 			Host.Click("SideFontDownSize");
-			Assert.Contains("font-size:14px", AllHtml());
+			Assert.Equal("14px", FontSizeOf("The heart pumps the blood"));
 
 			// The menu button hides and shows the right panel; the handles drag the panels' edges,
 			// and the buttons beside each panel follow it.
@@ -124,6 +125,14 @@ namespace Tests
 			Assert.Equal(0.35f, right.GetHtmlShowingPercentage(), 2);
 			Assert.Equal(0.37f, GameObject.Find("SideFontUpSize").GetComponent<UIAnchor>().relativeOffset.x, 2);
 			Assert.Equal(-0.37f, GameObject.Find("MenuConfigBtn").GetComponent<UIAnchor>().relativeOffset.x, 2);
+		}
+
+		string FontSizeOf(string text)
+		{
+			foreach (PowerUI.Document doc in PowerUI.HtmlHost.Documents)
+				foreach (PowerUI.Element e in doc.getElementsByClassName("contentText"))
+					if (e.textContent.Contains(text)) return e.style.fontSize;
+			return null;
 		}
 
 		string AllHtml()
@@ -261,6 +270,74 @@ namespace Tests
 			Assert.Equal(0, Application.loadedLevel);
 			Assert.NotNull(GameObject.Find("RequestInAppKey"));
 			Assert.Contains("Type the product key", Shown);
+		}
+
+		static GameObject UIObject(string name, Transform parent, float width, float height)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.parent = parent;
+			go.AddComponent<RectTransform>().sizeDelta = new Vector2(width, height);
+			return go;
+		}
+
+		[Fact]
+		public void AUGuiSettingsListSizesItsContentHidesAnUnusedScrollbarStartsAtTheTopAndResetsItsControls()
+		{
+			ScrollRect scroll = null;
+			ScrollSizeAdjuster adjuster = null;
+			CanvasGroup scrollbar = null;
+			Text label = null;
+			Slider slider = null;
+			Toggle toggle = null;
+			LoadTestScene(() =>
+			{
+				GameObject view = UIObject("SettingsView", null, 200f, 300f);
+				scroll = view.AddComponent<ScrollRect>();
+				view.AddComponent<ForceScrollToInitialPosition>().initialPosition = new Vector2(0f, 1f);
+				GameObject content = UIObject("Content", view.transform, 200f, 0f);
+				content.AddComponent<VerticalLayoutGroup>();
+				GameObject row = UIObject("Label", content.transform, 200f, 40f);
+				label = row.AddComponent<Text>();
+				row.AddComponent<TextXMLToken>().token = "MENU_BTN";
+				slider = UIObject("Slider", content.transform, 200f, 40f).AddComponent<Slider>();
+				slider.value = 0.3f;
+				slider.gameObject.AddComponent<SliderReset>();
+				toggle = UIObject("Toggle", content.transform, 200f, 40f).AddComponent<Toggle>();
+				toggle.isOn = false;
+				toggle.gameObject.AddComponent<ToggleReset>();
+				adjuster = content.AddComponent<ScrollSizeAdjuster>();
+				adjuster.baseForSizeOfChildren = (RectTransform)row.transform;
+				adjuster.numberOfActiveChildren = 3;
+				scrollbar = UIObject("Scrollbar", view.transform, 10f, 300f).AddComponent<CanvasGroup>();
+				HideUnusedScrollbar hide = view.AddComponent<HideUnusedScrollbar>();
+				hide.contentHolder = (RectTransform)view.transform;
+				hide.scrollableContent = (RectTransform)content.transform;
+				hide.sliderGroup = scrollbar;
+			});
+			Host.Frames(2);
+			Assert.Equal("MENU", label.text);
+			Assert.Equal(3 * 44f, ((RectTransform)adjuster.transform).rect.height, 3);
+			Assert.False(scrollbar.interactable || scrollbar.alpha > 0f);
+			adjuster.numberOfActiveChildren = 12;
+			Host.Frames(2);
+			Assert.True(scrollbar.interactable && scrollbar.alpha == 1f);
+
+			// The list is held at the top for its first frames, then scrolls freely.
+			scroll.verticalNormalizedPosition = 0f;
+			Host.Frames(1);
+			Assert.Equal(1f, scroll.verticalNormalizedPosition);
+			Host.Frames(10);
+			scroll.verticalNormalizedPosition = 0f;
+			Host.Frames(1);
+			Assert.Equal(0f, scroll.verticalNormalizedPosition);
+
+			// Shown again, the controls are back at their first values.
+			slider.value = 0.9f;
+			toggle.isOn = true;
+			scroll.gameObject.SetActive(false);
+			scroll.gameObject.SetActive(true);
+			Assert.Equal(0.3f, slider.value);
+			Assert.False(toggle.isOn);
 		}
 	}
 }
