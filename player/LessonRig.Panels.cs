@@ -67,15 +67,15 @@ namespace Player
 			UISidePanel side = panel.AddComponent<UISidePanel>();
 			side.relativePos = new Vector2(-0.01f, 0f);
 			side.secondaryPos = new Vector2(0.25f, 0f);
-			Slider("RotationSensitivity", menu.transform, panel, 0.1f, 1f, uiCamera);
-			Slider("ZoomSensitivity", menu.transform, panel, -0.1f, 0.5f, uiCamera);
+			Slider("RotationSensitivity", menu.transform, panel, 0.3f, 1f, uiCamera);
+			Slider("ZoomSensitivity", menu.transform, panel, -0.3f, 0.5f, uiCamera);
 			return side;
 		}
 
 		/// <summary>An NGUI slider laid out by UISliderController, sending its value to the main camera's Set(name).</summary>
 		static void Slider(string name, Transform menu, GameObject panel, float y, float value, Camera uiCamera)
 		{
-			GameObject go = Clickable(Anchored(Node(name, menu), UIAnchor.Side.Left, 0.1f, y, uiCamera));
+			GameObject go = Clickable(Anchored(Node(name, menu), UIAnchor.Side.Left, 0f, 0f, uiCamera));
 			go.GetComponent<UIAnchor>().container = panel;
 			UISlider slider = go.AddComponent<UISlider>();
 			foreach (string part in new string[] { "CosmeticBackground", "Background", "Foreground", "Thumb" })
@@ -87,7 +87,7 @@ namespace Player
 			slider.functionName = "Set" + name;
 			UISliderController controller = go.AddComponent<UISliderController>();
 			controller.relativeSize = new Vector2(0.15f, 0.02f);
-			controller.relativePos = new Vector2(0.1f, 0f);
+			controller.relativePos = new Vector2(0.1f, y);
 		}
 
 		static void DragHandle(string name, bool right, Camera uiCamera)

@@ -125,6 +125,8 @@ namespace Tests
 			Assert.Equal(0.35f, right.GetHtmlShowingPercentage(), 2);
 			Assert.Equal(0.37f, GameObject.Find("SideFontUpSize").GetComponent<UIAnchor>().relativeOffset.x, 2);
 			Assert.Equal(-0.37f, GameObject.Find("MenuConfigBtn").GetComponent<UIAnchor>().relativeOffset.x, 2);
+			Host.Click("MenuQuitApp");
+			Assert.True(Host.Quitting);
 		}
 
 		string FontSizeOf(string text)
