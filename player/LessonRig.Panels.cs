@@ -31,17 +31,17 @@ namespace Player
 			ButtonLabel(menu.transform, 880f, "MENU_BTN", uiCamera);
 
 			// The font buttons stand right of the left panel, the menu and quit buttons left of the right one.
-			Anchored(HtmlButton("SideFontUpSize"), UIAnchor.Side.TopLeft, 0.02f, -0.2f, uiCamera).AddComponent<AttachAnchorToTarget>();
-			Anchored(HtmlButton("SideFontDownSize"), UIAnchor.Side.TopLeft, 0.02f, -0.26f, uiCamera).AddComponent<AttachAnchorToTarget>();
-			Anchored(HtmlButton("MenuConfigBtn"), UIAnchor.Side.TopRight, -0.02f, -0.2f, uiCamera).AddComponent<AnchorElementSidePanel>();
-			Anchored(HtmlButton("MenuSpecificControlBtn"), UIAnchor.Side.TopRight, -0.02f, -0.26f, uiCamera).AddComponent<AnchorElementSidePanel>();
-			Anchored(HtmlButton("MenuQuitApp"), UIAnchor.Side.TopRight, -0.02f, -0.32f, uiCamera).AddComponent<AnchorElementSidePanel>();
-			UIHtmlGenericLabel quitLabel = Anchored(Node("MenuQuitAppLabel", uiRoot), UIAnchor.Side.TopRight, -0.02f, -0.36f, uiCamera).AddComponent<UIHtmlGenericLabel>();
+			Anchored(HtmlButton("SideFontUpSize"), UIAnchor.Side.TopLeft, 0.02f, -0.3f, uiCamera).AddComponent<AttachAnchorToTarget>();
+			Anchored(HtmlButton("SideFontDownSize"), UIAnchor.Side.TopLeft, 0.02f, -0.36f, uiCamera).AddComponent<AttachAnchorToTarget>();
+			Anchored(HtmlButton("MenuConfigBtn"), UIAnchor.Side.TopRight, -0.02f, -0.3f, uiCamera).AddComponent<AnchorElementSidePanel>();
+			Anchored(HtmlButton("MenuSpecificControlBtn"), UIAnchor.Side.TopRight, -0.02f, -0.36f, uiCamera).AddComponent<AnchorElementSidePanel>();
+			Anchored(HtmlButton("MenuQuitApp"), UIAnchor.Side.TopRight, -0.02f, -0.42f, uiCamera).AddComponent<AnchorElementSidePanel>();
+			UIHtmlGenericLabel quitLabel = Anchored(Node("MenuQuitAppLabel", uiRoot), UIAnchor.Side.TopRight, -0.02f, -0.46f, uiCamera).AddComponent<UIHtmlGenericLabel>();
 			quitLabel.htmlLabel = Page("htmls/labels/buttonLabel");
 			quitLabel.text = "Quit";
 			quitLabel.uiCamera = uiCamera;
 
-			// Dragging a handle widens or narrows its panel.
+			// Dragging a handle widens or narrows its panel; its grip lies along the panel's edge, inside it.
 			DragHandle("HtmlDragHandle", false, uiCamera);
 			DragHandle("RightDragHandle", true, uiCamera);
 
@@ -78,21 +78,32 @@ namespace Player
 			GameObject go = Clickable(Anchored(Node(name, menu), UIAnchor.Side.Left, 0f, 0f, uiCamera));
 			go.GetComponent<UIAnchor>().container = panel;
 			UISlider slider = go.AddComponent<UISlider>();
-			foreach (string part in new string[] { "CosmeticBackground", "Background", "Foreground", "Thumb" })
-				Sprite(part, part == "Thumb" ? UIWidget.Pivot.Center : UIWidget.Pivot.Left, 0f, 0f, 1f, 1f, go.transform).transform.localPosition = Vector3.zero;
-			slider.foreground = go.transform.Find("Foreground");
-			slider.thumb = go.transform.Find("Thumb");
+			UISliderController controller = go.AddComponent<UISliderController>();
+			controller.cosmeticBackground = SliderPart(name + "CosmeticBackground", UIWidget.Pivot.Left, go.transform);
+			controller.background = SliderPart(name + "Background", UIWidget.Pivot.Left, go.transform);
+			controller.foreground = SliderPart(name + "Foreground", UIWidget.Pivot.Left, go.transform);
+			controller.thumb = SliderPart(name + "Thumb", UIWidget.Pivot.Center, go.transform);
+			slider.foreground = controller.foreground.transform;
+			slider.thumb = controller.thumb.transform;
 			slider.sliderValue = value;
 			slider.eventReceiver = Camera.main.gameObject;
 			slider.functionName = "Set" + name;
-			UISliderController controller = go.AddComponent<UISliderController>();
 			controller.relativeSize = new Vector2(0.15f, 0.02f);
 			controller.relativePos = new Vector2(0.1f, y);
 		}
 
+		static GameObject SliderPart(string name, UIWidget.Pivot pivot, Transform slider)
+		{
+			GameObject part = Sprite(name, pivot, 0f, 0f, 1f, 1f, slider);
+			part.transform.localPosition = Vector3.zero;
+			return part;
+		}
+
 		static void DragHandle(string name, bool right, Camera uiCamera)
 		{
-			UIHtmlDragHandle handle = Clickable(uiRoot.Find(name).gameObject).AddComponent<UIHtmlDragHandle>();
+			GameObject go = Clickable(uiRoot.Find(name).gameObject);
+			go.GetComponent<BoxCollider>().center = new Vector3(right ? 0.5f : -0.5f, 0f, 0f);
+			UIHtmlDragHandle handle = go.AddComponent<UIHtmlDragHandle>();
 			handle.rightSide = right;
 			handle.myCam = uiCamera;
 		}

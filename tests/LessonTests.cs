@@ -171,8 +171,6 @@ namespace Tests
 		{
 			Open();
 			Host.Click("#SistemaCirculatorio");
-			// Clicked once the camera has settled, and not while the lungs pass under the left panel's handle.
-			Host.Frames(100);
 			Host.Click("Pulmoes");
 			Assert.Equal("Sistema_Circulatorio", SelectManager.Instance.GetSelected().name);
 			Host.Click("Pulmoes");
