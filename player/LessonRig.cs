@@ -132,6 +132,7 @@ namespace Player
 			BuildAnimationButtons(bar.transform);
 
 			BuildAnnotationWidgets(uiCamera);
+			BuildPanels(uiCamera);
 		}
 
 		static void BuildAnnotationWidgets(Camera uiCamera)
