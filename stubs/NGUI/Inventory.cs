@@ -1,5 +1,6 @@
 // Stand-in for the NGUI widget library's example inventory classes (items, databases, equipment,
-// item slots and storage), plain: items are kept and swapped; nothing is drawn or attached.
+// item slots and storage), plain: items are kept and swapped, and a worn item's model is put on the
+// wearer's attachment points for its slot; nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -16,6 +17,8 @@ public class InvBaseItem
 	public int maxItemLevel = 50;
 	/// <summary>Sprite that item slots show for this item.</summary>
 	public string iconName = string.Empty;
+	/// <summary>The model put on the wearer's attachment point while the item is worn.</summary>
+	public GameObject attachment;
 }
 
 [System.Serializable]
@@ -97,6 +100,8 @@ public class InvEquipment : MonoBehaviour
 		if (item != null && item.baseItem != null && item.baseItem.slot != slot) return item;
 		InvGameItem prev = mItems[(int)slot];
 		mItems[(int)slot] = item;
+		foreach (InvAttachmentPoint ip in GetComponentsInChildren<InvAttachmentPoint>())
+			if (ip.slot == slot) ip.Attach(item != null && item.baseItem != null ? item.baseItem.attachment : null);
 		return prev;
 	}
 
