@@ -90,6 +90,7 @@ public class DebugManager : MonoBehaviour {
         {
             indicator.transform.position = new Vector3(target.position.x, target.position.y, target.position.z);
             indicator.SetActive(true);
+            indActive = true;
             // Each hover pushes the hide 0.2 s further back.
             timer = .2f;
         }
