@@ -3,7 +3,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Servers;
 using UnityEngine;
@@ -27,15 +26,6 @@ namespace Tests
 		{
 			base.Dispose();
 			servers.Dispose();
-		}
-
-		static int FreePort()
-		{
-			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-			l.Start();
-			int port = ((IPEndPoint)l.LocalEndpoint).Port;
-			l.Stop();
-			return port;
 		}
 
 		/// <summary>Frames at the engine's pace in real time, until the condition holds.</summary>

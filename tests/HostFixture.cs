@@ -2,6 +2,8 @@
 // is one static world, so tests run one at a time.
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -26,6 +28,16 @@ namespace Tests
 		{
 			EngineHost.RegisterScene(99, "TestScene", build);
 			Host.Load("TestScene");
+		}
+
+		/// <summary>A port free on this machine now, for a stand-in server.</summary>
+		protected static int FreePort()
+		{
+			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+			l.Start();
+			int port = ((IPEndPoint)l.LocalEndpoint).Port;
+			l.Stop();
+			return port;
 		}
 
 		/// <summary>Set by a test whose scripts throw as the code is written (Unity logs and goes on).</summary>
