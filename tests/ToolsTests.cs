@@ -21,14 +21,13 @@ namespace Tests
 		StandInServers servers;
 
 		/// <summary>The stand-in servers on free ports, with the hosts map pointed at them.</summary>
-		StandInServers Servers()
+		void StartServers()
 		{
 			servers = new StandInServers(FreePort(), FreePort(), FreePort(), null, FreePort());
 			servers.Start();
 			EngineHost.Hosts["auth.example"] = "127.0.0.1:" + servers.AuthPort;
 			EngineHost.Hosts["analytics.example"] = "127.0.0.1:" + servers.AnalyticsPort;
 			EngineHost.Hosts["localhost"] = "127.0.0.1:" + servers.BuildUploadPort;
-			return servers;
 		}
 
 		public override void Dispose()
@@ -186,7 +185,7 @@ namespace Tests
 		[Fact]
 		public void TheAccountLoginIsRefusedAndNoAppEntryIsEnabled()
 		{
-			Servers();
+			StartServers();
 			BookcaseSecurityHandler login = null;
 			LoadTestScene(() => login = Bookcase());
 			Host.Frames(1);
@@ -293,7 +292,7 @@ namespace Tests
 		[Fact]
 		public void TheBuildUploadPostsTheFileToTheLocalStandInAndQuits()
 		{
-			Servers();
+			StartServers();
 			string tmp = Path.Combine(EngineHost.DataPath, "tmp");
 			Directory.CreateDirectory(tmp);
 			File.WriteAllText(Path.Combine(tmp, "build.xcfg"), "Heart#!#A beating heart#!#800#!#600");
@@ -356,7 +355,7 @@ namespace Tests
 		[Fact]
 		public void AjaxGetAndPostReachTheLocalServersAndCallBackWithTheText()
 		{
-			Servers();
+			StartServers();
 			LoadTestScene(() => { });
 			List<string> answers = new List<string>();
 			DynamicMethod<Nitro.Void> callback = new DynamicMethod<Nitro.Void>(new Action<HttpRequest>(r => answers.Add(r.Text + " " + r.ExtraData)));
