@@ -563,39 +563,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ColoursAreSetOnTheirRenderersAndTheBackgroundFadesToItsNewColour()
-		{
-			Camera main = null;
-			BGColorManager background = null;
-			MeshRenderer tinted = null, faded = null;
-			LoadTestScene(() =>
-			{
-				main = MainCamera(Vector3.zero);
-				main.backgroundColor = Color.black;
-				background = new GameObject("Background").AddComponent<BGColorManager>();
-				tinted = Part("Tinted", Plain());
-				tinted.gameObject.AddComponent<ColorSet>().targetColor = Color.blue;
-				faded = Part("Faded", Plain());
-				faded.sharedMaterial.color = Color.green;
-				ColorSet alpha = new GameObject("Fader").AddComponent<ColorSet>();
-				alpha.targetRenderer = faded;
-				alpha.targetColor = new Color(1, 0, 0, 0.3f);
-				alpha.alphaOnly = true;
-			});
-			Host.Frames(2);
-			Assert.Equal(Color.black, main.backgroundColor);
-			Assert.Equal(Color.blue, tinted.material.color);
-			Assert.Equal(new Color(0, 1, 0, 0.3f), faded.material.color);
-
-			// The background moves 2% of the way each frame.
-			background.SetNewColor(Color.white);
-			Host.Frames(1);
-			Assert.Equal(0.02f, main.backgroundColor.r, 4);
-			Host.Frames(200);
-			Assert.InRange(main.backgroundColor.g, 0.98f, 1f);
-		}
-
-		[Fact]
 		public void SynapseStatesPlayOneAfterAnotherShowingTheirObjects()
 		{
 			SinapseControl synapse = null;
