@@ -43,8 +43,11 @@ public class ModeManager : MonoBehaviour{
 
 	/**
 	 * @brief Changes the mode. Entering the annotation mode starts the drawing, leaving it stops it.
+	 * Setting the current mode again goes back to the default one, as the tool buttons and their
+	 * exit buttons do.
 	 */
 	public void SetMode(Mode m){
+		if(m == mode) m = Mode.Default;
 		if(m == mode) return;
 
 		Mode old = mode;
