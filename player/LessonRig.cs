@@ -148,6 +148,7 @@ namespace Player
 			Preview("TextSizeColorPreview", 370f, textMenu.transform);
 			Sprite("TextColorPicker", UIWidget.Pivot.Center, 200f, 320f, 120f, 120f, textMenu.transform).SetActive(false);
 			Sprite("EraserTxtBtn", UIWidget.Pivot.Center, 120f, 270f, 30f, 30f, textMenu.transform);
+			BuildAnnotationTools(annotate, text, annotationMenu.transform, textMenu.transform);
 		}
 
 		/// <summary>A side panel (left or right) with the handle that drags it open.</summary>
