@@ -96,7 +96,8 @@ namespace PowerUI
 		{
 			root = new GameObject(name);
 			root.AddComponent<MeshFilter>();
-			root.AddComponent<MeshRenderer>();
+			// The document is drawn with a material of its own.
+			root.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
 			width = widthPX;
 			height = heightPX;
 			doc = new Document(this);
