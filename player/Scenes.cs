@@ -24,6 +24,7 @@ namespace Player
 			EngineHost.RegisterScene(11, RespiratorioScene.Name, RespiratorioScene.Build);
 			EngineHost.RegisterScene(12, SensorialScene.Name, SensorialScene.Build);
 			EngineHost.RegisterScene(13, TegumentarScene.Name, TegumentarScene.Build);
+			EngineHost.RegisterScene(14, TutorialScene.Name, TutorialScene.Build);
 		}
 	}
 }
