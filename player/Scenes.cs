@@ -25,6 +25,7 @@ namespace Player
 			EngineHost.RegisterScene(12, SensorialScene.Name, SensorialScene.Build);
 			EngineHost.RegisterScene(13, TegumentarScene.Name, TegumentarScene.Build);
 			EngineHost.RegisterScene(14, TutorialScene.Name, TutorialScene.Build);
+			EngineHost.RegisterScene(15, CirculatorioOldScene.Name, CirculatorioOldScene.Build);
 		}
 	}
 }
