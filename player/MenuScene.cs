@@ -12,7 +12,9 @@ namespace Player
 		public const string Name = "MainMenu";
 
 		/// <summary>The lesson scenes in the order of the page's sections (section i has Plus(i+1) and Index(i)).</summary>
-		static readonly string[] lessons = { CirculatorioScene.Name };
+		static readonly string[] lessons = { CirculatorioScene.Name, DigestorioScene.Name, EndocrinoScene.Name, EsqueleticoScene.Name,
+			ExcretorScene.Name, LinfaticoScene.Name, MuscularScene.Name, NervosoScene.Name, ReprodutorScene.Name, RespiratorioScene.Name,
+			SensorialScene.Name, TegumentarScene.Name, TutorialScene.Name };
 
 		public static void Build()
 		{
@@ -61,8 +63,8 @@ namespace Player
 			menu.HtmlFiles = Page("MainMenu");
 			menu.loadingHtmls = Page("Loading");
 			menu.lessonHeadersForIndexes = Headers();
-			// No lesson is free in the demo: each opens once bought.
-			menu.enabledScenes = new List<string>();
+			// Only the tutorial is free in the demo: each lesson opens once bought.
+			menu.enabledScenes = new List<string> { TutorialScene.Name };
 			return menu;
 		}
 

@@ -28,6 +28,21 @@ namespace Tests
 			Host.Load("TestScene");
 		}
 
+		/// <summary>Frames for a menu to read every lesson's header into its index (two frames a lesson).</summary>
+		protected const int MenuFrames = 40;
+
+		/// <summary>The full menu, built as the menu scene's builder makes it: no test can pass the licence check that leads to it.</summary>
+		protected void OpenFullMenu()
+		{
+			LoadTestScene(() =>
+			{
+				Camera uiCamera;
+				GameObject area = MenuScene.Rig(out uiCamera);
+				MenuScene.FullMenu(area, uiCamera);
+			});
+			Host.Frames(MenuFrames);
+		}
+
 		/// <summary>Set by a test whose scripts throw as the code is written (Unity logs and goes on).</summary>
 		protected bool ScriptErrorsExpected;
 

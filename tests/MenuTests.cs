@@ -28,22 +28,11 @@ namespace Tests
 			return menu.getElementsByClassName("SectionPrevImg")[0];
 		}
 
-		void OpenFullMenu()
-		{
-			LoadTestScene(() =>
-			{
-				Camera uiCamera;
-				GameObject area = MenuScene.Rig(out uiCamera);
-				MenuScene.FullMenu(area, uiCamera);
-			});
-			Host.Frames(5);
-		}
-
 		[Fact]
 		public void WithoutAValidationTheSelectorShowsTheDemoMenuWithItsLessonLocked()
 		{
 			Host.Load(1);
-			Host.Frames(5);
+			Host.Frames(MenuFrames);
 			HtmlManagerSelector selector = Object.FindObjectOfType<HtmlManagerSelector>();
 			Assert.True(selector.limitedCreator.gameObject.activeSelf);
 			Assert.False(selector.fullCreator.gameObject.activeSelf);
@@ -92,7 +81,7 @@ namespace Tests
 		public void TheDemoMenuRefusesALockedLessonUntilATestMarksItBought()
 		{
 			Host.Load(1);
-			Host.Frames(5);
+			Host.Frames(MenuFrames);
 			PurchasableItem item = Unibiller.AllPurchasableItems.Single(i => i.name == "Circulatorio");
 			Assert.Equal(0, Unibiller.GetPurchaseCount(item));
 
@@ -109,7 +98,7 @@ namespace Tests
 
 			// Bought: the menu loads again with the lesson unlocked, and it opens.
 			Unibiller.MarkBoughtForTests("Circulatorio");
-			Host.Frames(5);
+			Host.Frames(MenuFrames);
 			Assert.Equal(1, Application.loadedLevel);
 			Assert.Equal("enabled", PlayerPrefs.GetString("Circulatorio"));
 			Assert.Equal("menu/Circulatorio.png", Lesson().style.backgroundImage);
