@@ -1,0 +1,135 @@
+// Every lesson of the main menu, and the earlier circulatory lesson that has its own scene, loaded
+// through the host (they stand behind the licence check): each opens from the full menu's index at
+// a chosen step, whose result ends as the lesson's script says, and then runs through every step
+// of its header without a script error. The tutorial's action opens the main menu.
+using System.Globalization;
+using Player;
+using PowerUI;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class LessonsTests : HostTest
+	{
+		/// <summary>Whether the check holds: "highlight part RRGGBB", "plays object clip", "shown object", "hidden object",
+		/// "focus object" (the camera has turned to it), "outline part width", "text words" (on the screen).</summary>
+		bool Holds(string check)
+		{
+			string[] words = check.Split(' ');
+			if (words[0] == "text") return Host.Show().Contains(check.Substring(5));
+			GameObject go = ReferenceManager.GetReference(words[1]);
+			switch (words[0])
+			{
+				case "highlight":
+					SelectableObject part = go.GetComponent<SelectableObject>();
+					return part.IsHighlighted() && part.GetLastHighlightColor() == words[2];
+				case "plays":
+					AnimatorControl animator = go.GetComponent<AnimatorControl>();
+					return animator.IsPlaying() && animator.GetAnimationPlaying() == words[2] && go.animation[words[2]].enabled;
+				case "shown": return go.activeInHierarchy;
+				case "hidden": return !go.activeInHierarchy;
+				case "focus":
+					CameraHover camera = Camera.main.GetComponent<CameraHover>();
+					return camera.GetTweenTime() <= 0f && Vector3.Distance(camera.GetTarget().transform.position, go.transform.position) < 0.001f;
+				case "outline":
+					return go.transform.Find("Highlight").renderer.material.GetFloat("_Outline") == float.Parse(words[2], CultureInfo.InvariantCulture);
+			}
+			return false;
+		}
+
+		[Theory]
+		[InlineData("Digestorio", 3, "Step7", "plays BoloAlimentar Mastigacao")]
+		[InlineData("Endocrino", 4, "Step8", "highlight Paratireoides FF0000")]
+		[InlineData("Esqueletico", 5, "Step4", "highlight ArticulacaoCotovelo FF00FF")]
+		[InlineData("Excretor", 6, "Step3", "shown ZoomNefron")]
+		[InlineData("Linfatico", 7, "Step2", "outline Baco 0.002")]
+		[InlineData("Muscular", 8, "Step4", "plays Sistema_Circulatorio batimento")]
+		[InlineData("Nervoso", 9, "Step21", "focus Nervos")]
+		[InlineData("Reprodutor", 10, "Step12", "hidden Masculino")]
+		[InlineData("Respiratorio", 11, "Step9", "shown Alveolo")]
+		[InlineData("Sensorial", 12, "Step26", "highlight Bigorna 00FF00")]
+		[InlineData("Tegumentar", 13, "Step2", "shown Derme")]
+		[InlineData("Tutorial", 14, "Content", "text The panel on the left explains each step")]
+		[InlineData("CirculatorioOld", 15, "Step14", "highlight ValvaMitral FF00FF")]
+		public void ALessonOpensAtAStepThatEndsAsItsScriptSaysAndRunsThroughEveryStep(string lesson, int scene, string step, string check)
+		{
+			if (lesson == CirculatorioOldScene.Name)
+			{
+				Host.Load(lesson);
+				Host.Frames(60);
+				Assert.True(Host.Click("#" + step));
+			}
+			else
+			{
+				OpenFullMenu();
+				Assert.True(Host.Click("[action='Expand:Index" + (scene - 2) + "']"));
+				Assert.True(HtmlHost.Click("[action='SceneStep:" + scene + ":" + step + "']"));
+				Host.Frames(60);
+			}
+			Assert.Equal(scene, Application.loadedLevel);
+			Assert.Equal(lesson, Application.loadedLevelName);
+			Assert.Equal(step, HtmlManager.Instance.GetSelectedStepID());
+			int frames = 0;
+			while (!Holds(check) && frames++ < 60) Host.Frames(1);
+			Assert.True(Holds(check), check + " on " + step);
+
+			foreach (string id in HtmlManager.Instance.GetAllStepIds())
+			{
+				HtmlManager.Instance.SelectStepByID(id);
+				Host.Frames(10);
+				Assert.Equal(id, HtmlManager.Instance.GetSelectedStepID());
+			}
+		}
+
+		[Fact]
+		public void TheTutorialFollowsItsStepsAndItsActionOpensTheMainMenu()
+		{
+			Host.Load(TutorialScene.Name);
+			Host.Frames(60);
+			Assert.Equal("initial", HtmlManager.Instance.GetSelectedStepID());
+			Assert.Contains("This tour shows how a lesson works", Host.Show());
+			for (int i = 0; i < 3; i++) Host.Click("NextLesson");
+			Assert.Equal("End", HtmlManager.Instance.GetSelectedStepID());
+			Host.Frames(2);
+			Assert.DoesNotContain("This tour shows how a lesson works", Host.Show());
+			Assert.True(Host.Click("[action=MainMenu]"));
+			Host.Frames(5);
+			Assert.Equal(1, Application.loadedLevel);
+		}
+
+		[Fact]
+		public void TheSynapsePlaysTheReleaseOfTheMessengersAndTheirReceptionInTurn()
+		{
+			Host.Load(NervosoScene.Name);
+			Host.Frames(60);
+			Host.Click("#Step8");
+			GameObject release = ReferenceManager.GetReference("LiberacaoMensageiros"), reception = ReferenceManager.GetReference("RecepcaoMensageiros");
+			Assert.Equal("Sinapse", SelectManager.Instance.GetSelected().name);
+			Assert.True(Holds("plays Liberacao Liberacao") && release.activeSelf && !reception.activeSelf);
+			Host.Frames(55);
+			Assert.True(Holds("plays Recepcao Recepcao") && !release.activeSelf && reception.activeSelf);
+			Host.Frames(50);
+			Assert.True(Holds("plays Liberacao Liberacao") && release.activeSelf && !reception.activeSelf);
+			Host.Click("#Step9");
+			Assert.True(Holds("hidden Sinapse"));
+		}
+
+		[Fact]
+		public void TheSkinsCloseUpZoomsInOnceTheCameraStops()
+		{
+			Host.Load(TegumentarScene.Name);
+			Host.Frames(60);
+			Host.Click("#Step1");
+			Assert.True(Holds("shown Pele") && Holds("hidden PeleDetalhe"));
+			Host.Click("#Step2");
+			Assert.Equal("PeleDetalhe", SelectManager.Instance.GetSelected().name);
+			Assert.False(ReferenceManager.GetReference("PeleDetalhe").GetComponent<AnimatorControl>().IsPlaying());
+			Host.Frames(12);
+			AnimatorControl zoom = ReferenceManager.GetReference("PeleDetalhe").GetComponent<AnimatorControl>();
+			Assert.Equal("PeleZoom", SelectManager.Instance.GetSelected().name);
+			Assert.True(Holds("plays PeleDetalhe Zoom") && zoom.GetCurrentAnimationTime() > 0.51f);
+			Assert.True(Holds("hidden Pele") && Holds("shown Corpo"));
+		}
+	}
+}
