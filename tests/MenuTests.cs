@@ -4,7 +4,6 @@
 // index; the demo menu's purchase lock holds against the purchase stand-in, which answers unpaid,
 // until a test's own call marks the lesson bought.
 using System.Linq;
-using Player;
 using PowerUI;
 using UnityEngine;
 using Xunit;
