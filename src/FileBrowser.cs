@@ -82,11 +82,11 @@ public class FileBrowser
 
     /// <summary>
     /// The HTML arrays are indexed by GlobalSettings.languageIndex, so that index must be 0, 1 or
-    /// 2.
+    /// 2. A level load destroys the objects the dialog was made with, so it is made again then.
     /// </summary>
     public static void CheckInstance()
     {
-        if (Instance == null)
+        if (Instance == null || Instance.htmlManager == null)
         {
             Instance = new FileBrowser();
             Instance.loadHtmls = new TextAsset[3];
