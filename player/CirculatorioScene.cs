@@ -71,7 +71,7 @@ namespace Player
 		}
 
 		/// <summary>A step with its object to select and its relevant objects; the other lists empty, as the inspector leaves them.</summary>
-		static StepSetup Step(string id, SelectableObject toSelect, GameObject[] relevant)
+		public static StepSetup Step(string id, SelectableObject toSelect, GameObject[] relevant)
 		{
 			StepSetup step = new StepSetup();
 			step.stepID = id;
@@ -87,7 +87,7 @@ namespace Player
 		}
 
 		/// <summary>A blank box that can be selected, with its outline (a "Highlight" child, shown while highlighted).</summary>
-		static SelectableObject Selectable(string name, Transform parent, Vector3 position, Vector3 size)
+		public static SelectableObject Selectable(string name, Transform parent, Vector3 position, Vector3 size)
 		{
 			GameObject go = new GameObject(name);
 			go.transform.parent = parent;

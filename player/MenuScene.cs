@@ -12,7 +12,7 @@ namespace Player
 		public const string Name = "MainMenu";
 
 		/// <summary>The lesson scenes in the order of the page's sections (section i has Plus(i+1) and Index(i)).</summary>
-		static readonly string[] lessons = { CirculatorioScene.Name };
+		static readonly string[] lessons = { CirculatorioScene.Name, QuizzScene.Name };
 
 		public static void Build()
 		{

@@ -28,6 +28,26 @@ namespace Player
 			EngineHost.SetLayerName(9, "Details");
 			EngineHost.SetLayerName(10, "Details3");
 			Scenes.RegisterAll();
+			UseDataFolder(dataFolder);
+		}
+
+		/// <summary>
+		/// FileBrowser.BaseFolder() is empty on this platform, so the folders under it (a lesson's
+		/// quizzes) are relative to the working folder: the player works in the data folder, where
+		/// the files shipped in player/BaseFolder/ are copied when they are not there yet.
+		/// </summary>
+		static void UseDataFolder(string dataFolder)
+		{
+			Directory.CreateDirectory(dataFolder);
+			Directory.SetCurrentDirectory(dataFolder);
+			string shipped = Path.Combine(AppContext.BaseDirectory, "BaseFolder");
+			foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+			{
+				string target = Path.Combine(dataFolder, Path.GetRelativePath(shipped, file));
+				if (File.Exists(target)) continue;
+				Directory.CreateDirectory(Path.GetDirectoryName(target));
+				File.Copy(file, target);
+			}
 		}
 
 		/// <summary>The app's start: scene 0.</summary>

@@ -12,6 +12,7 @@ namespace Player
 			EngineHost.RegisterScene(0, ActivationScene.Name, ActivationScene.Build);
 			EngineHost.RegisterScene(1, MenuScene.Name, MenuScene.Build);
 			EngineHost.RegisterScene(2, CirculatorioScene.Name, CirculatorioScene.Build);
+			EngineHost.RegisterScene(3, QuizzScene.Name, QuizzScene.Build);
 		}
 	}
 }

@@ -2,6 +2,8 @@
 // is one static world, so tests run one at a time.
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -31,6 +33,21 @@ namespace Tests
 			Host.Load(name);
 		}
 
+		protected static int FreePort()
+		{
+			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+			l.Start();
+			int port = ((IPEndPoint)l.LocalEndpoint).Port;
+			l.Stop();
+			return port;
+		}
+
+		/// <summary>An analytics upload as posted: the client escapes each value before the form escapes it again.</summary>
+		protected static string Decoded(string body)
+		{
+			return WebUtility.UrlDecode(WebUtility.UrlDecode(body));
+		}
+
 		/// <summary>Set by a test whose scripts throw as the code is written (Unity logs and goes on).</summary>
 		protected bool ScriptErrorsExpected;
 
@@ -39,6 +56,8 @@ namespace Tests
 			string errors = string.Join("\n", EngineHost.Exceptions);
 			EngineHost.Reset();
 			EngineHost.LogWriter = Console.Out;
+			// The player works in the data folder; it leaves it before it goes.
+			Directory.SetCurrentDirectory(AppContext.BaseDirectory);
 			try { Directory.Delete(DataFolder, true); } catch (IOException) { }
 			if (!ScriptErrorsExpected) Assert.True(errors.Length == 0, "the scripts threw:\n" + errors);
 		}

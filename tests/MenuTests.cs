@@ -109,7 +109,8 @@ namespace Tests
 
 			// Bought: the menu loads again with the lesson unlocked, and it opens.
 			Unibiller.MarkBoughtForTests("Circulatorio");
-			Host.Frames(5);
+			// The menu builds each lesson's index a few frames apart.
+			Host.Frames(10);
 			Assert.Equal(1, Application.loadedLevel);
 			Assert.Equal("enabled", PlayerPrefs.GetString("Circulatorio"));
 			Assert.Equal("menu/Circulatorio.png", Lesson().style.backgroundImage);

@@ -678,5 +678,8 @@ namespace UnityEngine
 			Broadcast("OnApplicationQuit", null);
 			QuitRequested = true;
 		}
+
+		/// <summary>The user leaves the app (false) or comes back to it (true).</summary>
+		public static void Focus(bool focused) { Broadcast("OnApplicationFocus", focused); }
 	}
 }
