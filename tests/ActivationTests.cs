@@ -29,15 +29,6 @@ namespace Tests
 			servers.Dispose();
 		}
 
-		static int FreePort()
-		{
-			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-			l.Start();
-			int port = ((IPEndPoint)l.LocalEndpoint).Port;
-			l.Stop();
-			return port;
-		}
-
 		/// <summary>Frames at the engine's pace in real time, until the condition holds.</summary>
 		static bool Wait(Func<bool> condition, int frames)
 		{
@@ -126,12 +117,6 @@ namespace Tests
 			EngineHost.Reset();
 			Assert.Contains("ABCD-1234", Stored());
 			Assert.Empty(servers.Uploads);
-		}
-
-		/// <summary>The client escapes each value before the form escapes it again.</summary>
-		static string Decoded(string body)
-		{
-			return WebUtility.UrlDecode(WebUtility.UrlDecode(body));
 		}
 
 		[Fact]
