@@ -28,15 +28,17 @@ namespace Player
 			EngineHost.SetLayerName(9, "Details");
 			EngineHost.SetLayerName(10, "Details3");
 			Scenes.RegisterAll();
-			UseDataFolder(dataFolder);
+			this.dataFolder = dataFolder;
 		}
+
+		readonly string dataFolder;
 
 		/// <summary>
 		/// FileBrowser.BaseFolder() is empty on this platform, so the folders under it (a lesson's
-		/// quizzes) are relative to the working folder: the player works in the data folder, where
-		/// the files shipped in player/BaseFolder/ are copied when they are not there yet.
+		/// quizzes) are relative to the working folder: the app works in the data folder, where the
+		/// files shipped in player/BaseFolder/ are copied when they are not there yet.
 		/// </summary>
-		static void UseDataFolder(string dataFolder)
+		public void UseDataFolder()
 		{
 			Directory.CreateDirectory(dataFolder);
 			Directory.SetCurrentDirectory(dataFolder);
@@ -50,8 +52,12 @@ namespace Player
 			}
 		}
 
-		/// <summary>The app's start: scene 0.</summary>
-		public void Start() { if (EngineHost.HasScene(0)) EngineHost.LoadScene(0); }
+		/// <summary>The app's start: in the data folder (see UseDataFolder), scene 0.</summary>
+		public void Start()
+		{
+			UseDataFolder();
+			if (EngineHost.HasScene(0)) EngineHost.LoadScene(0);
+		}
 
 		public void Load(string scene) { EngineHost.LoadScene(scene); }
 		public void Load(int scene) { EngineHost.LoadScene(scene); }

@@ -2,6 +2,7 @@
 // check and is refused, the usage data goes to the analytics upload, and the web domain lock holds.
 using System;
 using System.IO;
+using System.Net;
 using System.Threading;
 using Servers;
 using UnityEngine;

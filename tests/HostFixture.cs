@@ -33,6 +33,7 @@ namespace Tests
 			Host.Load(name);
 		}
 
+		/// <summary>A port free on this machine now, for a stand-in server.</summary>
 		protected static int FreePort()
 		{
 			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
@@ -56,7 +57,7 @@ namespace Tests
 			string errors = string.Join("\n", EngineHost.Exceptions);
 			EngineHost.Reset();
 			EngineHost.LogWriter = Console.Out;
-			// The player works in the data folder; it leaves it before it goes.
+			// The app works in the data folder; the test leaves it before it goes.
 			Directory.SetCurrentDirectory(AppContext.BaseDirectory);
 			try { Directory.Delete(DataFolder, true); } catch (IOException) { }
 			if (!ScriptErrorsExpected) Assert.True(errors.Length == 0, "the scripts threw:\n" + errors);

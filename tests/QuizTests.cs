@@ -20,8 +20,10 @@ namespace Tests
 		string QuizFolder { get { return Path.Combine(DataFolder, "Quizz", "Quizz"); } }
 		static Quizz Current { get { return QuizzManager.Instance.currentQuizz; } }
 
+		/// <summary>The quiz scene, in the data folder as the app's start leaves it.</summary>
 		void OpenScene()
 		{
+			Host.UseDataFolder();
 			Host.Load("Quizz");
 			Host.Frames(60);
 		}
