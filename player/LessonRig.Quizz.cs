@@ -16,7 +16,7 @@ namespace Player
 			manager.quizzView.questionHtml = Page("htmls/quizz/Question");
 			manager.quizzView.resultsHtml = Page("htmls/quizz/Results");
 
-			GameObject button = Sprite("QuizzBtn", UIWidget.Pivot.Center, 40f, 240f, 60f, 60f);
+			GameObject button = Sprite("QuizzBtn", UIWidget.Pivot.Center, 990f, 600f, 50f, 50f);
 			button.AddComponent<ButtonCallQuizzManager>();
 			button.AddComponent<BoxCollider>();
 			return manager;
