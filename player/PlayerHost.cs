@@ -29,10 +29,36 @@ namespace Player
 			EngineHost.SetLayerName(9, "Details");
 			EngineHost.SetLayerName(10, "Details3");
 			Scenes.RegisterAll();
+			this.dataFolder = dataFolder;
 		}
 
-		/// <summary>The app's start: scene 0.</summary>
-		public void Start() { if (EngineHost.HasScene(0)) EngineHost.LoadScene(0); }
+		readonly string dataFolder;
+
+		/// <summary>
+		/// FileBrowser.BaseFolder() is empty on this platform, so the folders under it (a lesson's
+		/// quizzes) are relative to the working folder: the app works in the data folder, where the
+		/// files shipped in player/BaseFolder/ are copied when they are not there yet.
+		/// </summary>
+		public void UseDataFolder()
+		{
+			Directory.CreateDirectory(dataFolder);
+			Directory.SetCurrentDirectory(dataFolder);
+			string shipped = Path.Combine(AppContext.BaseDirectory, "BaseFolder");
+			foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+			{
+				string target = Path.Combine(dataFolder, Path.GetRelativePath(shipped, file));
+				if (File.Exists(target)) continue;
+				Directory.CreateDirectory(Path.GetDirectoryName(target));
+				File.Copy(file, target);
+			}
+		}
+
+		/// <summary>The app's start: in the data folder (see UseDataFolder), scene 0.</summary>
+		public void Start()
+		{
+			UseDataFolder();
+			if (EngineHost.HasScene(0)) EngineHost.LoadScene(0);
+		}
 
 		/// <summary>The installer's start: its first scene.</summary>
 		public void StartInstaller() { EngineHost.LoadScene(InstallerScene.ServiceName); }

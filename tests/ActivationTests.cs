@@ -118,12 +118,6 @@ namespace Tests
 			Assert.Empty(servers.Uploads);
 		}
 
-		/// <summary>The client escapes each value before the form escapes it again.</summary>
-		static string Decoded(string body)
-		{
-			return WebUtility.UrlDecode(WebUtility.UrlDecode(body));
-		}
-
 		[Fact]
 		public void OnAForeignAddressTheDomainLockCoversTheScreenAndQuits()
 		{

@@ -58,6 +58,12 @@ namespace Tests
 			Host.Frames(MenuFrames);
 		}
 
+		/// <summary>An analytics upload as posted: the client escapes each value before the form escapes it again.</summary>
+		protected static string Decoded(string body)
+		{
+			return WebUtility.UrlDecode(WebUtility.UrlDecode(body));
+		}
+
 		/// <summary>Set by a test whose scripts throw as the code is written (Unity logs and goes on).</summary>
 		protected bool ScriptErrorsExpected;
 
@@ -66,6 +72,8 @@ namespace Tests
 			string errors = string.Join("\n", EngineHost.Exceptions);
 			EngineHost.Reset();
 			EngineHost.LogWriter = Console.Out;
+			// The app works in the data folder; the test leaves it before it goes.
+			Directory.SetCurrentDirectory(AppContext.BaseDirectory);
 			try { Directory.Delete(DataFolder, true); } catch (IOException) { }
 			if (!ScriptErrorsExpected) Assert.True(errors.Length == 0, "the scripts threw:\n" + errors);
 		}

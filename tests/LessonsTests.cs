@@ -51,7 +51,7 @@ namespace Tests
 		[InlineData("Sensorial", 12, "Step26", "highlight Bigorna 00FF00")]
 		[InlineData("Tegumentar", 13, "Step2", "shown Derme")]
 		[InlineData("Tutorial", 14, "Content", "text The panel on the left explains each step")]
-		[InlineData("CirculatorioOld", 15, "Step14", "highlight ValvaMitral FF00FF")]
+		[InlineData("CirculatorioOld", 16, "Step14", "highlight ValvaMitral FF00FF")]
 		public void ALessonOpensAtAStepThatEndsAsItsScriptSaysAndRunsThroughEveryStep(string lesson, int scene, string step, string check)
 		{
 			if (lesson == CirculatorioOldScene.Name)
