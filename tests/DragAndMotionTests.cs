@@ -24,49 +24,8 @@ namespace Tests
 		void Count(int n) { log.Add("Count " + n); }
 	}
 
-	public class DragAndMotionTests : HostTest
+	public class DragAndMotionTests : SceneTest
 	{
-		/// <summary>A scene with the main camera at (0, 0, -10) looking along z, the mode manager, and what build adds.</summary>
-		void Scene(Action build)
-		{
-			LoadTestScene(() =>
-			{
-				GameObject cam = new GameObject("Main Camera");
-				cam.tag = "MainCamera";
-				cam.AddComponent<Camera>();
-				cam.transform.position = new Vector3(0, 0, -10);
-				new GameObject("ModeManager").AddComponent<ModeManager>();
-				build();
-			});
-		}
-
-		/// <summary>A blank placeholder: a unit box with a collider and a renderer of its own material.</summary>
-		static GameObject Block(string name, float x, float y)
-		{
-			GameObject go = new GameObject(name);
-			go.transform.position = new Vector3(x, y, 0);
-			go.AddComponent<BoxCollider>();
-			go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
-			return go;
-		}
-
-		static Transform Point(string name, float x, float y)
-		{
-			Transform t = new GameObject(name).transform;
-			t.position = new Vector3(x, y, 0);
-			return t;
-		}
-
-		/// <summary>A mover on go from its place to (x, y) in endTime seconds.</summary>
-		static Mover MoverTo(GameObject go, float x, float y, float endTime)
-		{
-			Mover m = go.AddComponent<Mover>();
-			m.startPos = Point(go.name + "Start", go.transform.position.x, go.transform.position.y);
-			m.endPos = Point(go.name + "End", x, y);
-			m.endTime = endTime;
-			return m;
-		}
-
 		[Fact]
 		public void ClickingAndDraggingAnObjectSendsItsMessages()
 		{

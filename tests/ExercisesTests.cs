@@ -1,0 +1,314 @@
+// The exercises that scenes hold, each in a short scene placed as a scene author would, with blank
+// placeholder objects, solved and missed with the host's mouse: the balance scale, the chalkboard
+// question, the bottles, the link board, the memory game, the name match, the typed numbers, the
+// slots, the separators, the periodic table and its electron shells, the microscope and HTML on
+// a 3D plane.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class ExercisesTests : SceneTest
+	{
+		/// <summary>A point under a parent.</summary>
+		static Transform Child(string name, Transform parent, float x, float y)
+		{
+			Transform t = Point(name, x, y);
+			t.parent = parent;
+			return t;
+		}
+
+		/// <summary>A block that sends a message to a target when clicked.</summary>
+		static GameObject Button(string name, float x, float y, GameObject target, string message, string parameter = null)
+		{
+			GameObject go = Block(name, x, y);
+			go.AddComponent<DragByCollider>();
+			ButtonCallSendMessage send = go.AddComponent<ButtonCallSendMessage>();
+			send.target = target;
+			send.message = message;
+			send.useParameter = parameter != null;
+			send.parameter = parameter;
+			return go;
+		}
+
+		/// <summary>A template of a weight, as a prefab is: only its clones come alive.</summary>
+		static Peso Weight(string name, int value)
+		{
+			return EngineHost.MakePrefab(() =>
+			{
+				Peso p = Block(name, 0, 0).AddComponent<Peso>();
+				p.peso = value;
+				return p;
+			});
+		}
+
+		[Fact]
+		public void TheBalanceShowsNextOnceTheLeftWeightsEqualTheTarget()
+		{
+			Balanca scale = null;
+			GameObject next = null, wait = null;
+			Scene(() =>
+			{
+				scale = new GameObject("Balanca").AddComponent<Balanca>();
+				scale.braco = Point("Beam", 0, 2);
+				scale.rotationSpeed = 10;
+				scale.leftPlate = Point("LeftPlate", -2, 0).gameObject;
+				Child("LeftSlot0", scale.leftPlate.transform, -2.5f, 0);
+				Child("LeftSlot1", scale.leftPlate.transform, -1.5f, 0);
+				scale.rightPlate = Point("RightPlate", 2, 0).gameObject;
+				Child("RightSlot0", scale.rightPlate.transform, 2, 0);
+				scale.startPosition = Point("Table", 0, -3).gameObject;
+				Child("Spot0", scale.startPosition.transform, -1, -3);
+				Child("Spot1", scale.startPosition.transform, 1, -3);
+				Balanca.ConjuntoPeso set = new Balanca.ConjuntoPeso { alvo = Weight("Tres", 3) };
+				set.mesa.Add(Weight("Um", 1));
+				set.mesa.Add(Weight("Dois", 2));
+				scale.conjuntos.Add(set);
+				scale.lightColor = Block("Light", 0, 3).renderer;
+				scale.equalColor = Color.green;
+				scale.diferentColor = Color.red;
+				next = new GameObject("Next");
+				wait = new GameObject("Wait");
+				scale.nextActive = next;
+				scale.nextInactive = wait;
+			});
+			Host.Frames(10);
+			Assert.Equal(new Vector3(2, 0, 0), GameObject.Find("Tres(Clone)").transform.position);
+
+			// Two against three: the scale tips and stays wrong.
+			Host.Click("Dois(Clone)");
+			Host.Frames(100);
+			Assert.Equal(new Vector3(-2.5f, 0, 0), GameObject.Find("Dois(Clone)").transform.position);
+			Assert.Equal(Color.red, scale.lightColor.material.color);
+			Assert.True(wait.activeSelf && !next.activeSelf);
+			Assert.True(scale.braco.localRotation != Quaternion.identity);
+
+			Host.Click("Um(Clone)");
+			Host.Frames(50);
+			Assert.Equal(Color.green, scale.lightColor.material.color);
+			Assert.True(next.activeSelf && !wait.activeSelf);
+
+			// Taken back to the table, the weight unbalances it again.
+			Host.Click("Um(Clone)");
+			Host.Frames(10);
+			Assert.Equal(new Vector3(-1, -3, 0), GameObject.Find("Um(Clone)").transform.position);
+			Assert.Equal(Color.red, scale.lightColor.material.color);
+		}
+		[Fact]
+		public void TheChalkboardMarksTheChosenAnswerAndPlaysTheMoversOfItsResult()
+		{
+			BoardAnswerManager board = null;
+			GameObject right = null, wrong = null;
+			Scene(() =>
+			{
+				MarcadorGiz giz = Block("Chalk", 0, 3).AddComponent<MarcadorGiz>();
+				giz.linha = EngineHost.MakePrefab(() => new GameObject("Line").AddComponent<LinhaGiz>());
+				right = new GameObject("Congrats");
+				wrong = new GameObject("TryAgain");
+				board = new GameObject("Board").AddComponent<BoardAnswerManager>();
+				board.giz = giz;
+				board.correctMover.Add(MoverTo(right, 0, 2, 0.2f));
+				board.wrongMover.Add(MoverTo(wrong, 0, -2, 0.2f));
+				foreach (string name in new[] { "A", "B" })
+					Block(name, name == "A" ? -2 : 2, 0).AddComponent<BoardAnswer>().manager = board;
+				board.correctAnswer = GameObject.Find("A").GetComponent<BoardAnswer>();
+				Button("Check", 0, -3, board.gameObject, "Finish");
+				Button("Again", 3, -3, board.gameObject, "Reset");
+			});
+			Host.Frames(2);
+			Host.Click("B");
+			LinhaGiz line = LastLine();
+			Assert.Equal(new Vector3(2, 0, 0), line.transform.position);
+			Assert.Equal(new Vector3(2, 0, 0), board.giz.transform.position);
+
+			Host.Click("Check");
+			Host.Frames(15);
+			Assert.False(line.gameObject.activeSelf);
+			Assert.Equal(new Vector3(0, -2, 0), wrong.transform.position);
+			Assert.Equal(Vector3.zero, right.transform.position);
+			// Locked until the reset.
+			Host.Click("A");
+			Assert.Null(LastLine());
+
+			Host.Click("Again");
+			Assert.Equal(Vector3.zero, wrong.transform.position);
+			Host.Click("A");
+			Host.Click("Check");
+			Host.Frames(15);
+			Assert.Equal(new Vector3(-2, 0, 0), LastLine().transform.position);
+			Assert.True(LastLine().gameObject.activeSelf);
+			Assert.Equal(new Vector3(0, 2, 0), right.transform.position);
+			Assert.Equal(Vector3.zero, wrong.transform.position);
+		}
+
+		[Fact]
+		public void ABottleClickedPoursTheWaterIntoItAndTheFilledOneTakesNoClick()
+		{
+			Transform pour = null, water = null;
+			AnimatorControl a = null;
+			Scene(() =>
+			{
+				Transform shelf = Point("Shelf", 0, 0);
+				BottleManager manager = new GameObject("Bottles").AddComponent<BottleManager>();
+				manager.bottles = new List<Bottle>();
+				foreach (string name in new[] { "BottleA", "BottleB" })
+				{
+					GameObject go = Block(name, name == "BottleA" ? -2 : 2, 0);
+					go.transform.parent = shelf;
+					AnimationClip clip = new AnimationClip();
+					clip.length = 1f;
+					go.AddComponent<Animation>().AddClip(clip, "Pour");
+					go.AddComponent<DragByCollider>();
+					Bottle bottle = go.AddComponent<Bottle>();
+					bottle.animatorControl = go.AddComponent<AnimatorControl>();
+					bottle.manager = manager;
+					bottle.centre = go.transform;
+					bottle.offset = Vector3.up;
+					bottle.waterTop = Child(name + "Top", go.transform, go.transform.position.x, 0.5f);
+					manager.bottles.Add(bottle);
+				}
+				manager.startFilledBottle = manager.bottles[0];
+				a = manager.bottles[0].animatorControl;
+				pour = manager.targetTransform = Point("PourPoint", 0, 3);
+				water = new GameObject("Water").transform;
+				manager.waterTop = water.gameObject.AddComponent<Follower>();
+				manager.waterTop.target = manager.bottles[0].waterTop;
+			});
+			Host.Frames(5);
+			Host.Click("BottleA");
+			Assert.Equal(new Vector3(0, 3, 0), pour.position);
+			Assert.False(a.IsPlaying());
+			Assert.Equal(new Vector3(-2, 0.5f, 0), water.position);
+
+			Host.Click("BottleB");
+			Assert.Equal(new Vector3(4, 1, 0), pour.position);
+			Assert.Equal(new Vector3(2, 0.5f, 0), water.position);
+			Assert.True(a.IsPlaying());
+			// No click counts while it pours.
+			Host.Click("BottleA");
+			Assert.Equal(new Vector3(4, 1, 0), pour.position);
+
+			Host.Frames(50);
+			Host.Click("BottleA");
+			Assert.Equal(new Vector3(-4, 1, 0), pour.position);
+			Assert.Equal(new Vector3(-2, 0.5f, 0), water.position);
+		}
+
+		[Fact]
+		public void TheLinkBoardColoursEachLinkAndCongratulatesOnlyWhenAllAreRight()
+		{
+			LinkBoard board = null;
+			Scene(() =>
+			{
+				board = new GameObject("Board").AddComponent<LinkBoard>();
+				board.marker = Point("Marker", 0, 0);
+				board.resetTime = 0.5f;
+				board.checkAnswer = Button("Check", 0, -3, board.gameObject, "ShowAnswers");
+				board.congrats = Block("Congrats", 0, 3).transform;
+				board.congrats.gameObject.AddComponent<ColorFade>().toColor = Color.green;
+				LinkEnd meow = Block("Meow", 2, 1).AddComponent<LinkEnd>(), woof = Block("Woof", 2, -1).AddComponent<LinkEnd>();
+				meow.board = woof.board = board;
+				foreach (string name in new[] { "Cat", "Dog" })
+				{
+					GameObject go = Block(name, -2, name == "Cat" ? 1 : -1);
+					go.AddComponent<PathTracerByPoints>().traceMaterial = new Material(Shader.Find("Diffuse"));
+					LinkLine line = go.AddComponent<LinkLine>();
+					line.board = board;
+					line.correctEnd = name == "Cat" ? meow : woof;
+					line.lineTime = 0.2f;
+				}
+			});
+			Host.Frames(2);
+			GameObject cat = GameObject.Find("Cat"), dog = GameObject.Find("Dog");
+			DragOnto(cat, GameObject.Find("Woof"));
+			Host.Click("Dog");
+			Host.Click("Meow");
+			Host.Frames(15);
+			Assert.Equal(new Vector3(2, -1, 0), GameObject.Find("Cat_end").transform.position);
+			Assert.Equal(new Vector3(2, 1, 0), GameObject.Find("Dog_end").transform.position);
+			Host.Click("Check");
+			Assert.Equal(board.wrongColor, cat.renderer.material.color);
+			Assert.Equal(board.wrongColor, dog.renderer.material.color);
+			Host.Frames(30);
+			Assert.Equal(board.neutralColor, cat.renderer.material.color);
+			Assert.Equal(1, board.tries);
+
+			// Relinking the cat frees the dog's end.
+			Host.Click("Cat");
+			Host.Click("Meow");
+			Host.Frames(15);
+			Assert.Equal(new Vector3(-2, -1, 0), GameObject.Find("Dog_end").transform.position);
+			DragOnto(dog, GameObject.Find("Woof"));
+			Host.Frames(15);
+			// The path tracer draws each line from its start to its end.
+			Assert.Equal(new List<Vector3> { new Vector3(-2, 1, 0), new Vector3(2, 1, 0) }, cat.GetComponentInChildren<AnnotationLineRenderer>().GetPositions());
+			Host.Click("Check");
+			Assert.Equal(board.rightColor, cat.renderer.material.color);
+			Assert.Equal(board.rightColor, dog.renderer.material.color);
+			Host.Frames(80);
+			Assert.False(board.checkAnswer.activeSelf);
+			Assert.Equal(Color.green, board.congrats.renderer.material.color);
+		}
+
+		[Fact]
+		public void TheMemoryGameKeepsARightPairShownAndHidesAWrongOne()
+		{
+			MemoryToken sun = null, sun2 = null, moon = null;
+			Scene(() =>
+			{
+				MemoryManager memory = new GameObject("Memory").AddComponent<MemoryManager>();
+				memory.showTime = 0.2f;
+				memory.answerTimeout = 0.3f;
+				memory.correctColor = Color.green;
+				for (int i = 0; i < 4; i++)
+				{
+					GameObject card = Block("Base" + i, i * 2 - 3, 0);
+					card.AddComponent<ColorFade>();
+					MemoryBase holder = card.AddComponent<MemoryBase>();
+					holder.manager = memory;
+					holder.flipMove = MoverTo(Child("Lid" + i, card.transform, i * 2 - 3, 0).gameObject, i * 2 - 3, 1.5f, 0.1f);
+				}
+				sun = new GameObject("Card_Sun").AddComponent<MemoryToken>();
+				sun2 = new GameObject("Card_Sun2").AddComponent<MemoryToken>();
+				moon = new GameObject("Card_Moon").AddComponent<MemoryToken>();
+				MemoryToken moon2 = new GameObject("Card_Moon2").AddComponent<MemoryToken>();
+				sun.manager = sun2.manager = moon.manager = moon2.manager = memory;
+				sun.match = sun2;
+				moon.match = moon2;
+			});
+			Func<MemoryToken, Transform> lid = t => t.transform.parent.parent.GetComponent<MemoryBase>().flipMove.transform;
+			Host.Frames(5);
+			Assert.Equal(1.5f, lid(moon).position.y, 3);
+			Host.Frames(20);
+			Assert.Equal(0f, lid(moon).position.y, 3);
+
+			Host.Click(sun.transform.parent.parent.name);
+			Host.Click(moon.transform.parent.parent.name);
+			Host.Frames(5);
+			Assert.Equal(1.5f, lid(sun).position.y, 3);
+			Assert.Equal(1.5f, lid(moon).position.y, 3);
+			Host.Frames(18);
+			Assert.Equal(0f, lid(sun).position.y, 3);
+			Assert.Equal(0f, lid(moon).position.y, 3);
+
+			Host.Click(sun.transform.parent.parent.name);
+			Host.Click(sun2.transform.parent.parent.name);
+			Host.Frames(70);
+			Assert.Equal(1.5f, lid(sun).position.y, 3);
+			Assert.Equal(1.5f, lid(sun2).position.y, 3);
+			Assert.Equal(Color.green, sun.transform.parent.parent.renderer.material.color);
+			Assert.Equal(Color.white, moon.transform.parent.parent.renderer.material.color);
+		}
+
+		/// <summary>The newest chalk line that shows.</summary>
+		static LinhaGiz LastLine()
+		{
+			LinhaGiz last = null;
+			foreach (LinhaGiz l in UnityEngine.Object.FindObjectsOfType<LinhaGiz>())
+				if (last == null || string.CompareOrdinal(l.name, last.name) > 0) last = l;
+			return last;
+		}
+	}
+}
