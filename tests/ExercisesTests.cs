@@ -33,6 +33,16 @@ namespace Tests
 			return go;
 		}
 
+		/// <summary>A fade that shows a colour for a second, then goes back to white.</summary>
+		static ColorFade Flash(GameObject go, Color c)
+		{
+			ColorFade fade = go.AddComponent<ColorFade>();
+			fade.fromColor = c;
+			fade.inverted = true;
+			fade.waitTime = 1;
+			return fade;
+		}
+
 		/// <summary>A template of a weight, as a prefab is: only its clones come alive.</summary>
 		static Peso Weight(string name, int value)
 		{
@@ -207,7 +217,7 @@ namespace Tests
 				board.resetTime = 0.5f;
 				board.checkAnswer = Button("Check", 0, -3, board.gameObject, "ShowAnswers");
 				board.congrats = Block("Congrats", 0, 3).transform;
-				board.congrats.gameObject.AddComponent<ColorFade>().toColor = Color.green;
+				Flash(board.congrats.gameObject, Color.green);
 				LinkEnd meow = Block("Meow", 2, 1).AddComponent<LinkEnd>(), woof = Block("Woof", 2, -1).AddComponent<LinkEnd>();
 				meow.board = woof.board = board;
 				foreach (string name in new[] { "Cat", "Dog" })
@@ -222,7 +232,7 @@ namespace Tests
 			});
 			Host.Frames(2);
 			GameObject cat = GameObject.Find("Cat"), dog = GameObject.Find("Dog");
-			DragOnto(cat, GameObject.Find("Woof"));
+			DragOnto(cat, GameObject.Find("Woof").transform.position);
 			Host.Click("Dog");
 			Host.Click("Meow");
 			Host.Frames(15);
@@ -240,14 +250,14 @@ namespace Tests
 			Host.Click("Meow");
 			Host.Frames(15);
 			Assert.Equal(new Vector3(-2, -1, 0), GameObject.Find("Dog_end").transform.position);
-			DragOnto(dog, GameObject.Find("Woof"));
+			DragOnto(dog, GameObject.Find("Woof").transform.position);
 			Host.Frames(15);
 			// The path tracer draws each line from its start to its end.
 			Assert.Equal(new List<Vector3> { new Vector3(-2, 1, 0), new Vector3(2, 1, 0) }, cat.GetComponentInChildren<AnnotationLineRenderer>().GetPositions());
 			Host.Click("Check");
 			Assert.Equal(board.rightColor, cat.renderer.material.color);
 			Assert.Equal(board.rightColor, dog.renderer.material.color);
-			Host.Frames(80);
+			Host.Frames(30);
 			Assert.False(board.checkAnswer.activeSelf);
 			Assert.Equal(Color.green, board.congrats.renderer.material.color);
 		}
@@ -300,6 +310,192 @@ namespace Tests
 			Assert.Equal(1.5f, lid(sun2).position.y, 3);
 			Assert.Equal(Color.green, sun.transform.parent.parent.renderer.material.color);
 			Assert.Equal(Color.white, moon.transform.parent.parent.renderer.material.color);
+		}
+
+		[Fact]
+		public void TheNameMatchColoursAWrongNameAndGoesOnOnceBothRightNamesArePicked()
+		{
+			NameMatch match = null;
+			Scene(() =>
+			{
+				List<NameMatchToken> names = new List<NameMatchToken>();
+				foreach (string name in new[] { "Atrium", "Ventricle", "Bronchus", "Alveolus" })
+				{
+					GameObject go = new GameObject(name);
+					go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
+					names.Add(go.AddComponent<NameMatchToken>());
+					names[names.Count - 1].selectColor = Color.blue;
+					go.AddComponent<ButtonCallSendMessage>().message = "Select";
+				}
+				match = new GameObject("NameMatch").AddComponent<NameMatch>();
+				match.random = false;
+				match.delayNext = 1;
+				match.wrongColor = Color.red;
+				for (int i = 0; i < 3; i++) match.optionsPositions.Add(Point("Option" + i, i * 3 - 3, -2));
+				match.cases.Add(new NameMatch.NameCase { model = Point("Heart", 0, 1), name1 = names[0], name2 = names[1] });
+				match.cases.Add(new NameMatch.NameCase { model = Point("Lung", 0, 1), name1 = names[2], name2 = names[3] });
+				foreach (NameMatchToken t in names) t.manager = match;
+			});
+			Host.Frames(2);
+			Assert.True(match.cases[0].model.gameObject.activeSelf);
+			Assert.False(match.cases[1].model.gameObject.activeSelf);
+			NameMatchToken wrong = match.cases[1].name1.gameObject.activeSelf ? match.cases[1].name1 : match.cases[1].name2;
+			Host.Click(wrong.name);
+			Assert.Equal(Color.red, wrong.renderer.material.color);
+			Assert.False(wrong.selected);
+
+			Host.Click("Atrium");
+			Host.Click("Ventricle");
+			Host.Frames(30);
+			Assert.Equal(Color.blue, match.cases[0].name1.renderer.material.color);
+			Assert.True(match.cases[0].model.gameObject.activeSelf);
+			Host.Frames(25);
+			Assert.False(match.cases[0].model.gameObject.activeSelf);
+			Assert.True(match.cases[1].model.gameObject.activeSelf);
+			Assert.True(match.cases[1].name1.gameObject.activeSelf && match.cases[1].name2.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void TypedDigitsShowOnTheDisplayAndTheRightNumberLocksTheKeys()
+		{
+			NumberDisplay display = null;
+			NumberDisplayMatch indicator = null;
+			Renderer units = null, congrats = null;
+			Scene(() =>
+			{
+				CharManager chars = new GameObject("Chars").AddComponent<CharManager>();
+				for (int i = 0; i < 10; i++) chars.numberMaterials.Add(new Material(Shader.Find("Diffuse")) { name = i.ToString() });
+				display = Button("Display", 0, 1, null, "Select").AddComponent<NumberDisplay>();
+				display.manager = chars;
+				units = Block("Units", 0.5f, 1).renderer;
+				display.displays.Add(units);
+				display.displays.Add(Block("Tens", -0.5f, 1).renderer);
+				display.errorColor = Flash(display.gameObject, Color.red);
+				foreach (string digit in new[] { "2", "4", "7" }) Button("Key" + digit, int.Parse(digit) - 4, -2, chars.gameObject, "SetDigit", digit);
+				indicator = Block("Indicator", 3, 1).AddComponent<NumberDisplayMatch>();
+				indicator.gameObject.AddComponent<DragByCollider>();
+				indicator.correctMat = new Material(Shader.Find("Diffuse"));
+				indicator.wrongMat = new Material(Shader.Find("Diffuse"));
+				indicator.displays.Add(new NumberDisplayMatch.DisplayTarget { display = display, target = 42 });
+				chars.exerc = new GameObject("Exercise").AddComponent<ExercicioNumeros>();
+				chars.exerc.manager = chars;
+				chars.exerc.answers.Add(new NumberDisplayMatch.DisplayTarget { display = display, target = 42 });
+				congrats = Block("Congrats", 0, 3).renderer;
+				chars.exerc.congrats = Flash(congrats.gameObject, Color.green);
+			});
+			Host.Frames(2);
+			Host.Click("Display");
+			Host.Click("Key4");
+			Host.Click("Key7");
+			Assert.Equal(47, display.number);
+			Assert.Equal("7", units.sharedMaterial.name);
+			Assert.Same(indicator.wrongMat, indicator.renderer.sharedMaterial);
+			Host.Click("Indicator");
+			Assert.Equal(Color.red, display.renderer.material.color);
+			Assert.Equal(Color.white, congrats.material.color);
+
+			Host.Click("Key4");
+			Host.Click("Key2");
+			Assert.Equal(42, display.number);
+			Assert.Same(indicator.correctMat, indicator.renderer.sharedMaterial);
+			Assert.Equal(Color.green, congrats.material.color);
+			Host.Click("Key7");
+			Assert.Equal(42, display.number);
+		}
+
+		[Fact]
+		public void SlotTokensOnTheWrongDocksGoBackAtTheCheckAndOnTheRightOnesPassIt()
+		{
+			SlotTokenManager slots = null;
+			Scene(() =>
+			{
+				new GameObject("SelectManager");
+				slots = new GameObject("Slots").AddComponent<SlotTokenManager>();
+				slots.waitForConfirmation = true;
+				slots.shuffle = false;
+				slots.confirmOk = Flash(Block("Ok", -3, 4), Color.green);
+				slots.confirmWrong = Flash(Block("Wrong", 3, 4), Color.red);
+				slots.review = Block("Review", 0, 4).transform;
+				slots.review.collider.enabled = false;
+				foreach (string name in new[] { "Aorta", "Vein" })
+				{
+					float x = name == "Aorta" ? -2 : 2;
+					SlotDock dock = Block(name, x, 2).AddComponent<SlotDock>();
+					dock.manager = slots;
+					dock.index = name == "Aorta" ? 0 : 1;
+					GameObject label = Block(name + "Label", x, -2);
+					label.AddComponent<Mover>().endTime = 0.2f;
+					SlotToken token = label.AddComponent<SlotToken>();
+					token.target = name;
+					token.manager = slots;
+					token.highlight = label.AddComponent<ColorFade>();
+					token.wrongAnswer = Flash(label, Color.red);
+				}
+				Button("Check", 0, -4, slots.gameObject, "CheckAnswers");
+			});
+			Host.Frames(2);
+			GameObject aorta = GameObject.Find("Aorta"), vein = GameObject.Find("Vein");
+			GameObject aortaLabel = GameObject.Find("AortaLabel"), veinLabel = GameObject.Find("VeinLabel");
+			Host.Click("AortaLabel");
+			Host.Click("Vein");
+			DragOnto(veinLabel, aorta.transform.position);
+			Host.Frames(15);
+			Assert.Equal(vein.transform.position, aortaLabel.transform.position);
+			Assert.Equal(aorta.transform.position, veinLabel.transform.position);
+			Host.Click("Check");
+			Host.Frames(15);
+			Assert.Equal(new Vector3(-2, -2, 0), aortaLabel.transform.position);
+			Assert.Equal(new Vector3(2, -2, 0), veinLabel.transform.position);
+			Assert.Equal(Color.red, aortaLabel.renderer.material.color);
+			Assert.Equal(Color.red, GameObject.Find("Wrong").renderer.material.color);
+			Assert.True(GameObject.Find("Review").collider.enabled);
+
+			DragOnto(aortaLabel, aorta.transform.position);
+			DragOnto(veinLabel, vein.transform.position);
+			Host.Click("Check");
+			Assert.Equal(aorta.transform.position, aortaLabel.transform.position);
+			Assert.Equal(Color.green, GameObject.Find("Ok").renderer.material.color);
+		}
+
+		[Fact]
+		public void TheSeparatorsShowTheirNamesOnlyWhenEachHoldsOneType()
+		{
+			MarcadorSeparador marker = null;
+			Scene(() =>
+			{
+				marker = Block("Marker", 0, 3).AddComponent<MarcadorSeparador>();
+				marker.okColor = Color.green;
+				marker.wrongColor = Color.red;
+				marker.noneColor = Color.black;
+				foreach (string type in new[] { "Metal", "Glass" })
+				{
+					float x = type == "Metal" ? -3 : 3;
+					marker.textures.Add(new MarcadorSeparador.TextureName { name = type, texture = new Texture2D(1, 1) });
+					Separador box = Block(type + "Box", x, 0).AddComponent<Separador>();
+					((BoxCollider)box.collider).size = new Vector3(3, 3, 3);
+					box.marcador = marker;
+					box.label = Block(type + "Label", x, 2).renderer;
+					marker.separadores.Add(box);
+					SeparadorToken token = Block(type == "Metal" ? "Iron" : "Bottle", x / 3, -3).AddComponent<SeparadorToken>();
+					token.gameObject.AddComponent<DragObjectAlongPlane>().planeNormal = Vector3.forward;
+					token.type = type;
+					token.marcador = marker;
+					marker.tokens.Add(token);
+				}
+			});
+			Host.Frames(2);
+			Assert.Equal(Color.black, marker.renderer.material.color);
+			DragOnto(GameObject.Find("Iron"), new Vector3(-3.5f, 0, 0));
+			Assert.Equal(Color.red, marker.renderer.material.color);
+			DragOnto(GameObject.Find("Bottle"), new Vector3(-2.5f, 0, 0));
+			Assert.Equal(Color.red, marker.renderer.material.color);
+			Assert.False(marker.separadores[0].label.enabled);
+
+			DragOnto(GameObject.Find("Bottle"), new Vector3(3, 0, 0));
+			Assert.Equal(Color.green, marker.renderer.material.color);
+			Assert.True(marker.separadores[0].label.enabled);
+			Assert.Same(marker.textures[0].texture, marker.separadores[0].label.material.mainTexture);
+			Assert.Same(marker.textures[1].texture, marker.separadores[1].label.material.mainTexture);
 		}
 
 		/// <summary>The newest chalk line that shows.</summary>

@@ -48,11 +48,11 @@ namespace Tests
 			return m;
 		}
 
-		/// <summary>Drags an object with the mouse from where it shows to where another shows.</summary>
-		protected void DragOnto(GameObject what, GameObject onto)
+		/// <summary>Drags an object with the mouse from where it shows to where a point shows.</summary>
+		protected void DragOnto(GameObject what, Vector3 onto)
 		{
 			Vector3 from = Camera.main.WorldToScreenPoint(what.transform.position);
-			Vector3 to = Camera.main.WorldToScreenPoint(onto.transform.position);
+			Vector3 to = Camera.main.WorldToScreenPoint(onto);
 			Host.DragAt(from.x, from.y, to.x - from.x, to.y - from.y);
 		}
 	}
