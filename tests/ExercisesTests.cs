@@ -5,6 +5,7 @@
 // a 3D plane.
 using System;
 using System.Collections.Generic;
+using PowerUI;
 using UnityEngine;
 using Xunit;
 
@@ -41,6 +42,25 @@ namespace Tests
 			fade.inverted = true;
 			fade.waitTime = 1;
 			return fade;
+		}
+
+		/// <summary>The newest chalk line that shows.</summary>
+		static LinhaGiz LastLine()
+		{
+			LinhaGiz last = null;
+			foreach (LinhaGiz l in UnityEngine.Object.FindObjectsOfType<LinhaGiz>())
+				if (last == null || string.CompareOrdinal(l.name, last.name) > 0) last = l;
+			return last;
+		}
+
+		/// <summary>An element tile of the table.</summary>
+		static PeriodicToken Element(string id, float x, float y, PeriodicTable table, params int[] shells)
+		{
+			PeriodicToken token = Block(id, x, y).AddComponent<PeriodicToken>();
+			token.id = id;
+			token.shells = shells;
+			token.table = table;
+			return token;
 		}
 
 		/// <summary>A template of a weight, as a prefab is: only its clones come alive.</summary>
@@ -498,13 +518,194 @@ namespace Tests
 			Assert.Same(marker.textures[1].texture, marker.separadores[1].label.material.mainTexture);
 		}
 
-		/// <summary>The newest chalk line that shows.</summary>
-		static LinhaGiz LastLine()
+		[Fact]
+		public void AClickedElementRisesAndShowsItsTextAndAGroupButtonColoursItsElements()
 		{
-			LinhaGiz last = null;
-			foreach (LinhaGiz l in UnityEngine.Object.FindObjectsOfType<LinhaGiz>())
-				if (last == null || string.CompareOrdinal(l.name, last.name) > 0) last = l;
-			return last;
+			FloatingHtmlPlane plane = null;
+			PeriodicToken h = null, he = null, li = null;
+			Scene(() =>
+			{
+				GameObject texts = new GameObject("Texts");
+				TabelaDisplay display = texts.AddComponent<TabelaDisplay>();
+				display.baseHtml = (TextAsset)Resources.Load("htmls/exercises/tabela");
+				display.tokenHandler = texts.AddComponent<TextTokenHandler>();
+				display.plane = plane = Block("InfoPlane", 0, 3).AddComponent<FloatingHtmlPlane>();
+				PeriodicTable table = new GameObject("Table").AddComponent<PeriodicTable>();
+				table.display = display;
+				h = Element("H", -2, 1, table, 1);
+				he = Element("He", 2, 1, table, 2);
+				li = Element("Li", -2, 0, table, 2, 1);
+				TokenGroup metals = new GameObject("Metals").AddComponent<TokenGroup>();
+				metals.tokens.Add(li);
+				metals.selectColor = Color.blue;
+				Button("MetalsButton", 0, -3, metals.gameObject, "Switch");
+			});
+			Host.Frames(2);
+			Host.Click("H");
+			Assert.Equal(1.2f, h.transform.position.y, 4);
+			Assert.Equal("<b>H</b> Hydrogen: 1 electron, in one shell.", plane.GetUI().document.getElementById("theContent").innerHTML);
+			Host.Click("He");
+			Assert.Equal(1f, h.transform.position.y, 4);
+			Assert.Equal(1.2f, he.transform.position.y, 4);
+			Assert.StartsWith("<b>He</b>", plane.GetUI().document.getElementById("theContent").innerHTML);
+
+			Host.Click("MetalsButton");
+			Assert.Equal(Color.blue, li.renderer.material.color);
+			Assert.Equal(Color.white, h.renderer.material.color);
+			Host.Click("MetalsButton");
+			Assert.Equal(Color.white, li.renderer.material.color);
+		}
+
+		[Fact]
+		public void ElectronsPlacedWrongFlashAtNextAndPlacedRightBringTheNextElement()
+		{
+			PeriodicToken h = null, li = null;
+			Scene(() =>
+			{
+				PeriodicTable table = new GameObject("Table").AddComponent<PeriodicTable>();
+				li = Element("Li", -2, 2, table, 2, 1);
+				h = Element("H", 2, 2, table, 1);
+				table.pool = new GameObject("Pool").AddComponent<ElectroPool>();
+				table.pool.elecPrefab = EngineHost.MakePrefab(() =>
+				{
+					GameObject electron = new GameObject("Electron");
+					electron.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
+					return Flash(electron, Color.red);
+				});
+				foreach (string shell in new[] { "K", "L" })
+				{
+					float y = shell == "K" ? -1 : -3;
+					GameObject go = Block("Shell" + shell, 0, y);
+					go.renderer.sharedMaterial.mainTextureScale = shell == "K" ? new Vector2(2, 1) : new Vector2(4, 2);
+					ElectroLine line = go.AddComponent<ElectroLine>();
+					line.plusButton = Button("Plus" + shell, 3, y, go, "AddElec").AddComponent<LineInterface>();
+					line.minusButton = Button("Minus" + shell, 4, y, go, "RemoveElec").AddComponent<LineInterface>();
+					table.pool.lines.Add(line);
+				}
+				NuclearDistTest quiz = new GameObject("Quiz").AddComponent<NuclearDistTest>();
+				quiz.periodicTable = table;
+				quiz.elecPool = table.pool;
+				quiz.cases.Add(li);
+				quiz.cases.Add(h);
+				quiz.delay = 0.2f;
+				quiz.timeout = 0.5f;
+				quiz.autoPlay = true;
+				Button("Next", 0, -5, quiz.gameObject, "Next");
+			});
+			Host.Frames(15);
+			Assert.Equal(2.2f, li.transform.position.y, 4);
+			Host.Click("PlusK");
+			Host.Click("PlusL");
+			Host.Click("Next");
+			// Only the shell that is short flashes, and the element stays.
+			ColorFade[] electrons = UnityEngine.Object.FindObjectsOfType<ColorFade>();
+			Assert.Equal(2, electrons.Length);
+			foreach (ColorFade e in electrons)
+				Assert.Equal(e.transform.position.y > -2 ? Color.red : Color.white, e.renderer.material.color);
+			Assert.Equal(2.2f, li.transform.position.y, 4);
+
+			Host.Click("PlusK");
+			Host.Frames(12);
+			Assert.Equal(2f, li.transform.position.y, 4);
+			Assert.Equal(2.2f, h.transform.position.y, 4);
+			Assert.Empty(UnityEngine.Object.FindObjectsOfType<ColorFade>());
+			// Hydrogen's one electron: a second one is not to be had.
+			Host.Frames(20);
+			Host.Click("PlusL");
+			Host.Click("PlusL");
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<ColorFade>());
+			Host.Click("MinusL");
+			Host.Click("PlusK");
+			// The last case done, every element asked rises again.
+			Assert.Equal(2.2f, li.transform.position.y, 4);
+			Assert.Equal(2.2f, h.transform.position.y, 4);
+		}
+
+		[Fact]
+		public void TheMicroscopeSliderAndButtonZoomShowingOnlyWhatFitsTheView()
+		{
+			CameraHover hover = null;
+			Transform cell = null, virus = null;
+			UISlider slider = null;
+			Scene(() =>
+			{
+				// The lesson camera's orbit, which the slider pulls out to its farthest while it opens.
+				hover = Camera.main.gameObject.AddComponent<CameraHover>();
+				hover.enabled = false;
+				Microscopio micro = new GameObject("Microscope").AddComponent<Microscopio>();
+				micro.maxSize = 100;
+				micro.minShowSize = 0.05f;
+				micro.maxShowSize = 5;
+				cell = Child("Cell", micro.transform, 1, 0);
+				virus = Child("Virus", micro.transform, 0, 1);
+				micro.elements.Add(new Microscopio.MicroElement { element = cell, size = 0.1f });
+				micro.elements.Add(new Microscopio.MicroElement { element = virus, size = 0.002f });
+				Transform ui = new GameObject("UI Root").AddComponent<UIRoot>().transform;
+				slider = new GameObject("ZoomSlider").AddComponent<UISlider>();
+				slider.transform.parent = ui;
+				slider.fullSize = new Vector2(100, 10);
+				MicroSlider zoom = slider.gameObject.AddComponent<MicroSlider>();
+				zoom.target = micro.gameObject;
+				zoom.message = "SlideUpdate";
+				zoom.min = 1;
+				zoom.max = 100;
+				GameObject button = new GameObject("ZoomIn");
+				button.transform.parent = ui;
+				button.AddComponent<MicroButton>().slider = slider;
+				button.GetComponent<MicroButton>().incrementSize = 0.5f;
+			});
+			Host.Frames(5);
+			Assert.Equal(hover.maxDist, hover.distance);
+			Assert.True(cell.gameObject.activeSelf);
+			Assert.False(virus.gameObject.activeSelf);
+			Assert.Equal(0.1f, cell.localScale.x, 2);
+
+			Host.Frames(50);
+			Host.Drag("ZoomSlider", 100, 0);
+			Assert.False(cell.gameObject.activeSelf);
+			Assert.True(virus.gameObject.activeSelf);
+			Assert.Equal(0.2f, virus.localScale.x, 3);
+			Assert.Equal(new Vector3(0, 0.2f, 0), virus.localPosition);
+
+			// Held down, the button zooms in by half the slider a second.
+			Host.Drag("ZoomSlider", -100, 0);
+			Host.Drag("ZoomIn", 0, 0);
+			Assert.InRange(slider.sliderValue, 0.1f, 0.12f);
+			Assert.True(cell.gameObject.activeSelf);
+			Assert.InRange(cell.localScale.x, 1f, 1.3f);
+		}
+
+		[Fact]
+		public void HtmlOnAPlaneScrollsWithADragWithinItsContent()
+		{
+			FloatingHtmlPlane page = null;
+			RenderHtmlIntoTexture book = null;
+			Scene(() =>
+			{
+				string html = "<div id=\"theContent\"><div style=\"height:1000px\">{0}</div></div>";
+				page = Block("Page", 0, 1).AddComponent<FloatingHtmlPlane>();
+				page.HtmlFile = new TextAsset(string.Format(html, "<span action=\"Hello\">Hello</span>"));
+				book = Block("Book", 0, -2).AddComponent<RenderHtmlIntoTexture>();
+				book.HtmlFile = new TextAsset(string.Format(html, "A book"));
+			});
+			Host.Frames(2);
+			Func<WorldUI, int> scroll = ui => ui.document.getElementById("theContent").scrollTop;
+			Host.Drag("Page", 0, 100);
+			Assert.InRange(scroll(page.GetUI()), 85, 95);
+			Host.Drag("Page", 0, -300);
+			Assert.Equal(0, scroll(page.GetUI()));
+			// Past the end it stops a fifth of the plane short of the content's height.
+			Host.Drag("Page", 0, 2000);
+			Assert.Equal(840, scroll(page.GetUI()));
+			Host.Click("[action=Hello]");
+			Assert.Contains("Hello", EngineHost.LogLines);
+
+			Host.Drag("Book", 0, 100);
+			Assert.InRange(scroll(book.GetBookUI()), 85, 95);
+			Camera cam = GameObject.Find("RenderToTextureCam").camera;
+			Assert.True(cam.orthographic);
+			Assert.Equal(1 << LayerMask.NameToLayer("Details"), cam.cullingMask);
+			Assert.Equal(LayerMask.NameToLayer("Details"), book.GetBookUI().Layer);
 		}
 	}
 }
