@@ -77,7 +77,7 @@ public class MemoryManager : MonoBehaviour {
         }
         
         for(int i = tokens.Count - 1; i >= 0; --i) {
-            int number = UnityEngine.Random.Range(0, i);
+            int number = UnityEngine.Random.Range(0, i + 1);
             PutToken(temp[number], i);
             temp.RemoveAt(number);
         }

@@ -308,28 +308,29 @@ namespace Tests
 				sun.match = sun2;
 				moon.match = moon2;
 			});
-			Func<MemoryToken, Transform> lid = t => t.transform.parent.parent.GetComponent<MemoryBase>().flipMove.transform;
+			Func<MemoryToken, Transform> card = t => t.transform.parent.parent;
+			Func<MemoryToken, float> lid = t => (float)Math.Round(card(t).GetComponent<MemoryBase>().flipMove.transform.position.y, 3);
+			Action<MemoryToken, MemoryToken> pick = (a, b) =>
+			{
+				Host.Click(card(a).name);
+				Host.Click(card(b).name);
+				Host.Frames(5);
+				Assert.Equal(new[] { 1.5f, 1.5f }, new[] { lid(a), lid(b) });
+			};
 			Host.Frames(5);
-			Assert.Equal(1.5f, lid(moon).position.y, 3);
+			Assert.Equal(1.5f, lid(moon));
 			Host.Frames(20);
-			Assert.Equal(0f, lid(moon).position.y, 3);
+			Assert.Equal(0f, lid(moon));
 
-			Host.Click(sun.transform.parent.parent.name);
-			Host.Click(moon.transform.parent.parent.name);
-			Host.Frames(5);
-			Assert.Equal(1.5f, lid(sun).position.y, 3);
-			Assert.Equal(1.5f, lid(moon).position.y, 3);
+			pick(sun, moon);
 			Host.Frames(18);
-			Assert.Equal(0f, lid(sun).position.y, 3);
-			Assert.Equal(0f, lid(moon).position.y, 3);
+			Assert.Equal(new[] { 0f, 0f }, new[] { lid(sun), lid(moon) });
 
-			Host.Click(sun.transform.parent.parent.name);
-			Host.Click(sun2.transform.parent.parent.name);
+			pick(sun, sun2);
 			Host.Frames(70);
-			Assert.Equal(1.5f, lid(sun).position.y, 3);
-			Assert.Equal(1.5f, lid(sun2).position.y, 3);
-			Assert.Equal(Color.green, sun.transform.parent.parent.renderer.material.color);
-			Assert.Equal(Color.white, moon.transform.parent.parent.renderer.material.color);
+			Assert.Equal(new[] { 1.5f, 1.5f }, new[] { lid(sun), lid(sun2) });
+			Assert.Equal(Color.green, card(sun).renderer.material.color);
+			Assert.Equal(Color.white, card(moon).renderer.material.color);
 		}
 
 		[Fact]
