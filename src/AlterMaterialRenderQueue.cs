@@ -1,8 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// How far back in the render queue the path tracers put their line material.
+/// Marks an object whose traced lines draw later than their material's queue; the path tracers
+/// add pushBackInQueueBy to their line material's renderQueue.
 /// </summary>
-public class AlterMaterialRenderQueue : MonoBehaviour {
+public class AlterMaterialRenderQueue : MonoBehaviour
+{
 	public int pushBackInQueueBy;
 }

@@ -22,7 +22,7 @@ namespace Tests
 		}
 
 		/// <summary>A blank placeholder: a unit box with a collider and a renderer of its own material.</summary>
-		protected static GameObject Block(string name, float x, float y)
+		internal static GameObject Block(string name, float x, float y)
 		{
 			GameObject go = new GameObject(name);
 			go.transform.position = new Vector3(x, y, 0);
