@@ -11,6 +11,9 @@ namespace Wrench
 	{
 		/// <summary>Appended to a code to look up its variant first (e.g. a gendered form); none by default.</summary>
 		public static string VariableModifiers = string.Empty;
+
+		/// <summary>The text with the characters that HTML reads as markup written as entities.</summary>
+		public static string Escape(string text) { return System.Net.WebUtility.HtmlEncode(text); }
 	}
 
 	/// <summary>Finds the named groups of a language for LanguageSet.LoadGroup.</summary>
