@@ -122,6 +122,9 @@ public class SaveManager : MonoBehaviour
 		if(saveState.data.currentStep != string.Empty)
 		{
 		htmlManager.SelectStepByID(saveState.data.currentStep);
+		// Selecting the step starts the camera's tween toward its object, which would carry the
+		// camera away from the stored pose applied at the end; a snap ends the tween.
+		camhover.SnapToSelectableObject(selman.GetSelected());
 		}
 
 
