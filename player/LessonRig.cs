@@ -133,6 +133,7 @@ namespace Player
 
 			BuildAnnotationWidgets(uiCamera);
 			BuildPanels(uiCamera);
+			BuildSave();
 		}
 
 		static void BuildAnnotationWidgets(Camera uiCamera)

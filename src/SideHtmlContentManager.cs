@@ -10,6 +10,9 @@ using PowerUI;
  * div for the index (id "index") and one for each step (id the step's id). The panel shows the div
  * asked for and hides the others. Texts of class "contentText" carry an inline font size in px,
  * which the font buttons step up and down.
+ *
+ * Under a step's content stand the teacher's notes for it, kept in PlayerPrefs by scene and step,
+ * and the entry that opens them in the notes editor (StepNotesEditorHandler, beside this).
  */
 public class SideHtmlContentManager : MonoBehaviour{
 
@@ -27,6 +30,15 @@ public class SideHtmlContentManager : MonoBehaviour{
 	private int fontStep = 2;
 	private int minFontSize = 8;
 
+	//The notes editor's page, by language, and the skin and fonts of its text area.
+	public TextAsset[] notesEditorHtmls = new TextAsset[0];
+	public GUISkin notesSkin;
+	public Font[] notesFonts = new Font[0];
+
+	private StepNotesEditorHandler notesEditor;
+	private Element notesBox;
+	private Element notesText;
+
 	/**
 	 * @brief Called by the HtmlManager once the header is read; the panel starts on the index.
 	 */
@@ -38,7 +50,14 @@ public class SideHtmlContentManager : MonoBehaviour{
 		sideUI.Layer = LayerMask.NameToLayer("2D GUI");
 		sideUI.SetOrigin(0f, 1f);
 		sideUI.transform.parent = transform;
-		sideUI.document.body.innerHTML = content.text;
+		sideUI.document.body.innerHTML = content.text
+			+ "<div id=\"StepNotes\"><div id=\"StepNotesText\" class=\"contentText\" style=\"font-size:16px\"></div>"
+			+ "<div id=\"EditNotes\" action=\"EditNotes\" class=\"contentText\" style=\"font-size:16px\">" + LanguageManager.GetMessage("EDIT_NOTES") + "</div></div>";
+		notesBox = sideUI.document.getElementById("StepNotes");
+		notesText = sideUI.document.getElementById("StepNotesText");
+		sideUI.document.getElementById("EditNotes").OnMouseUp += OnEditNotesClick;
+		notesEditor = GetComponent<StepNotesEditorHandler>();
+		notesEditor.Initialize(notesEditorHtmls, notesSkin, notesFonts);
 
 		SetStepContent("index");
 	}
@@ -65,6 +84,33 @@ public class SideHtmlContentManager : MonoBehaviour{
 			div.style.display = (div["id"] == stepID) ? "block" : "none";
 		}
 		stepShowing = stepID;
+		notesBox.style.display = (stepID == "index") ? "none" : "block";
+		notesText.innerHTML = GetStepNotes(stepID);
+	}
+
+	/**
+	 * @brief Keeps the notes (html) of a step and shows them if the step is showing.
+	 */
+	public void CreateStepNotes(string html, string stepID){
+		PlayerPrefs.SetString(NotesKey(stepID), html);
+		PlayerPrefs.Save();
+		if(stepID == stepShowing){
+			notesText.innerHTML = html;
+		}
+	}
+
+	private string GetStepNotes(string stepID){
+		return PlayerPrefs.GetString(NotesKey(stepID));
+	}
+
+	private static string NotesKey(string stepID){
+		return "StepNotes:" + Application.loadedLevelName + ":" + stepID;
+	}
+
+	//The editor opens on the notes of the step showing, titled with the step's name in the header.
+	public void OnEditNotesClick(UIEvent myEvent){
+		string title = HtmlManager.Instance.GetWorldUI().document.getElementById(stepShowing).textContent;
+		notesEditor.EditNoteForCurrentStep(GetStepNotes(stepShowing), title);
 	}
 
 	public string GetStepShowingID(){
