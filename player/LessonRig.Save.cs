@@ -10,13 +10,27 @@ namespace Player
 	{
 		static void BuildSave()
 		{
+			new GameObject("SaveManager").AddComponent<SaveManager>();
+
 			GameObject html = GameObject.Find("HtmlManager");
+			FullScreenHelperHtml pages = html.AddComponent<FullScreenHelperHtml>();
+			pages.saveHtmls = Pages("htmls/session/Save_EN");
+			pages.loadHtmls = Pages("htmls/session/Load_EN");
+			pages.loadFilePrefab = Page("htmls/session/LoadFile");
 			html.AddComponent<StepNotesEditorHandler>();
 			SideHtmlContentManager side = html.GetComponent<SideHtmlContentManager>();
 			RightSideHtmlsManager right = html.GetComponent<RightSideHtmlsManager>();
 			side.notesEditorHtmls = Pages("htmls/messages/NotesEditor_EN");
 			side.notesSkin = right.dialogSkin;
 			side.notesFonts = right.dialogFonts;
+
+			uiRoot.Find("FullScreenHtmlPanel").gameObject.AddComponent<ButtonCallSaveManager>();
+			foreach (string name in new string[] { "SaveFileBtn", "OpenFileBtn" })
+			{
+				GameObject button = Sprite(name, UIWidget.Pivot.Center, name == "SaveFileBtn" ? 700f : 760f, 30f, 50f, 40f);
+				button.AddComponent<ButtonCallSaveManager>();
+				button.AddComponent<BoxCollider>();
+			}
 		}
 	}
 }
