@@ -17,7 +17,7 @@ namespace Tests
 		}
 
 		/// <summary>The strokes of the current annotation that show.</summary>
-		static List<AnnotationLineRenderer> Strokes()
+		internal static List<AnnotationLineRenderer> Strokes()
 		{
 			List<AnnotationLineRenderer> strokes = new List<AnnotationLineRenderer>();
 			foreach (AnnotationLineRenderer line in Object.FindObjectsOfType<AnnotationLineRenderer>())

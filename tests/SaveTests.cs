@@ -27,14 +27,6 @@ namespace Tests
 			Host.Click("[action=SaveButtonClicked]");
 		}
 
-		static List<AnnotationLineRenderer> Strokes()
-		{
-			List<AnnotationLineRenderer> strokes = new List<AnnotationLineRenderer>();
-			foreach (AnnotationLineRenderer line in Object.FindObjectsOfType<AnnotationLineRenderer>())
-				if (line.name == "line") strokes.Add(line);
-			return strokes;
-		}
-
 		/// <summary>The notes the side panel shows.</summary>
 		static string Notes()
 		{
@@ -61,7 +53,7 @@ namespace Tests
 			Host.Click("TextBtn");
 			Host.DragAt(700, 600, 150, -80);
 			Vector3 camera = Camera.main.transform.position;
-			List<Vector3> points = Assert.Single(Strokes()).GetPositions();
+			List<Vector3> points = Assert.Single(AnnotationTests.Strokes()).GetPositions();
 			Save("7B");
 
 			Assert.True(File.Exists(Path.Combine(SessionFolder, "Circulatory System_1.xml")));
@@ -80,7 +72,7 @@ namespace Tests
 			// The annotation was selected, and a save lets it go; the step alone would select the lungs.
 			Assert.Null(SelectManager.Instance.GetSelected());
 			Assert.True((camera - Camera.main.transform.position).magnitude < 1e-4f);
-			Assert.Equal(points, Assert.Single(Strokes()).GetPositions());
+			Assert.Equal(points, Assert.Single(AnnotationTests.Strokes()).GetPositions());
 			Assert.Contains("(label) Aorta", Host.Show());
 		}
 
