@@ -133,6 +133,8 @@ namespace Tests
 		{
 			Light light = null;
 			LightIntensityControl tween = null;
+			Renderer cover = null;
+			Material swapped = new Material(Shader.Find("Diffuse"));
 			AnimatorControl part = LoadPart(go =>
 			{
 				light = go.AddComponent<Light>();
@@ -144,6 +146,13 @@ namespace Tests
 					new LightMark { startTime = 6f, endTime = 30f, startIntensity = 0f, endIntensity = 2f },
 					new LightMark { startTime = 36f, endTime = 54f, startIntensity = 4f, endIntensity = 1f },
 				};
+				// The tweens whose marks take only these shared rules, on the same timeline.
+				go.AddComponent<TilingControl>().marks = new List<TileMark> { new TileMark { startTime = 36f, endTime = 54f, startTile = Vector2.one, endTile = new Vector2(3f, 1f) } };
+				go.AddComponent<VisibilityControl>().marks = new List<VisibilityMark> { new VisibilityMark { startTime = 36f, endTime = 54f, startAlpha = 1f, endAlpha = 0f } };
+				go.AddComponent<CenterAnimationControl>().marks = new List<AnimateCenterMark> { new AnimateCenterMark { startTime = 36f, endTime = 54f, startPos = new Vector3(6f, 0f, 0f), endPos = new Vector3(2f, 4f, 0f) } };
+				cover = Box("Cover", go).renderer;
+				cover.gameObject.AddComponent<ChangeMaterialDuringAnimation>().marks = new List<AnimationMaterialMark> { new AnimationMaterialMark { startTime = 36f, endTime = 54f, material = swapped } };
+				cover.gameObject.AddComponent<RendererControl>().marks = new List<RendererMark> { new RendererMark { startTime = 36f, endTime = 54f, rendererActive = false } };
 			}, "Open");
 			Host.Frames(3);
 			Assert.Equal(8f, light.intensity);
@@ -159,8 +168,14 @@ namespace Tests
 
 			HoldAt(part, 33f);
 			Assert.Equal(0f, light.intensity);
+			Assert.True(cover.enabled);
 			HoldAt(part, 45f);
 			Assert.Equal(2.5f, light.intensity, 3);
+			Assert.Equal(new Vector2(2f, 1f), part.renderer.material.mainTextureScale);
+			Assert.Equal(0.5f, part.renderer.material.color.a, 3);
+			Near(new Vector3(4f, 2f, 0f), part.transform.position);
+			Assert.Same(swapped, cover.sharedMaterial);
+			Assert.False(cover.enabled);
 
 			// Only while playing: a paused timeline moves the marks but applies nothing.
 			tween.onlyWhenPlaying = true;

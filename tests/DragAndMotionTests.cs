@@ -383,13 +383,14 @@ namespace Tests
 		public void ClosenessDrivesTheMoversTheLightAndTheAlpha()
 		{
 			Transform hand = null;
-			Mover lid = null, gear = null;
+			Mover lid = null, gear = null, door = null;
 			Light lamp = null;
 			Renderer glass = null;
 			Scene(() =>
 			{
 				hand = Point("Hand", 6, 0);
 				lid = MoverTo(Block("Lid", 0, 3), 2, 3, 1f);
+				door = MoverTo(Block("Door", 0, 6), 2, 6, 1f);
 				gear = MoverTo(Block("Gear", 0, -3), 2, -3, 1f);
 				gear.loop = true;
 				gear.autoMove = true;
@@ -402,6 +403,7 @@ namespace Tests
 				props.AddComponent<AproxMoverSpeed>().targetMovers.Add(gear);
 				props.AddComponent<AproxLamp>().targetLight = fade;
 				props.AddComponent<AproxAlpha>().targetRenderes.Add(glass);
+				props.AddComponent<AproxPlay>().moverList.Add(door);
 				foreach (AproxProp p in props.GetComponents<AproxProp>())
 				{
 					p.target2 = hand;
@@ -421,6 +423,7 @@ namespace Tests
 			hand.position = new Vector3(3, 0, 0);
 			Host.Frames(30);
 			Assert.Equal(1f, lid.transform.position.x, 3);
+			Assert.Equal(1f, door.transform.position.x, 3);
 			Assert.Equal(2.5f, lamp.intensity, 3);
 			Assert.Equal(0.5f, glass.material.color.a, 3);
 			gearAt = gear.transform.position.x;
@@ -431,6 +434,7 @@ namespace Tests
 			hand.position = new Vector3(0.5f, 0, 0);
 			Host.Frames(30);
 			Assert.Equal(2f, lid.transform.position.x, 3);
+			Assert.Equal(2f, door.transform.position.x, 3);
 			Assert.Equal(5f, lamp.intensity, 3);
 			Assert.Equal(1f, glass.material.color.a);
 		}
