@@ -7,6 +7,9 @@ using PowerUI;
  * @brief Shows, in the right side panel, either the controls of the current step or the app's
  * menu. A div with an action runs it when pressed and released on it: in the controls, in the
  * lesson (UniqueLessonManager.ExecuteUniqueAction); in the menu, as one of the menu's entries.
+ * A div of class "slider" in the controls is a slider: a press on it sets its value (0 at its left
+ * edge, 1 at its right) and hands it to UniqueLessonManager.ControlSliderValueChanged with the
+ * slider's id; its first child is the thumb, placed at the value.
  */
 public class RightSideHtmlsManager : MonoBehaviour{
 
@@ -90,6 +93,27 @@ public class RightSideHtmlsManager : MonoBehaviour{
 				element.OnMouseUp += OnClickUp;
 			}
 		}
+		foreach(Element slider in rightUI.document.getElementsByClassName("slider")){
+			slider.OnMouseDown += OnSliderDown;
+		}
+	}
+
+	public void OnSliderDown(UIEvent myEvent){
+		Element slider = myEvent.target;
+		float value = Mathf.Clamp01((myEvent.clientX - slider.computedStyle.OffsetLeft) / (float)slider.computedStyle.PixelWidth);
+		SetSliderValue(slider.id, value);
+		UniqueLessonManager.Instance.ControlSliderValueChanged(slider.id, value);
+	}
+
+	/**
+	 * @brief Moves the thumb of the slider with this id to a value from 0 to 1.
+	 */
+	public void SetSliderValue(string id, float value01){
+		rightUI.document.getElementById(id).firstChild.style.left = value01*100 + "%";
+	}
+
+	public WorldUI GetUI(){
+		return rightUI;
 	}
 
 	public void OnClickDown(UIEvent myEvent){

@@ -117,6 +117,10 @@ public class SideHtmlContentManager : MonoBehaviour{
 		return stepShowing;
 	}
 
+	public WorldUI GetWorldUI(){
+		return sideUI;
+	}
+
 	public void IncreaseFontSize(){
 		ChangeFontSize(fontStep);
 	}
