@@ -14,7 +14,7 @@ namespace Player
 		/// <summary>The lesson scenes in the order of the page's sections (section i has Plus(i+1) and Index(i)).</summary>
 		static readonly string[] lessons = { CirculatorioScene.Name, DigestorioScene.Name, EndocrinoScene.Name, EsqueleticoScene.Name,
 			ExcretorScene.Name, LinfaticoScene.Name, MuscularScene.Name, NervosoScene.Name, ReprodutorScene.Name, RespiratorioScene.Name,
-			SensorialScene.Name, TegumentarScene.Name, TutorialScene.Name, QuizzScene.Name };
+			SensorialScene.Name, TegumentarScene.Name, TutorialScene.Name, QuizzScene.Name, LabMisturasScene.Name };
 
 		public static void Build()
 		{

@@ -26,7 +26,8 @@ namespace Player
 			EngineHost.RegisterScene(13, TegumentarScene.Name, TegumentarScene.Build);
 			EngineHost.RegisterScene(14, TutorialScene.Name, TutorialScene.Build);
 			EngineHost.RegisterScene(15, QuizzScene.Name, QuizzScene.Build);
-			EngineHost.RegisterScene(16, CirculatorioOldScene.Name, CirculatorioOldScene.Build);
+			EngineHost.RegisterScene(16, LabMisturasScene.Name, LabMisturasScene.Build);
+			EngineHost.RegisterScene(17, CirculatorioOldScene.Name, CirculatorioOldScene.Build);
 			// The installer is a build of its own; its scenes stand apart from the app's indices.
 			EngineHost.RegisterScene(100, InstallerScene.ServiceName, InstallerScene.BuildService);
 			EngineHost.RegisterScene(101, InstallerScene.RuntimeName, InstallerScene.BuildRuntime);
