@@ -1,7 +1,8 @@
 // Every lesson of the main menu, and the earlier circulatory lesson that has its own scene, loaded
 // through the host (they stand behind the licence check): each opens from the full menu's index at
 // a chosen step, whose result ends as the lesson's script says, and then runs through every step
-// of its header without a script error. The tutorial's action opens the main menu.
+// of its header without a script error. The tutorial's action opens the main menu; the lab's
+// actions, slider and recipe work; a lesson runs with the default manager.
 using System.Globalization;
 using Player;
 using PowerUI;
@@ -51,7 +52,8 @@ namespace Tests
 		[InlineData("Sensorial", 12, "Step26", "highlight Bigorna 00FF00")]
 		[InlineData("Tegumentar", 13, "Step2", "shown Derme")]
 		[InlineData("Tutorial", 14, "Content", "text The panel on the left explains each step")]
-		[InlineData("CirculatorioOld", 16, "Step14", "highlight ValvaMitral FF00FF")]
+		[InlineData("LabMisturas", 16, "Mistura", "hidden Lupa")]
+		[InlineData("CirculatorioOld", 17, "Step14", "highlight ValvaMitral FF00FF")]
 		public void ALessonOpensAtAStepThatEndsAsItsScriptSaysAndRunsThroughEveryStep(string lesson, int scene, string step, string check)
 		{
 			if (lesson == CirculatorioOldScene.Name)
@@ -96,6 +98,59 @@ namespace Tests
 			Assert.True(Host.Click("[action=MainMenu]"));
 			Host.Frames(5);
 			Assert.Equal(1, Application.loadedLevel);
+		}
+
+		[Fact]
+		public void TheLabsActionsMixTheBatterTurnTheMagnifierAndShowTheRecipe()
+		{
+			Host.Load(LabMisturasScene.Name);
+			Host.Frames(60);
+			Host.Click("#Ingredientes");
+			Assert.Contains("Open the recipe with the Recipe button", Host.Show());
+			Assert.True(Host.Click("Receita"));
+			Assert.Contains("Cake: 2 cups of flour", Host.Show());
+			Assert.DoesNotContain("Open the recipe with the Recipe button", Host.Show());
+
+			Host.Click("#Mistura");
+			Assert.True(Host.Click("[action='SendMessage:Tigela:PlayAnimationPart:Misturar']"));
+			Assert.True(Holds("plays Tigela Misturar"));
+
+			Host.Click("#Observacao");
+			Assert.True(Host.Click("[action=ActivateLupa]"));
+			Assert.True(Holds("hidden LupaZoom") && Host.Show().Contains("Put the magnifier away"));
+			Host.Frames(50);
+			Assert.True(Holds("shown LupaZoom"));
+			Assert.True(Host.Click("[action=DeactivateLupa]"));
+			Assert.True(Holds("hidden LupaZoom") && !Host.Show().Contains("Put the magnifier away"));
+		}
+
+		[Fact]
+		public void TheLabsSliderSendsItsValueToItsObjectAndTheLabMovesIt()
+		{
+			Host.Load(LabMisturasScene.Name);
+			Host.Frames(60);
+			Host.Click("#Mistura");
+			MessageLog mixer = ReferenceManager.GetReference("Batedeira").AddComponent<MessageLog>();
+			((LabMisturasUM)UniqueLessonManager.Instance).MudarValorSlider("Batedeira", 0.3f);
+			Assert.True(Host.Click("#Batedeira > div"));
+			Assert.True(Host.Click("#Batedeira"));
+			Assert.Equal(new[] { "ControlSlider 0.3", "ControlSlider 0" }, mixer.log);
+			Assert.Equal("0%", HtmlManager.Instance.GetComponent<RightSideHtmlsManager>().GetUI().document.getElementById("Batedeira").firstChild.style.left);
+		}
+
+		/// <summary>A lesson with the default manager (no scene of the app holds one): the quiz scene's pages, its step shown.</summary>
+		[Fact]
+		public void ALessonWithTheDefaultManagerShowsItsSteps()
+		{
+			LoadTestScene(() =>
+			{
+				LessonRig.Build();
+				LessonRig.Manager<DefaultUniqueImplementation>();
+			}, QuizzScene.Name);
+			Host.Frames(60);
+			Assert.True(Host.Click("#indexTut"));
+			Assert.Equal("indexTut", HtmlManager.Instance.GetSelectedStepID());
+			Assert.Contains("The quiz button opens the list of quizzes", Host.Show());
 		}
 
 		[Fact]
