@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class ToolsTests : HostTest
+	public class ToolsTests : SceneTest
 	{
 		StandInServers servers;
 
@@ -41,20 +41,6 @@ namespace Tests
 		{
 			return EngineHost.FramesUntil(() => { System.Threading.Thread.Sleep(1); return condition(); }, 2000);
 		}
-
-		/// <summary>A scene with the main camera at (0, 0, -10) looking along z, and what build adds.</summary>
-		void Scene(Action build)
-		{
-			LoadTestScene(() =>
-			{
-				GameObject cam = new GameObject("Main Camera");
-				cam.tag = "MainCamera";
-				cam.AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
-				build();
-			});
-		}
-
-		static GameObject Block(string name, float x, float y) { return DragAndMotionTests.Block(name, x, y); }
 
 		/// <summary>An NGUI root for the widgets that build adds under it.</summary>
 		static Transform NGUIRoot()
@@ -438,7 +424,6 @@ namespace Tests
 			GameObject ghost = null, solid = null;
 			Scene(() =>
 			{
-				new GameObject("ModeManager").AddComponent<ModeManager>();
 				GameObject handle = Block("Handle", 0, 0);
 				handle.AddComponent<DragByCollider>();
 				ActivateWhileDragging swap = handle.AddComponent<ActivateWhileDragging>();
