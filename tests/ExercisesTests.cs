@@ -312,7 +312,9 @@ namespace Tests
 			Func<MemoryToken, float> lid = t => (float)Math.Round(card(t).GetComponent<MemoryBase>().flipMove.transform.position.y, 3);
 			Action<MemoryToken, MemoryToken> pick = (a, b) =>
 			{
+				// A user's pace: DragByCollider drops a farther hit within 0.1 s of the last one.
 				Host.Click(card(a).name);
+				Host.Frames(5);
 				Host.Click(card(b).name);
 				Host.Frames(5);
 				Assert.Equal(new[] { 1.5f, 1.5f }, new[] { lid(a), lid(b) });

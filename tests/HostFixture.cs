@@ -21,6 +21,11 @@ namespace Tests
 		{
 			Host = new PlayerHost(DataFolder);
 			EngineHost.LogWriter = null;
+			// Each test is a new run of the app, whose clock starts again: DragByCollider's static
+			// memory of its last hit, set on an earlier run's clock, starts again too.
+			System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+			typeof(DragByCollider).GetField("timeLastHit", hidden).SetValue(null, -1f);
+			typeof(DragByCollider).GetField("distLastHit", hidden).SetValue(null, -1f);
 		}
 
 		/// <summary>
