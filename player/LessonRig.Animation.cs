@@ -23,9 +23,8 @@ namespace Player
 
 		static GameObject AnimationButton(string name, float x, Transform bar)
 		{
-			GameObject button = Sprite(name, UIWidget.Pivot.Center, x, 100f, 30f, 30f, bar);
+			GameObject button = Tool(name, x, 100f, bar);
 			button.AddComponent<ButtonCallAnimationManager>();
-			button.AddComponent<BoxCollider>();
 			return button;
 		}
 	}

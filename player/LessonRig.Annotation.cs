@@ -63,9 +63,7 @@ namespace Player
 		/// <summary>A 30-pixel button at screen pixel (x, y), under parent.</summary>
 		static GameObject Tool(string name, float x, float y, Transform parent)
 		{
-			GameObject button = Sprite(name, UIWidget.Pivot.Center, x, y, 30f, 30f, parent);
-			button.AddComponent<BoxCollider>();
-			return button;
+			return Clickable(Sprite(name, UIWidget.Pivot.Center, x, y, 30f, 30f, parent));
 		}
 	}
 }
