@@ -326,10 +326,12 @@ public abstract class Tween : MonoBehaviour
         //state palyed now and also in the last frame set to default values
         if (marked == null)
         {
-            // Idle runs once as the last mark is left; clearing it keeps FixedUpdate from
-            // calculating that mark again past its end.
+            // As the last mark is left, one last Calculate puts the tween on its end values (its
+            // start values when left backwards), then Idle runs once; clearing it keeps
+            // FixedUpdate from calculating that mark again past its end.
             if (currentMark != null)
             {
+                Calculate();
                 Idle();
                 currentMark = null;
             }
@@ -378,10 +380,10 @@ public abstract class Tween : MonoBehaviour
             return 0;
 
         // Marks at frames 30 to 60 of 120 span 0.25 to 0.5, so at 0.375 this gives 0.125 / 0.25 =
-        // 0.5. Only the numerator is clamped to 0..1.
-        return Mathf.Clamp(currentAnimationPercent - FrameToPercent(currentMark.startTime), 0f, 1)
+        // 0.5. The result is clamped to 0..1, so past the end it gives 1.
+        return Mathf.Clamp((currentAnimationPercent - FrameToPercent(currentMark.startTime))
         /
-         (FrameToPercent(currentMark.endTime) - FrameToPercent(currentMark.startTime));
+         (FrameToPercent(currentMark.endTime) - FrameToPercent(currentMark.startTime)), 0f, 1);
     }
 
     /// <summary>

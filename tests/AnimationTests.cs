@@ -150,6 +150,11 @@ namespace Tests
 				go.AddComponent<TilingControl>().marks = new List<TileMark> { new TileMark { startTime = 36f, endTime = 54f, startTile = Vector2.one, endTile = new Vector2(3f, 1f) } };
 				go.AddComponent<VisibilityControl>().marks = new List<VisibilityMark> { new VisibilityMark { startTime = 36f, endTime = 54f, startAlpha = 1f, endAlpha = 0f } };
 				go.AddComponent<CenterAnimationControl>().marks = new List<AnimateCenterMark> { new AnimateCenterMark { startTime = 36f, endTime = 54f, startPos = new Vector3(6f, 0f, 0f), endPos = new Vector3(2f, 4f, 0f) } };
+				Transform big = new GameObject("Big").transform;
+				big.localScale = new Vector3(3f, 3f, 3f);
+				TransformControl grow = go.AddComponent<TransformControl>();
+				grow.position = false;
+				grow.marks.Add(new TransformMark { startTime = 36f, endTime = 54f, startTransform = go.transform, endTransform = big });
 				cover = Box("Cover", go).renderer;
 				cover.gameObject.AddComponent<ChangeMaterialDuringAnimation>().marks = new List<AnimationMaterialMark> { new AnimationMaterialMark { startTime = 36f, endTime = 54f, material = swapped } };
 				cover.gameObject.AddComponent<RendererControl>().marks = new List<RendererMark> { new RendererMark { startTime = 36f, endTime = 54f, rendererActive = false } };
@@ -184,6 +189,16 @@ namespace Tests
 			part.Unpause();
 			Host.Frames(1);
 			Assert.InRange(light.intensity, 1f, 2f);
+
+			// Played through the mark's end, the part rests exactly on the mark's end pose; scrubbed
+			// back before the mark, exactly on its start pose.
+			Host.Frames(10);
+			Assert.Equal(new Vector3(2f, 4f, 0f), part.transform.position);
+			Assert.Equal(new Vector3(3f, 3f, 3f), part.transform.localScale);
+			HoldAt(part, 45f);
+			HoldAt(part, 33f);
+			Assert.Equal(new Vector3(6f, 0f, 0f), part.transform.position);
+			Assert.Equal(Vector3.one, part.transform.localScale);
 		}
 
 		[Fact]
@@ -216,10 +231,10 @@ namespace Tests
 			Near(new Color(0.5f, 0.5f, 0.5f, 1f), coverNow.color);
 			Near(new Color(0.5f, 0.5f, 0.5f, 1f), coverNow.GetColor("_Emission"));
 
-			// Past the mark: the main colour rests on the end colour, the properties on their last blend.
+			// Past the mark: the main colour and the properties rest on the end colour.
 			HoldAt(part, 57f);
 			Near(Color.blue, main.color);
-			Near(half, main.GetColor("_Emission"));
+			Near(Color.blue, main.GetColor("_Emission"));
 			Near(Color.black, coverNow.color);
 		}
 
