@@ -2,7 +2,8 @@
 // the main camera; the zoom slider with its thumb and +/- buttons (the children ZoomSliderController
 // finds by name), the navigation ball with its knob and its rotate and drag buttons (found by name
 // under the ball's parent), and the highlight menu: a swatch for each colour SelectManager knows,
-// whose click sends it SetHighlightColor, and the marker that moves onto the chosen one.
+// whose click sends it SetHighlightColor, the marker that moves onto the chosen one, and the button
+// above it that enters and leaves the highlight mode.
 using UnityEngine;
 
 namespace Player
@@ -62,6 +63,7 @@ namespace Player
 				send.parameter = swatchColors[i];
 			}
 			Swatch("HighlightSelectedColor", Vector2.zero, menu.transform).gameObject.AddComponent<HighlightMenuSelectedColor>();
+			Tool("HighlightBtn", 40f, 160f, menu.transform).AddComponent<ButtonCallModeManager>();
 		}
 
 		/// <summary>A part of the zoom slider, y pixels above its foot; the slider sizes it.</summary>

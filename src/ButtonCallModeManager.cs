@@ -24,6 +24,8 @@ public class ButtonCallModeManager : MonoBehaviour {
                 manager.SetMode(ModeManager.Mode.Annotation);
             }
             annotationManager.SetEditingText();
+        } else if (gameObject.name == "HighlightBtn"){
+            manager.SetMode(ModeManager.Mode.Highlight);
         }
     }
 }

@@ -147,23 +147,34 @@ namespace Tests
 		}
 
 		[Fact]
-		public void InHighlightModeAClickOutlinesAPartInTheColourChosenOnTheMenu()
+		public void TheHighlightButtonOutlinesClickedPartsInTheMenusColourTillItIsPressedAgain()
 		{
-			Open("CirculacaoPulmonar");
+			Open("SistemaCirculatorio");
 			GameObject marker = GameObject.Find("HighlightSelectedColor");
-			Host.Click("HighlightColor_red");
+			Host.Execute("click HighlightBtn");
+			Host.Execute("click HighlightColor_red");
 			Host.Frames(2);
 			Assert.Equal(Color.red, marker.GetComponent<UISprite>().color);
 			Near(GameObject.Find("HighlightColor_red").transform.position, marker.transform.position);
 
-			ModeManager.Instance.SetMode(ModeManager.Mode.Highlight);
-			GameObject outline = Part("Pulmoes").transform.Find("Highlight").gameObject;
-			Host.Click("Pulmoes");
-			Assert.True(outline.activeSelf);
-			Assert.Equal(Color.red, outline.renderer.material.GetColor("_OutlineColor"));
-			Host.Click("Pulmoes");
-			Assert.False(outline.activeSelf);
-			Assert.Equal("Pulmoes", Selected);
+			Vector3 target = Target;
+			GameObject lungs = Part("Pulmoes").transform.Find("Highlight").gameObject, heart = Part("Coracao").transform.Find("Highlight").gameObject;
+			Host.Execute("click Pulmoes");
+			Host.Execute("click Coracao");
+			Assert.True(lungs.activeSelf && heart.activeSelf);
+			Assert.Equal(Color.red, lungs.renderer.material.GetColor("_OutlineColor"));
+			Assert.Equal(Color.red, heart.renderer.material.GetColor("_OutlineColor"));
+			Host.Execute("click Pulmoes");
+			Host.Frames(20);
+			Assert.False(lungs.activeSelf);
+			Assert.True(heart.activeSelf);
+			Near(target, Target);
+			Assert.Equal("Sistema_Circulatorio", Selected);
+
+			Host.Execute("click HighlightBtn");
+			Assert.Equal(ModeManager.Mode.Default, ModeManager.Instance.GetMode());
+			DoubleClick("Coracao");
+			Assert.Equal("Coracao", Selected);
 		}
 
 		[Fact]
