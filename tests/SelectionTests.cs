@@ -1,9 +1,10 @@
 // Looking at the parts of the model in the circulatory lesson: a double click selects a part (or
 // its hitbox) and the camera flies to it; the mouse, the wheel, the zoom slider and its buttons and
 // the navigation ball move the camera within the part's distances, and nothing moves it while
-// annotating; the highlight menu's colour outlines the parts clicked in highlight mode; the steps
-// hide, show and see through the parts; a detail view (ChangeCamera, CameraSwitch, CameraMask) and
-// a camera path (DynamicCamera) in the lesson as a lesson's author adds them.
+// annotating; the highlight button's mode outlines the parts clicked in the highlight menu's
+// colour, and pressed again gives the double click back; the steps hide, show and see through the
+// parts; a detail view (ChangeCamera, CameraSwitch, CameraMask) and a camera path (DynamicCamera)
+// in the lesson as a lesson's author adds them.
 using Player;
 using UnityEngine;
 using Xunit;
