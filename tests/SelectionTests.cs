@@ -1,9 +1,10 @@
 // Looking at the parts of the model in the circulatory lesson: a double click selects a part (or
 // its hitbox) and the camera flies to it; the mouse, the wheel, the zoom slider and its buttons and
 // the navigation ball move the camera within the part's distances, and nothing moves it while
-// annotating; the highlight menu's colour outlines the parts clicked in highlight mode; the steps
-// hide, show and see through the parts; a detail view (ChangeCamera, CameraSwitch, CameraMask) and
-// a camera path (DynamicCamera) in the lesson as a lesson's author adds them.
+// annotating; the highlight button's mode outlines the parts clicked in the highlight menu's
+// colour, and pressed again gives the double click back; the steps hide, show and see through the
+// parts; a detail view (ChangeCamera, CameraSwitch, CameraMask) and a camera path (DynamicCamera)
+// in the lesson as a lesson's author adds them.
 using Player;
 using UnityEngine;
 using Xunit;
@@ -147,23 +148,34 @@ namespace Tests
 		}
 
 		[Fact]
-		public void InHighlightModeAClickOutlinesAPartInTheColourChosenOnTheMenu()
+		public void TheHighlightButtonOutlinesClickedPartsInTheMenusColourTillItIsPressedAgain()
 		{
-			Open("CirculacaoPulmonar");
+			Open("SistemaCirculatorio");
 			GameObject marker = GameObject.Find("HighlightSelectedColor");
-			Host.Click("HighlightColor_red");
+			Host.Execute("click HighlightBtn");
+			Host.Execute("click HighlightColor_red");
 			Host.Frames(2);
 			Assert.Equal(Color.red, marker.GetComponent<UISprite>().color);
 			Near(GameObject.Find("HighlightColor_red").transform.position, marker.transform.position);
 
-			ModeManager.Instance.SetMode(ModeManager.Mode.Highlight);
-			GameObject outline = Part("Pulmoes").transform.Find("Highlight").gameObject;
-			Host.Click("Pulmoes");
-			Assert.True(outline.activeSelf);
-			Assert.Equal(Color.red, outline.renderer.material.GetColor("_OutlineColor"));
-			Host.Click("Pulmoes");
-			Assert.False(outline.activeSelf);
-			Assert.Equal("Pulmoes", Selected);
+			Vector3 target = Target;
+			GameObject lungs = Part("Pulmoes").transform.Find("Highlight").gameObject, heart = Part("Coracao").transform.Find("Highlight").gameObject;
+			Host.Execute("click Pulmoes");
+			Host.Execute("click Coracao");
+			Assert.True(lungs.activeSelf && heart.activeSelf);
+			Assert.Equal(Color.red, lungs.renderer.material.GetColor("_OutlineColor"));
+			Assert.Equal(Color.red, heart.renderer.material.GetColor("_OutlineColor"));
+			Host.Execute("click Pulmoes");
+			Host.Frames(20);
+			Assert.False(lungs.activeSelf);
+			Assert.True(heart.activeSelf);
+			Near(target, Target);
+			Assert.Equal("Sistema_Circulatorio", Selected);
+
+			Host.Execute("click HighlightBtn");
+			Assert.Equal(ModeManager.Mode.Default, ModeManager.Instance.GetMode());
+			DoubleClick("Coracao");
+			Assert.Equal("Coracao", Selected);
 		}
 
 		[Fact]
