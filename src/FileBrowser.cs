@@ -162,7 +162,7 @@ public class FileBrowser
             {
                 // Failures here, such as having no parent at a root folder, are swallowed, so
                 // there is simply no ".." entry.
-                DirectoryInfo parent = XDirectory.GetParent(path.Replace("/", "\\"));
+                DirectoryInfo parent = XDirectory.GetParent(path.TrimEnd('/').Replace("/", "\\"));
 
                 FileLoadInformation fileInfo = new FileLoadInformation();
                 fileInfo.ID = "file" + fileList.Count;
@@ -499,6 +499,9 @@ public class FileBrowser
         {
             if (element["action"] != null)
             {
+                // Entering a folder runs this again on the dialog's own buttons: each handler once.
+                element.OnMouseDown -= InputClickedDown;
+                element.OnMouseUp -= InputClicked;
                 element.OnMouseDown += InputClickedDown;
                 element.OnMouseUp += InputClicked;
             }

@@ -82,7 +82,17 @@ namespace Tests
 				servers.Start();
 				EngineHost.Hosts["analytics.example"] = "127.0.0.1:" + servers.AnalyticsPort;
 				OpenScene();
-				OpenQuiz("Example");
+				OpenDialog();
+				// ".." goes up from the quiz folder at once; the quiz opens by the Open button in the folder entered again.
+				ClickEntry("..");
+				ClickEntry("..");
+				Assert.DoesNotContain("Quizz/Quizz", Page);
+				ClickEntry("Quizz");
+				ClickEntry("Quizz");
+				Host.Frames(30);
+				ClickEntry("Example");
+				Assert.True(Host.Click("[action=LoadButtonClicked]"));
+				Host.Frames(12);
 
 				Assert.Contains("Question 1 / 3", Page);
 				Assert.Contains("How many chambers does the heart have?", Page);
