@@ -21,6 +21,7 @@ namespace Player
 			lesson.highlightables = LessonRig.Objects(LessonRig.Parts(system.transform, "Coracao", "VeiasCavas", "Aorta", "ArteriasPulmonares",
 				"VeiasPulmonares", "ValvaTricuspide", "ValvaMitral", "ValvaPulmonar", "ValvaAortica", "AtrioEsquerdo", "VentriculoEsquerdo",
 				"LadoDireito", "Septo"));
+			LessonRig.Sectioned(system.transform, "Coracao");
 			lesson.pulmoes = LessonRig.Blank("Pulmoes", system.transform);
 			lesson.globCube = LessonRig.Blank("Hemacia", system.transform);
 			lesson.Meshes = new GameObject[] { LessonRig.Blank("CorpoHumano", sceneObjects), LessonRig.Blank("Esqueleto", sceneObjects) };

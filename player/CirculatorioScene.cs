@@ -34,13 +34,7 @@ namespace Player
 			heart.idealObservationDistance = 0.8f;
 			heart.minObservationDistance = 0.4f;
 			heart.maxObservationDistance = 2f;
-			MeshRenderer wall = heart.gameObject.AddComponent<MeshRenderer>();
-			wall.sharedMaterial = new Material(Shader.Find("Diffuse"));
-			Material seeThrough = new Material(Shader.Find("Transparent/Diffuse"));
-			seeThrough.color = new Color(1f, 1f, 1f, 0.3f);
-			AlphableObject alphable = new AlphableObject { alphaMaterial = seeThrough, solidMaterial = wall.sharedMaterial, objectsToSwitchMaterials = new Renderer[] { wall } };
-			heart.transparencySetup = new TransparencySetup { alphableObjects = new AlphableObject[] { alphable } };
-			heart.canAlpha = true;
+			LessonRig.Sectioned(sceneObjects, "Coracao");
 			GameObject hitbox = new GameObject("ValvasHitbox");
 			hitbox.transform.parent = heart.transform;
 			hitbox.transform.position = heart.transform.position + new Vector3(0f, 0.07f, 0.11f);

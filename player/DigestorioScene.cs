@@ -16,6 +16,7 @@ namespace Player
 			DigestorioUniqueManager lesson = LessonRig.Manager<DigestorioUniqueManager>();
 			lesson.objs = LessonRig.Parts(system.transform, "IntestinoDelgado", "Faringe", "Esofago", "Boca", "Estomago", "IntestinoGrosso", "Figado",
 				"Pancreas", "Lingua", "VesiculaBiliar", "GlandulasSalivares", "Palato", "BoloAlimentar", "Duodeno", "CanalColedoco");
+			LessonRig.Sectioned(system.transform, "Estomago", "IntestinoGrosso", "Boca", "Lingua", "Faringe", "Esofago", "GlandulasSalivares");
 			LessonRig.Animated(lesson.objs[12].gameObject, "AlimentoBoca", "Mastigacao", "Esofago", "Esofago2", "Estomago", "FigadoPancreas", "IntestinoDelgado", "IntestinoGrosso");
 			lesson.teeth = LessonRig.Blank("Dentes", lesson.objs[3].transform);
 			lesson.focusBack = LessonRig.Selectable("VistaPosterior", sceneObjects, new Vector3(0f, 0f, -1f), Vector3.one * 0.1f);

@@ -13,6 +13,7 @@ namespace Player
 			Transform sceneObjects = LessonRig.Build();
 			LessonRig.Manager<EndocrinoUniqueManager>().objs = LessonRig.Objects(LessonRig.Parts(sceneObjects,
 				"Hipofise", "Adrenais", "Pancreas", "Gonadas", "Paratireoides", "Tireoide", "SistemaEndocrino"));
+			LessonRig.Sectioned(sceneObjects, "Hipofise");
 		}
 	}
 }

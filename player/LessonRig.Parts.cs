@@ -1,6 +1,7 @@
 // What the lesson scenes put on the rig, shared by their builders: the lesson's manager, blank
-// selectable boxes with their outline (one, or a row of them for a lesson's parts), legacy clips
-// played by an AnimatorControl, outline objects, empty spots the camera is sent to, and steps.
+// selectable boxes with their outline (one, or a row of them for a lesson's parts), the wall of the
+// parts a lesson cuts open or sees through, legacy clips played by an AnimatorControl, outline
+// objects, empty spots the camera is sent to, and steps.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -56,6 +57,26 @@ namespace Player
 		public static GameObject[] Objects(SelectableObject[] parts)
 		{
 			return System.Array.ConvertAll(parts, p => p.gameObject);
+		}
+
+		/// <summary>The named parts under the parent get a solid wall (their own renderer) with a blank inside: the
+		/// cross-section hides the wall and shows the inside, and the wall can turn see-through.</summary>
+		public static void Sectioned(Transform parent, params string[] names)
+		{
+			foreach (string name in names)
+			{
+				SelectableObject part = parent.Find(name).GetComponent<SelectableObject>();
+				MeshRenderer wall = part.gameObject.AddComponent<MeshRenderer>();
+				wall.sharedMaterial = new Material(Shader.Find("Diffuse"));
+				GameObject inside = Blank("Interior", part.transform);
+				inside.SetActive(false);
+				part.detailSetup = new DetailSetup { objectsToHide = new Renderer[] { wall }, objectsToActivate = new GameObject[] { inside } };
+				Material seeThrough = new Material(Shader.Find("Transparent/Diffuse"));
+				seeThrough.color = new Color(1f, 1f, 1f, 0.3f);
+				AlphableObject alphable = new AlphableObject { alphaMaterial = seeThrough, solidMaterial = wall.sharedMaterial, objectsToSwitchMaterials = new Renderer[] { wall } };
+				part.transparencySetup = new TransparencySetup { alphableObjects = new AlphableObject[] { alphable } };
+				part.canShowDetail = part.canAlpha = true;
+			}
 		}
 
 		/// <summary>An empty object at its parent's origin.</summary>

@@ -17,6 +17,7 @@ namespace Player
 			LessonRig.Selectable("ContracaoMuscular", muscles.transform, new Vector3(0.4f, 0.6f, 0.2f), new Vector3(0.1f, 0.1f, 0.1f));
 			LessonRig.Animated(LessonRig.Selectable("Sistema_Circulatorio", sceneObjects, new Vector3(0f, 0.3f, 0.1f), new Vector3(0.5f, 1.4f, 0.2f)).gameObject, "batimento");
 			LessonRig.Animated(LessonRig.Selectable("SistemaDigestorio", sceneObjects, new Vector3(0f, 0f, 0.1f), new Vector3(0.4f, 0.6f, 0.2f)).gameObject, "Digestao");
+			LessonRig.Sectioned(sceneObjects, "Sistema_Circulatorio", "SistemaDigestorio");
 			LessonRig.Manager<MuscularUniqueManager>();
 		}
 	}

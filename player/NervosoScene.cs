@@ -19,6 +19,7 @@ namespace Player
 			NervosoUniqueManager lesson = LessonRig.Manager<NervosoUniqueManager>();
 			lesson.objs = LessonRig.Parts(system.transform, "Cerebro", "Nervos", "Medula", "Mesencefalo", "TroncoEncefalico", "Talamo", "Hipotalamo",
 				"Bulbo", "ArvoreDaVida", "AmigdalaCerebral", "Hipocampo", "LobosCerebrais", "Corpo", "Cabeca");
+			LessonRig.Sectioned(system.transform, "Cerebro");
 			LessonRig.Selectable("Cerebelo", system.transform, new Vector3(-0.3f, 0.7f, -0.1f), new Vector3(0.1f, 0.1f, 0.1f));
 			LessonRig.Selectable("LateralEsquerda", system.transform, new Vector3(-0.5f, 0.8f, 0f), new Vector3(0.1f, 0.1f, 0.1f));
 

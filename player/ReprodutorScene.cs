@@ -18,6 +18,7 @@ namespace Player
 			lesson.maleRoot = LessonRig.Selectable("Masculino", both.transform, new Vector3(-0.6f, 0f, 0f), new Vector3(0.5f, 0.5f, 0.3f)).gameObject;
 			lesson.maleObjs = LessonRig.Objects(LessonRig.Parts(lesson.maleRoot.transform, "Testiculos", "Prostata", "Penis", "Escroto", "Bexiga",
 				"Uretra", "Epididimo", "CorpoCavernoso", "VesiculasSeminais"));
+			LessonRig.Sectioned(lesson.maleRoot.transform, "Escroto", "Bexiga");
 			lesson.femaleRoot = LessonRig.Selectable("Feminino", both.transform, new Vector3(0.6f, 0f, 0f), new Vector3(0.5f, 0.5f, 0.3f)).gameObject;
 			lesson.femaleObjs = LessonRig.Objects(LessonRig.Parts(lesson.femaleRoot.transform, "Vagina", "Utero", "TubasUterinas", "Ovarios",
 				"BexigaFeminina", "Vulva"));

@@ -19,6 +19,7 @@ namespace Player
 			RespiratorioUniqueManager lesson = LessonRig.Manager<RespiratorioUniqueManager>();
 			lesson.objs = LessonRig.Parts(system.transform, "Bronquiolos", "CavidadeNasal", "Epiglote", "Diafragma", "Pleura", "Bronquios", "Faringe",
 				"Laringe", "Capilares", "Boca", "Hemacias");
+			LessonRig.Sectioned(system.transform, "Pulmoes", "Laringe");
 			lesson.alveolo = LessonRig.Selectable("Alveolo", sceneObjects, new Vector3(1.5f, 0f, 0f), new Vector3(0.3f, 0.3f, 0.3f));
 			lesson.alveoloZoom = LessonRig.Blank("ZoomAlveolo", lesson.alveolo.transform);
 			LessonRig.Animated(lesson.alveoloZoom, "Zoom");

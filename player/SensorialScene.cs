@@ -17,6 +17,7 @@ namespace Player
 			SensorialUniqueManager lesson = LessonRig.Manager<SensorialUniqueManager>();
 			lesson.objs = LessonRig.Parts(sceneObjects, "Lingua", "Olho", "Nariz", "Pele", "Orelha", "Mao", "Martelo", "Bigorna", "Timpano",
 				"Estribo", "Coclea", "CanaisSemicirculares", "Cabeca", "Corpo", "OrelhaDireita");
+			LessonRig.Sectioned(sceneObjects, "Olho", "Coclea");
 			lesson.skin = LessonRig.Blank("PeleCorpo", sceneObjects);
 
 			GameObject cut = LessonRig.Blank("PeleCorteModelo", sceneObjects);

@@ -14,9 +14,11 @@ namespace Tests
 	public class LessonsTests : HostTest
 	{
 		/// <summary>Whether the check holds: "highlight part RRGGBB", "plays object clip", "shown object", "hidden object",
-		/// "focus object" (the camera has turned to it), "outline part width", "text words" (on the screen).</summary>
+		/// "focus object" (the camera has turned to it), "outline part width", "detail part" (its cross-section: wall hidden,
+		/// inside shown), "seethrough part", "text words" (on the screen); checks joined by " & " hold together.</summary>
 		bool Holds(string check)
 		{
+			if (check.Contains(" & ")) return System.Array.TrueForAll(check.Split(" & "), Holds);
 			string[] words = check.Split(' ');
 			if (words[0] == "text") return Host.Show().Contains(check.Substring(5));
 			GameObject go = ReferenceManager.GetReference(words[1]);
@@ -33,6 +35,8 @@ namespace Tests
 				case "focus":
 					CameraHover camera = Camera.main.GetComponent<CameraHover>();
 					return camera.GetTweenTime() <= 0f && Vector3.Distance(camera.GetTarget().transform.position, go.transform.position) < 0.001f;
+				case "detail": return !go.renderer.enabled && go.transform.Find("Interior").gameObject.activeSelf;
+				case "seethrough": return go.renderer.material.shader.name == "Transparent/Diffuse";
 				case "outline":
 					return go.transform.Find("Highlight").renderer.material.GetFloat("_Outline") == float.Parse(words[2], CultureInfo.InvariantCulture);
 			}
@@ -40,20 +44,20 @@ namespace Tests
 		}
 
 		[Theory]
-		[InlineData("Digestorio", 3, "Step7", "plays BoloAlimentar Mastigacao")]
-		[InlineData("Endocrino", 4, "Step8", "highlight Paratireoides FF0000")]
+		[InlineData("Digestorio", 3, "Step7", "plays BoloAlimentar Mastigacao & detail Estomago")]
+		[InlineData("Endocrino", 4, "Step8", "highlight Paratireoides FF0000 & seethrough Hipofise")]
 		[InlineData("Esqueletico", 5, "Step4", "highlight ArticulacaoCotovelo FF00FF")]
-		[InlineData("Excretor", 6, "Step3", "shown ZoomNefron")]
+		[InlineData("Excretor", 6, "Step3", "shown ZoomNefron & detail Rins")]
 		[InlineData("Linfatico", 7, "Step2", "outline Baco 0.002")]
-		[InlineData("Muscular", 8, "Step4", "plays Sistema_Circulatorio batimento")]
-		[InlineData("Nervoso", 9, "Step21", "focus Nervos")]
-		[InlineData("Reprodutor", 10, "Step12", "hidden Masculino")]
-		[InlineData("Respiratorio", 11, "Step9", "shown Alveolo")]
-		[InlineData("Sensorial", 12, "Step26", "highlight Bigorna 00FF00")]
+		[InlineData("Muscular", 8, "Step4", "plays Sistema_Circulatorio batimento & seethrough Sistema_Circulatorio")]
+		[InlineData("Nervoso", 9, "Step16", "focus Mesencefalo & detail Cerebro")]
+		[InlineData("Reprodutor", 10, "Step10", "hidden Feminino & seethrough Bexiga")]
+		[InlineData("Respiratorio", 11, "Step9", "shown Alveolo & seethrough Pulmoes")]
+		[InlineData("Sensorial", 12, "Step28", "highlight EsqCoclea 0000FF & detail Coclea")]
 		[InlineData("Tegumentar", 13, "Step2", "shown Derme")]
 		[InlineData("Tutorial", 14, "Content", "text The panel on the left explains each step")]
 		[InlineData("LabMisturas", 16, "Mistura", "hidden Lupa")]
-		[InlineData("CirculatorioOld", 17, "Step14", "highlight ValvaMitral FF00FF")]
+		[InlineData("CirculatorioOld", 17, "Step14", "highlight ValvaMitral FF00FF & detail Coracao")]
 		public void ALessonOpensAtAStepThatEndsAsItsScriptSaysAndRunsThroughEveryStep(string lesson, int scene, string step, string check)
 		{
 			if (lesson == CirculatorioOldScene.Name)
