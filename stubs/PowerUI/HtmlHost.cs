@@ -24,10 +24,11 @@ namespace PowerUI
 		}
 
 		/// <summary>
-		/// Clicks the first displayed element that matches the CSS selector in the live documents:
-		/// a press, then a release, then a click, each sent to the nearest element (the clicked one
-		/// or an ancestor) that has a handler for it. An input or textarea clicked gets the focus.
-		/// False when nothing displayed matches.
+		/// Clicks the first displayed element that matches the CSS selector in the live documents,
+		/// where the mouse lies on it, else at its top left corner: a press, then a release, then a
+		/// click, each sent to the nearest element (the clicked one or an ancestor) that has a
+		/// handler for it. An input or textarea clicked gets the focus. False when nothing displayed
+		/// matches.
 		/// </summary>
 		public static bool Click(string cssSelector)
 		{
@@ -38,11 +39,32 @@ namespace PowerUI
 					Element element = Element.For(match);
 					if (!Displayed(element)) continue;
 					ComputedStyle box = element.computedStyle;
-					Press(element, new UIEvent(box.OffsetLeft, box.OffsetTop, true));
+					Vector2 at = MouseOn(doc);
+					bool on = at.x >= box.OffsetLeft && at.x < box.OffsetLeft + box.PixelWidth && at.y >= box.OffsetTop && at.y < box.OffsetTop + box.PixelHeight;
+					Press(element, on ? new UIEvent((int)at.x, (int)at.y, true) : new UIEvent(box.OffsetLeft, box.OffsetTop, true));
 					return true;
 				}
 			}
 			return false;
+		}
+
+		/// <summary>
+		/// Where the mouse lies on a document, in its pixels from the top left: on the screen UI, the
+		/// screen point; on a WorldUI, where the ray of PowerUI's input camera through the mouse meets
+		/// the UI's plane (x right, y up from its GameObject, which stands at its origin). NaN when
+		/// there is no such point.
+		/// </summary>
+		static Vector2 MouseOn(Document doc)
+		{
+			Vector3 mouse = UnityEngine.Input.mousePosition;
+			WorldUI ui = doc.worldUI;
+			if (ui == null) return new Vector2(mouse.x, Screen.height - mouse.y);
+			if (Input.CameraFor3DInput == null) return new Vector2(float.NaN, float.NaN);
+			float enter;
+			Ray ray = Input.CameraFor3DInput.ScreenPointToRay(mouse);
+			if (!new Plane(ui.transform.forward, ui.transform.position).Raycast(ray, out enter)) return new Vector2(float.NaN, float.NaN);
+			Vector3 local = ui.transform.InverseTransformPoint(ray.GetPoint(enter));
+			return new Vector2(ui.originX * ui.width + local.x * ui.pixelsPerUnitX, (1f - ui.originY) * ui.height - local.y * ui.pixelsPerUnitY);
 		}
 
 		/// <summary>Typed text goes to the focused input or textarea's value; '\b' removes the last character.</summary>

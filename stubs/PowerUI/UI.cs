@@ -136,7 +136,7 @@ namespace PowerUI
 		/// <summary>World distance between stacked elements.</summary>
 		public void SetDepthResolution(float depth) { depthResolution = depth; }
 
-		/// <summary>Where the GameObject's position lies on the UI, 0..1 from the left and from the top.</summary>
+		/// <summary>Where the GameObject's position lies on the UI, 0..1 from the left and from the bottom.</summary>
 		public void SetOrigin(float x, float y)
 		{
 			originX = x;
