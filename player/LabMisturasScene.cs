@@ -1,7 +1,8 @@
 // The mixing lab: the rig and LabMisturasUM with the bench, the bowl whose clip mixes the batter,
-// the mixer that the speed slider's value is sent to, the magnifier (a ClickActivate) that shows
-// the batter up close while it is on, the objects its actions reach by name, and the recipe card
-// that shows the recipe when clicked (OnClickCallUniqueManager); each step with its controls.
+// the mixer whose speed slider sets that clip's speed, the magnifier (a ClickActivate, clicked
+// through its DragByCollider) that shows the batter up close while it is on, the objects its
+// actions reach by name, and the recipe card that shows the recipe when clicked
+// (OnClickCallUniqueManager); each step with its controls.
 using UnityEngine;
 
 namespace Player
@@ -15,10 +16,11 @@ namespace Player
 			Transform sceneObjects = LessonRig.Build();
 			SelectableObject bench = LessonRig.Selectable("Bancada", sceneObjects, Vector3.zero, new Vector3(1.6f, 0.1f, 0.8f));
 			SelectableObject[] parts = LessonRig.Parts(bench.transform, "Tigela", "Batedeira", "Lupa");
-			LessonRig.Animated(parts[0].gameObject, "Misturar");
+			parts[1].gameObject.AddComponent<SliderAnimationSpeed>().animationControl = LessonRig.Animated(parts[0].gameObject, "Misturar");
 			GameObject closeUp = LessonRig.Blank("LupaZoom", parts[2].transform);
 			closeUp.SetActive(false);
 			parts[2].gameObject.AddComponent<ClickActivate>().activateObjest.Add(closeUp);
+			parts[2].gameObject.AddComponent<DragByCollider>();
 			GameObject card = LessonRig.Blank("Receita", bench.transform);
 			card.transform.localPosition = new Vector3(-0.5f, 0f, 0f);
 			card.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.02f, 0.3f);

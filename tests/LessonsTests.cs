@@ -122,20 +122,26 @@ namespace Tests
 			Assert.True(Holds("shown LupaZoom"));
 			Assert.True(Host.Click("[action=DeactivateLupa]"));
 			Assert.True(Holds("hidden LupaZoom") && !Host.Show().Contains("Put the magnifier away"));
+			Assert.True(Host.Click("Lupa"));
+			Host.Frames(50);
+			Assert.True(Holds("shown LupaZoom"));
 		}
 
 		[Fact]
-		public void TheLabsSliderSendsItsValueToItsObjectAndTheLabMovesIt()
+		public void TheLabsSliderSetsTheMixersSpeedWhereItIsPressedAndTheLabMovesIt()
 		{
 			Host.Load(LabMisturasScene.Name);
 			Host.Frames(60);
 			Host.Click("#Mistura");
-			MessageLog mixer = ReferenceManager.GetReference("Batedeira").AddComponent<MessageLog>();
+			AnimatorControl mixing = ReferenceManager.GetReference("Tigela").GetComponent<AnimatorControl>();
 			((LabMisturasUM)UniqueLessonManager.Instance).MudarValorSlider("Batedeira", 0.3f);
 			Assert.True(Host.Click("#Batedeira > div"));
+			Assert.Equal(0.3f, mixing.GetAnimationVelocity(), 3);
+			// The slider shows 200 pixels wide from x 768 on screen, its middle at y 614.
+			Host.MoveMouse(818.5f, 614f);
 			Assert.True(Host.Click("#Batedeira"));
-			Assert.Equal(new[] { "ControlSlider 0.3", "ControlSlider 0" }, mixer.log);
-			Assert.Equal("0%", HtmlManager.Instance.GetComponent<RightSideHtmlsManager>().GetUI().document.getElementById("Batedeira").firstChild.style.left);
+			Assert.Equal(0.25f, mixing.GetAnimationVelocity(), 3);
+			Assert.Equal("25%", HtmlManager.Instance.GetComponent<RightSideHtmlsManager>().GetUI().document.getElementById("Batedeira").firstChild.style.left);
 		}
 
 		/// <summary>A lesson with the default manager (no scene of the app holds one): the quiz scene's pages, its step shown.</summary>

@@ -14,7 +14,6 @@ namespace Tests
 		void Play() { log.Add("Play"); }
 		void Ping() { log.Add("Ping"); }
 		void Say(string text) { log.Add("Say " + text); }
-		void ControlSlider(string value) { log.Add("ControlSlider " + value); }
 	}
 
 	public class SwitchesTests : HostTest
