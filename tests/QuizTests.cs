@@ -167,6 +167,7 @@ namespace Tests
 			Press("Quit");
 			Press("topImage");
 
+			UnityEngine.Random.seed = 1;
 			OpenQuiz("Shuffled");
 			string[] ids = Current.questions.Select(q => q.id).ToArray();
 			Assert.NotEqual(Enumerable.Range(0, 8).Select(i => "q" + i), ids);

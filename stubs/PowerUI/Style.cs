@@ -44,7 +44,6 @@ namespace PowerUI.Css
 		public string left { get { return Get("left"); } set { Set("left", value); } }
 		public string top { get { return Get("top"); } set { Set("top", value); } }
 		public string display { get { return Get("display"); } set { Set("display", value); } }
-		public string visibility { get { return Get("visibility"); } set { Set("visibility", value); } }
 		public string color { get { return Get("color"); } set { Set("color", value); } }
 		public string backgroundColor { get { return Get("background-color"); } set { Set("background-color", value); } }
 		public string borderWidth { get { return Get("border-width"); } set { Set("border-width", value); } }

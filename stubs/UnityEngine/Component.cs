@@ -37,10 +37,7 @@ namespace UnityEngine
 		public Camera camera { get { return owner.camera; } }
 		public Light light { get { return owner.light; } }
 		public Animation animation { get { return owner.animation; } }
-		public Rigidbody rigidbody { get { return owner.rigidbody; } }
-		public AudioSource audio { get { return owner.audio; } }
 		public ParticleSystem particleSystem { get { return owner.particleSystem; } }
-		public GUIText guiText { get { return owner.guiText; } }
 
 		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }

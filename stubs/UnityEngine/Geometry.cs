@@ -107,32 +107,6 @@ namespace UnityEngine
 			return mn.x <= bmx.x && mx.x >= bmn.x && mn.y <= bmx.y && mx.y >= bmn.y && mn.z <= bmx.z && mx.z >= bmn.z;
 		}
 
-		/// <summary>Slab test; distance is 0 when the origin is inside.</summary>
-		public bool IntersectRay(Ray ray, out float distance)
-		{
-			distance = 0f;
-			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-			Vector3 mn = min, mx = max;
-			for (int i = 0; i < 3; i++)
-			{
-				float o = ray.origin[i], d = ray.direction[i];
-				if (Math.Abs(d) < 1e-9f)
-				{
-					if (o < mn[i] || o > mx[i]) return false;
-					continue;
-				}
-				float t1 = (mn[i] - o) / d, t2 = (mx[i] - o) / d;
-				if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
-				tmin = Math.Max(tmin, t1);
-				tmax = Math.Min(tmax, t2);
-				if (tmin > tmax) return false;
-			}
-			if (tmax < 0) return false;
-			distance = Math.Max(tmin, 0f);
-			return true;
-		}
-		public bool IntersectRay(Ray ray) { float d; return IntersectRay(ray, out d); }
-
 		public override string ToString() { return "Center: " + m_Center + ", Extents: " + m_Extents; }
 	}
 
@@ -163,8 +137,6 @@ namespace UnityEngine
 
 		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
 		public float distance { get { return m_Distance; } set { m_Distance = value; } }
-
-		public float GetDistanceToPoint(Vector3 p) { return Vector3.Dot(m_Normal, p) + m_Distance; }
 
 		/// <summary>Enter is the distance along the ray; false when parallel or behind.</summary>
 		public bool Raycast(Ray ray, out float enter)
@@ -214,7 +186,10 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random rng = new System.Random(1);
+		/// <summary>A new sequence each run of the app, as the engine seeds it at each start.</summary>
+		static System.Random rng = new System.Random();
+
+		public static int seed { set { rng = new System.Random(value); } }
 
 		/// <summary>Both ends included.</summary>
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }

@@ -156,7 +156,6 @@ namespace UnityEngine
 		public float distance { get { return m_Distance; } }
 		public Collider collider { get { return m_Collider; } }
 		public Transform transform { get { return m_Collider == null ? null : m_Collider.transform; } }
-		public Rigidbody rigidbody { get { return m_Collider == null ? null : m_Collider.attachedRigidbody; } }
 	}
 
 	public struct LayerMask
