@@ -42,7 +42,7 @@ namespace Player
 			system.modeStartGO = start.gameObject;
 			Label("Title", start, "start_title");
 			Label("FolderLabel", start, "start_folder");
-			system.extractFolderInput = Widget<UIInput>("FolderInput", start);
+			system.extractFolderInput = Button<UIInput>("FolderInput", start, null);
 			system.extractFolderInput.label = Widget<UILabel>("Text", system.extractFolderInput.transform);
 			system.checkboxShortcut = Button<UICheckbox>("ShortcutCheckbox", start, "start_shortcut");
 			system.checkboxTermsOfUse = Button<UICheckbox>("TermsCheckbox", start, "start_terms");

@@ -85,7 +85,7 @@ namespace Player
 			RenderArea("HtmlRenderArea", "HtmlDragHandle", false);
 			RenderArea("RightHtmlRenderArea", "RightDragHandle", true);
 
-			GameObject full = Sprite("FullScreenBtn", UIWidget.Pivot.Center, 990f, 30f, 40f, 40f);
+			GameObject full = Clickable(Sprite("FullScreenBtn", UIWidget.Pivot.Center, 990f, 30f, 40f, 40f));
 			full.AddComponent<FullScreenBtn>();
 			UIAnchor fullAnchor = full.AddComponent<UIAnchor>();
 			fullAnchor.side = UIAnchor.Side.BottomRight;
@@ -128,7 +128,7 @@ namespace Player
 			thumb.AddComponent<LockCameraWhenDragged>();
 			thumb.AddComponent<BoxCollider>();
 			progress.thumb = thumb.transform;
-			Sprite("VelocitySlider", UIWidget.Pivot.Left, 312f, 140f, 200f, 20f, bar.transform).AddComponent<UISlider>();
+			Clickable(Sprite("VelocitySlider", UIWidget.Pivot.Left, 312f, 140f, 200f, 20f, bar.transform)).AddComponent<UISlider>();
 			BuildAnimationButtons(bar.transform);
 
 			BuildAnnotationWidgets(uiCamera);
@@ -138,7 +138,7 @@ namespace Player
 
 		static void BuildAnnotationWidgets(Camera uiCamera)
 		{
-			GameObject annotate = Sprite("AnnotationBtn", UIWidget.Pivot.Center, 40f, 400f, 60f, 60f);
+			GameObject annotate = Clickable(Sprite("AnnotationBtn", UIWidget.Pivot.Center, 40f, 400f, 60f, 60f));
 			Sprite("AnnotationBtnImg", UIWidget.Pivot.Center, 40f, 400f, 40f, 40f, annotate.transform);
 			GameObject back = Sprite("AnnotationBtnLabelBack", UIWidget.Pivot.Center, 40f, 360f, 60f, 20f, annotate.transform);
 			GameObject label = Sprite("AnnotationBtnLabel", UIWidget.Pivot.Center, 40f, 360f, 60f, 20f, back.transform);
@@ -148,17 +148,17 @@ namespace Player
 			htmlLabel.uiCamera = uiCamera;
 			label.AddComponent<UIAnchor>().container = back;
 			Sprite("AnnotationBtnSeparator", UIWidget.Pivot.Center, 40f, 345f, 60f, 2f, annotate.transform);
-			GameObject text = Sprite("TextBtn", UIWidget.Pivot.Center, 40f, 320f, 60f, 60f);
+			GameObject text = Clickable(Sprite("TextBtn", UIWidget.Pivot.Center, 40f, 320f, 60f, 60f));
 			Sprite("TextBtnImg", UIWidget.Pivot.Center, 40f, 320f, 40f, 40f, text.transform);
 
-			GameObject annotationMenu = Sprite("AnnotationMenu", UIWidget.Pivot.Center, 120f, 400f, 80f, 200f);
+			GameObject annotationMenu = Node("AnnotationMenu", uiRoot);
 			Preview("SizeColorPreview", 450f, annotationMenu.transform);
 			Sprite("AnnotationColorPicker", UIWidget.Pivot.Center, 200f, 400f, 120f, 120f, annotationMenu.transform).SetActive(false);
-			Sprite("EraserBtn", UIWidget.Pivot.Center, 120f, 350f, 30f, 30f, annotationMenu.transform);
-			GameObject textMenu = Sprite("TextMenu", UIWidget.Pivot.Center, 120f, 320f, 80f, 200f);
+			Tool("EraserBtn", 120f, 350f, annotationMenu.transform);
+			GameObject textMenu = Node("TextMenu", uiRoot);
 			Preview("TextSizeColorPreview", 370f, textMenu.transform);
 			Sprite("TextColorPicker", UIWidget.Pivot.Center, 200f, 320f, 120f, 120f, textMenu.transform).SetActive(false);
-			Sprite("EraserTxtBtn", UIWidget.Pivot.Center, 120f, 270f, 30f, 30f, textMenu.transform);
+			Tool("EraserTxtBtn", 120f, 270f, textMenu.transform);
 			BuildAnnotationTools(annotate, text, annotationMenu.transform, textMenu.transform);
 		}
 
@@ -179,7 +179,7 @@ namespace Player
 		/// <summary>The round preview of the pen's or the text's colour and size.</summary>
 		static void Preview(string name, float y, Transform menu)
 		{
-			UIStretch stretch = Sprite(name, UIWidget.Pivot.Center, 120f, y, 30f, 30f, menu).AddComponent<UIStretch>();
+			UIStretch stretch = Clickable(Sprite(name, UIWidget.Pivot.Center, 120f, y, 30f, 30f, menu)).AddComponent<UIStretch>();
 			stretch.style = UIStretch.Style.BasedOnHeight;
 			stretch.relativeSize = new Vector2(0.04f, 0.04f);
 		}

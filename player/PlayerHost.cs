@@ -157,7 +157,7 @@ namespace Player
 			if (go == null) return false;
 			if (go.GetComponentInParent<UIRoot>() != null)
 			{
-				NGUIHost.Drag(go, new Vector2(dx, dy), 10);
+				if (!NGUIHost.Drag(go, new Vector2(dx, dy), 10)) return false;
 				Frames(SettleFrames);
 				return true;
 			}
@@ -183,7 +183,7 @@ namespace Player
 			GameObject go = GameObject.Find(target);
 			if (go != null && go.GetComponentInParent<UIRoot>() != null)
 			{
-				NGUIHost.Click(go);
+				if (!NGUIHost.Click(go)) return false;
 				Frames(SettleFrames);
 				return true;
 			}

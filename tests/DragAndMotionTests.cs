@@ -643,6 +643,7 @@ namespace Tests
 				GameObject root = new GameObject("UI Root");
 				root.AddComponent<UIRoot>();
 				widget = new GameObject("Widget").AddComponent<MessageButton>();
+				widget.gameObject.AddComponent<BoxCollider>();
 				widget.transform.parent = root.transform;
 				widget.messageTarget = target.gameObject;
 				widget.messageMethod = "Count";
@@ -659,7 +660,8 @@ namespace Tests
 			Assert.Equal(2, target.log.Count);
 
 			Host.Click("Widget");
-			Assert.Equal("Count 3", target.log[2]);
+			Host.Click("Widget");
+			Assert.Equal(new[] { "Heat 0.5", "Count 2", "Count 3", "Count 3" }, target.log);
 		}
 
 		[Fact]

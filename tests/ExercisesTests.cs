@@ -647,6 +647,7 @@ namespace Tests
 				slider = new GameObject("ZoomSlider").AddComponent<UISlider>();
 				slider.transform.parent = ui;
 				slider.fullSize = new Vector2(100, 10);
+				slider.gameObject.AddComponent<BoxCollider>();
 				MicroSlider zoom = slider.gameObject.AddComponent<MicroSlider>();
 				zoom.target = micro.gameObject;
 				zoom.message = "SlideUpdate";
@@ -654,6 +655,7 @@ namespace Tests
 				zoom.max = 100;
 				GameObject button = new GameObject("ZoomIn");
 				button.transform.parent = ui;
+				button.AddComponent<BoxCollider>();
 				button.AddComponent<MicroButton>().slider = slider;
 				button.GetComponent<MicroButton>().incrementSize = 0.5f;
 			});

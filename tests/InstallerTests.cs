@@ -89,7 +89,6 @@ namespace Tests
 			Host.Click("I accept the terms of use");
 			Host.Click("FolderInput");
 			Host.Type(new string('\b', 200) + target);
-			Host.Click("Title");
 			Host.Click("InstallButton");
 			Assert.True(Until(() => GameObject.Find("OpenButton") != null, 10));
 			Assert.Contains("Lessons is installed.", NGUIHost.VisibleLabels());

@@ -91,6 +91,7 @@ namespace Tests
 			Host.Frames(60);
 			Assert.Equal("initial", HtmlManager.Instance.GetSelectedStepID());
 			Assert.Contains("This tour shows how a lesson works", Host.Show());
+			Assert.False(Host.Click("AnnotationBtn"));
 			for (int i = 0; i < 3; i++) Host.Click("NextLesson");
 			Assert.Equal("End", HtmlManager.Instance.GetSelectedStepID());
 			Host.Frames(2);

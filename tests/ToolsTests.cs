@@ -50,10 +50,12 @@ namespace Tests
 			return root.transform;
 		}
 
+		/// <summary>Under the NGUI root, a widget with the collider that NGUI's camera reaches.</summary>
 		static GameObject Child(string name, Transform parent)
 		{
 			GameObject go = new GameObject(name);
 			go.transform.parent = parent;
+			if (parent.GetComponent<UIRoot>() != null) go.AddComponent<BoxCollider>();
 			return go;
 		}
 

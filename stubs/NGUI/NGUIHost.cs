@@ -1,6 +1,7 @@
 // Stand-in for the NGUI widget library, host side: the player and the tests send NGUI's touch
-// events to an object as NGUI's event camera (UICamera) does for a mouse, by SendMessage with
-// DontRequireReceiver, and read the visible labels.
+// events to an object as NGUI's event camera (UICamera) does for a mouse, with the engine's mouse
+// press and release that its collider gets, by SendMessage with DontRequireReceiver, and read the
+// visible labels.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,18 +10,21 @@ public static class NGUIHost
 	static GameObject selected;
 
 	/// <summary>
-	/// A click: OnHover(true), OnSelect (false to the object selected before, true to this one, as
-	/// UICamera does on a press), OnPress(true), OnPress(false), OnClick, OnHover(false), all at
-	/// once. The pointer (Input.mousePosition) is put on the object's widgets first. False when
-	/// the object is missing or inactive.
+	/// A click: OnHover(true), the engine's OnMouseDown, OnSelect (false to the object selected
+	/// before, true to this one, as UICamera does on a press), OnPress(true), the engine's
+	/// OnMouseUp, OnPress(false), OnClick, OnHover(false), all at once. The pointer
+	/// (Input.mousePosition) is put on the object's widgets first. False when UICamera can't reach
+	/// the object (see Reachable).
 	/// </summary>
 	public static bool Click(GameObject go)
 	{
-		if (go == null || !go.activeInHierarchy) return false;
+		if (!Reachable(go)) return false;
 		PointAt(go);
 		Send(go, "OnHover", true);
+		Send(go, "OnMouseDown", null);
 		Select(go);
 		Send(go, "OnPress", true);
+		Send(go, "OnMouseUp", null);
 		Send(go, "OnPress", false);
 		Send(go, "OnClick", null);
 		Send(go, "OnHover", false);
@@ -28,17 +32,18 @@ public static class NGUIHost
 	}
 
 	/// <summary>
-	/// A drag: the selection as for a click and OnPress(true); then `steps` times a frame and
-	/// OnDrag(delta / steps), the pointer moving by as much; then a frame and OnPress(false). A
-	/// drag on a slider's thumb drags the slider too. It stops early if the object goes away.
-	/// False when the object is missing or inactive.
+	/// A drag: OnMouseDown, the selection and OnPress(true) as for a click; then `steps` times a
+	/// frame and OnDrag(delta / steps), the pointer moving by as much; then a frame, OnMouseUp and
+	/// OnPress(false). A drag on a slider's thumb drags the slider too. It stops early if the
+	/// object goes away. False when UICamera can't reach the object (see Reachable).
 	/// </summary>
 	public static bool Drag(GameObject go, Vector2 delta, int steps)
 	{
-		if (go == null || !go.activeInHierarchy) return false;
+		if (!Reachable(go)) return false;
 		if (steps < 1) steps = 1;
 		Vector2 step = delta / steps;
 		PointAt(go);
+		Send(go, "OnMouseDown", null);
 		Select(go);
 		Send(go, "OnPress", true);
 		for (int i = 0; i < steps; i++)
@@ -52,8 +57,18 @@ public static class NGUIHost
 				if (s.thumb != null && s.thumb.gameObject == go && s.gameObject != go) s.DragBy(step);
 		}
 		EngineHost.Frames(1);
-		if (go && go.activeInHierarchy) Send(go, "OnPress", false);
+		if (go && go.activeInHierarchy)
+		{
+			Send(go, "OnMouseUp", null);
+			Send(go, "OnPress", false);
+		}
 		return true;
+	}
+
+	/// <summary>UICamera reaches an active object only through its enabled collider.</summary>
+	static bool Reachable(GameObject go)
+	{
+		return go != null && go.activeInHierarchy && go.collider != null && go.collider.enabled;
 	}
 
 	/// <summary>The text of every active, enabled UILabel that has some.</summary>
