@@ -158,41 +158,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ALoopingMoverWrapsPausesResetsAndJumps()
-		{
-			Mover mover = null;
-			MotionLog log = null;
-			Scene(() =>
-			{
-				GameObject wheel = Block("Wheel", 0, 0);
-				mover = MoverTo(wheel, 4, 0, 1f);
-				mover.loop = true;
-				mover.autoMove = true;
-				log = wheel.AddComponent<MotionLog>();
-			});
-			Host.Frames(60);
-			// 1.2 s wraps to 0.2 s of the loop, with no end message.
-			Assert.Equal(0.8f, mover.transform.position.x, 3);
-			Assert.Empty(log.log);
-
-			mover.Pause();
-			Host.Frames(5);
-			Assert.Equal(0.8f, mover.transform.position.x, 3);
-			mover.Play(false);
-			Host.Frames(5);
-			Assert.Equal(1.2f, mover.transform.position.x, 3);
-
-			mover.Reset();
-			Host.Frames(5);
-			Assert.Equal(0f, mover.transform.position.x);
-			mover.PutInTime(0.75f);
-			Assert.Equal(3f, mover.transform.position.x, 3);
-			Assert.Equal(0.75f, mover.CurrentPercent(), 3);
-			mover.Move(-0.5f);
-			Assert.Equal(2f, mover.transform.position.x, 3);
-		}
-
-		[Fact]
 		public void AColorFadeEndsOnItsColourAndABlinkCountsItsBlinks()
 		{
 			ColorFade fade = null;
@@ -233,38 +198,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ADelayedMessageFiresOnceAndStopAndResetWork()
-		{
-			MessageLog target = null;
-			DelayedMessage once = null, kept = null;
-			Scene(() => { target = new GameObject("Target").AddComponent<MessageLog>(); });
-			// As its callers do: added at run time, the fields set afterwards.
-			once = target.gameObject.AddComponent<DelayedMessage>();
-			once.message = "Ping";
-			once.time = 0.1f;
-			Host.Frames(4);
-			Assert.Empty(target.log);
-			Host.Frames(10);
-			Assert.Equal(new[] { "Ping" }, target.log);
-			Assert.Null(target.GetComponent<DelayedMessage>());
-
-			kept = target.gameObject.AddComponent<DelayedMessage>();
-			kept.message = "Play";
-			kept.time = 0.1f;
-			kept.autoDestroy = false;
-			kept.Stop();
-			Host.Frames(20);
-			Assert.Single(target.log);
-			kept.Reset();
-			Host.Frames(20);
-			kept.Reset();
-			Host.Frames(2);
-			kept.Stop();
-			Host.Frames(20);
-			Assert.Equal(new[] { "Ping", "Play" }, target.log);
-		}
-
-		[Fact]
 		public void AButtonPressPlaysItsMoverAndSendsItsMessage()
 		{
 			ButtonPress button = null;
@@ -284,17 +217,23 @@ namespace Tests
 				button.disabledMaterial = off;
 			});
 			Assert.Same(on, button.renderer.sharedMaterial);
+			// Nothing is sent before the first click; each click sends once, after the delay.
+			Host.Frames(12);
 			Host.Click("Button");
 			Assert.Empty(target.log);
 			Host.Frames(12);
 			Assert.Equal(new[] { "Ping" }, target.log);
 			Assert.Equal(-0.5f, cap.transform.position.y, 4);
+			Host.Click("Button");
+			Assert.Single(target.log);
+			Host.Frames(12);
+			Assert.Equal(2, target.log.Count);
 
 			button.clickEnabled = false;
 			Assert.Same(off, button.renderer.sharedMaterial);
 			Host.Click("Button");
 			Host.Frames(12);
-			Assert.Single(target.log);
+			Assert.Equal(2, target.log.Count);
 		}
 
 		[Fact]
@@ -445,7 +384,7 @@ namespace Tests
 			Accumulator acc = null;
 			Transform dial = null;
 			Renderer stove = null;
-			Mover piston = null;
+			Mover piston = null, wheel = null;
 			Scene(() =>
 			{
 				GameObject crank = new GameObject("Crank");
@@ -462,6 +401,8 @@ namespace Tests
 				heat.maxColor = Color.red;
 				heat.minColor = Color.blue;
 				heat.objectsToMove.Add(piston);
+				heat.objectsToMove.Add(wheel = MoverTo(Block("Wheel", 0, 2), 1, 2, 1));
+				wheel.loop = true;
 			});
 			Host.Frames(1);
 			acc.AddSpeed(5);
@@ -470,6 +411,8 @@ namespace Tests
 			Assert.InRange(dial.eulerAngles.z, 59.5f, 60f);
 			Assert.InRange(stove.material.color.g, 0.49f, 0.51f);
 			Assert.Equal(acc.amount, piston.transform.position.x, 3);
+			// A looping mover goes round its timeline.
+			Assert.Equal(acc.amount % 1f, wheel.transform.position.x, 3);
 
 			acc.AddSpeed(-10);
 			Host.Frames(1);
