@@ -323,6 +323,7 @@ public class AnimatorControl : MonoBehaviour
         if (playingWhole)
         {
             StartNextAnimationPart();
+            playingWhole = true;
         }
     }
 
@@ -362,10 +363,11 @@ public class AnimatorControl : MonoBehaviour
     {
         float total = 0;
 
-        // Sums every state, aux states included.
+        // Sums every part; aux states are skipped.
         foreach (AnimationState state in animation)
         {
-            total += state.length;
+            if (!state.name.Contains("UnityAux"))
+                total += state.length;
 
         }
 
