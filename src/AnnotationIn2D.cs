@@ -113,7 +113,7 @@ public class AnnotationIn2D : MonoBehaviour {
 							float t = ((float)i - ((float)vertexCount-1f-(float)bezierSegments*2f-2f)) / (float)(bezierSegments*2);
 							Vector3 bezier = Mathf.Pow(1-t,2)*bezierEntrance + 2*t*(1-t)*p1 + Mathf.Pow(t,2)*p2;
 							line.SetPosition(i,new Vector3(bezier.x,bezier.y,bezier.z));
-							if(i == vertexCount-bezierSegments/2-2)
+							if(i == vertexCount-bezierSegments-2)
 								bezierEntrance = bezier;
 						}
 						line.SetPosition(vertexCount-1,p2);
