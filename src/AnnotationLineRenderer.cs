@@ -33,7 +33,7 @@ public class AnnotationLineRenderer : MonoBehaviour {
 	public void Init(float startWidth, float endWidth, Material material)
 	{
 		if(Camera.main.orthographic)
-			width = 0.15f;
+			startWidth = endWidth = 0.15f;
 		
 		positions = new List<Vector3>();
 		line = (LineRenderer)gameObject.AddComponent(typeof(LineRenderer));
