@@ -34,7 +34,8 @@ public class AproxActivate : MonoBehaviour
 	{
 		// Clearing done lets the check run again after re-enabling, even when reenable is false.
 		done = false;
-		CheckDist();
+		if (target1 != null && target2 != null)
+			CheckDist();
 	}
 
 	public void Reset ()

@@ -109,8 +109,6 @@ namespace Tests
 		{
 			GameObject a = null, b = null, near = null;
 			AproxActivate aprox = null;
-			// OnEnable measures before Start has set target1, as the code is written.
-			ScriptErrorsExpected = true;
 			LoadTestScene(() =>
 			{
 				a = new GameObject("A");
@@ -142,8 +140,6 @@ namespace Tests
 		public void AproxActivateWithoutASecondTargetRemovesItself()
 		{
 			GameObject a = null;
-			// OnEnable measures before Start removes the component, so it reads the missing target.
-			ScriptErrorsExpected = true;
 			LoadTestScene(() => { a = new GameObject("A"); a.AddComponent<AproxActivate>().target2 = null; });
 			Host.Frames(1);
 			Assert.Null(a.GetComponent<AproxActivate>());

@@ -69,9 +69,6 @@ namespace Tests
 			return WebUtility.UrlDecode(WebUtility.UrlDecode(body));
 		}
 
-		/// <summary>Set by a test whose scripts throw as the code is written (Unity logs and goes on).</summary>
-		protected bool ScriptErrorsExpected;
-
 		public virtual void Dispose()
 		{
 			string errors = string.Join("\n", EngineHost.Exceptions);
@@ -80,7 +77,7 @@ namespace Tests
 			// The app works in the data folder; the test leaves it before it goes.
 			Directory.SetCurrentDirectory(AppContext.BaseDirectory);
 			try { Directory.Delete(DataFolder, true); } catch (IOException) { }
-			if (!ScriptErrorsExpected) Assert.True(errors.Length == 0, "the scripts threw:\n" + errors);
+			Assert.True(errors.Length == 0, "the scripts threw:\n" + errors);
 		}
 	}
 }
