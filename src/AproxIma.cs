@@ -138,7 +138,7 @@ public class AproxIma : AproxProp
 		// Closer than minMagDist, the object is pushed back to exactly that distance from the pair
 		// along the move direction.
 		if (aux.magnitude < minMagDist) {
-			transform.position = pair.transform.position - magDirection * minMagDist;
+			transform.position = pair.transform.position - magDirection.normalized * minMagDist;
 		}
 
 
