@@ -257,7 +257,9 @@ public class Balanca : MonoBehaviour {
 		}
 
 		// interpolator is set only when braco is assigned.
-		interpolator.Jump(0.9f);
+		if (interpolator != null) {
+			interpolator.Jump(0.9f);
+		}
 	}
 	
 	Stack<Peso> toPut = new Stack<Peso>();
