@@ -292,13 +292,13 @@ public class CameraHover : MonoBehaviour
 
 		idealTargetPosition = t.position;
 		initTargetPosition = target.transform.position;
-		// Copies the rotation right away, so the camera's end point uses the new forward but the
-		// current target position and distance.
+		// Copies the rotation right away, so the camera's end point uses the new forward and
+		// target position with the current distance.
 		target.transform.rotation = t.rotation;
 
 		tweenTime = totalTweenTime;
 		
-		idealCameraPosition = target.transform.position + target.transform.forward * distance;
+		idealCameraPosition = idealTargetPosition + target.transform.forward * distance;
 		initCameraPosition = transform.position;
 		
 		transform.LookAt(target.transform);
@@ -493,6 +493,8 @@ public class CameraHover : MonoBehaviour
 			else
 				idealCameraDistance = -1;
 			
+			initTargetPosition = target.transform.position;
+			initCameraPosition = transform.position;
 			tweenTime = totalTweenTime;
 		}
 	}
@@ -502,6 +504,8 @@ public class CameraHover : MonoBehaviour
 			idealTargetPosition = obj.transform.position + obj.transform.forward * dist;
 			idealCameraPosition = obj.transform.position;		
 			idealCameraDistance = dist;
+			initTargetPosition = target.transform.position;
+			initCameraPosition = transform.position;
 			tweenTime = totalTweenTime;
 		}
 	}
