@@ -62,9 +62,8 @@ public class ChangeCamera : MonoBehaviour {
             Activate(true);
 
         runTime += Time.deltaTime;
-        // The timer stops after fade-in, hold and fade-out, so a delay longer than that sum never
-        // activates the targets.
-        if(runTime >= fadeTime+fadeHold+fadeDuration)
+        // The timer stops after fade-in, hold and fade-out, and not before the targets are activated.
+        if(runTime >= fadeTime+fadeHold+fadeDuration && !toChange)
             runTime = -1;
     }
 

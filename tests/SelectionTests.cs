@@ -218,7 +218,6 @@ namespace Tests
 			GameObject fade = new GameObject("Fade");
 			fade.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
 			ChangeCamera change = Button("DetailButton", heart + new Vector3(-0.1f, -0.1f, 0.15f)).AddComponent<ChangeCamera>();
-			change.delay = 0.1f;
 			change.targetCamera = detail;
 			change.toSelect = Part("Coracao");
 			change.toSelectAfter = Part("ValvasCardiacas");
@@ -278,7 +277,7 @@ namespace Tests
 			Host.Click("DetailButton");
 			Assert.Equal("Coracao", Selected);
 			Assert.NotEqual(Color.clear, GameObject.Find("Fade").renderer.material.color);
-			Host.Frames(20);
+			Host.Frames(40);
 			Assert.True(GameObject.Find("DetailView").activeSelf);
 			Assert.True(detail.enabled && mask.enabled && GameObject.Find("MaskFrame").renderer.enabled);
 			Assert.Null(GameObject.Find("DetailButton"));
