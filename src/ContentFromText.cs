@@ -16,8 +16,8 @@ public class ContentFromText{
 		txt = Resources.Load("TextFiles/"+fileToUse) as TextAsset;
 		currentPath = "TextFiles/"+fileToUse;
 		text = txt.ToString();
-		// SetFile splits only on '\n', so a '\r' stays at the end of each line.
-		lines = (text.Split("\n"[0]));
+		// SetFile splits on "\r\n" or '\n', so no '\r' stays at the end of a line.
+		lines = (text.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None));
 	}
 	
 	public void SetFilePath(string fileToUse)
@@ -25,9 +25,8 @@ public class ContentFromText{
 		txt = Resources.Load(fileToUse) as TextAsset;
 		currentPath = fileToUse;
 		text = txt.ToString();
-		// Splitting on each char of NewLine treats "\r\n" as two breaks and leaves empty entries
-		// between lines.
-		lines = (text.Split(System.Environment.NewLine.ToCharArray()));
+		// Splitting on "\r\n" or '\n' treats each line break as a single break.
+		lines = (text.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None));
 	}
 	
 	public int GetLineCount()
