@@ -30,6 +30,10 @@ public class DragObjectAlongAxis : MonoBehaviour {
 		{
 			cam = Camera.main;
 		}
+		if(!Application.isPlaying)
+		{
+			return;
+		}
 		// Equal limits, including both left at 0, mean the movement is unbounded.
 		if(min == max)
 		{
@@ -115,7 +119,7 @@ public class DragObjectAlongAxis : MonoBehaviour {
 		float distMag2Min = (minPos - transform.position).magnitude;
 		// The object is inside the range only while it is nearer than the range length to both
 		// ends.
-		if((distMag2Max < limitMag && distMag2Min < limitMag) || float.IsNaN(distMag2Max) || float.IsNaN(distMag2Min))
+		if((distMag2Max < limitMag && distMag2Min < limitMag) || float.IsNaN(distMag2Max) || float.IsNaN(distMag2Min) || float.IsInfinity(limitMag))
 		{
 			return;
 		}
