@@ -77,9 +77,9 @@ public class DragObjectAlongPlane : MonoBehaviour {
 		Vector3 newPlaneOrigin = planeOrigin;
 		if(useLocalSpace)
 		{
-			// TransformPoint is applied to the normal, so the object's position is part of the
+			// TransformDirection is applied to the normal, so only the object's rotation affects the
 			// local normal.
-			newPlaneNormal = transform.TransformPoint(planeNormal).normalized;
+			newPlaneNormal = transform.TransformDirection(planeNormal).normalized;
 			newPlaneOrigin = transform.TransformPoint(planeOrigin);	//relative to self
 		}
 		plane = new Plane(newPlaneNormal,newPlaneOrigin);
