@@ -59,8 +59,8 @@ public class DragObjectBetweenObjects : MonoBehaviour {
 	}
 	void SetPlane()	// calculo algo que esté en el mismo plano que la cámara y que tenga la normal hacia el targetAxis
 	{
-		// A is the vector from the camera to the object, not a world point.
-		Vector3 A = this.transform.position - cam.transform.position;
+		// A is the camera position, as a world point.
+		Vector3 A = cam.transform.position;
 		Vector3 Q = ProjectQintoAB(A, transform.position, transform.position + targetAxis);
 		Vector3 normalAux = Q-A;
 		// uso este punto y este vector para generar mi plano, que tendrá la normal apuntando hacia el punto de la cámara (o y, siempre están en sentidos contrarios= matriz identidad)
@@ -110,7 +110,7 @@ public class DragObjectBetweenObjects : MonoBehaviour {
 		float distMag2Max = (maxPos - transform.position).magnitude;
 		float distMag2Min = (minPos - transform.position).magnitude;
 		// Both end distances below the range length means the object is still within the range.
-		if((distMag2Max < limitMag && distMag2Min < limitMag) || float.IsNaN(distMag2Max) || float.IsNaN(distMag2Min))
+		if((distMag2Max < limitMag && distMag2Min < limitMag) || float.IsNaN(distMag2Max) || float.IsNaN(distMag2Min) || float.IsInfinity(limitMag))
 		{
 			return;
 		}
