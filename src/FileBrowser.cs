@@ -659,15 +659,20 @@ public class FileBrowser
                     {
                         if (fileInfo.ID == element["id"])
                         {
-                            // Deletes the selected file and its custom preview. filesElem is
-                            // cleared, so later file actions are ignored until the UI is
-                            // repopulated.
+                            // Deletes the selected file and its custom preview, hides its
+                            // details, then repopulates the UI.
                             XFile.Delete(fileInfo.path);
 
                             if (fileInfo.imagePath != "ExtraHtml/images/DefaultFilePrev.png")
                                 XFile.Delete(fileInfo.imagePath.Replace("file://", String.Empty));
                             
                             filesElem = null;
+                            myUI.document.getElementById("SelectedFile").style.display = "none";
+                            Instance.PopulateUI(myUI);
+                            if (Instance.dialogType == DialogType.OpenDialog)
+                                ConfigureLoadUI(myUI);
+                            else
+                                ConfigureSaveUI(myUI);
                             return;
                         }
                     }
@@ -739,7 +744,7 @@ public class FileBrowser
         Instance.clicked = null;
 
         float percent = (amount * 100) / Screen.width;
-        float pageActualPosition = float.Parse(Instance.filesElem.style.left.Replace("%", string.Empty));
+        float pageActualPosition = float.Parse(Instance.filesElem.style.left.Replace("%", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
         float blockHeight = Screen.height * .5f;
         // Columns after the first: (count-1)/4. Example: 9 entries give 2 extra columns.
         int size = (Instance.filesElem.childElementCount - 1) / 4;
@@ -759,7 +764,7 @@ public class FileBrowser
         else if (nextPosition < borderOffset)
             nextPosition = borderOffset;
 
-        Instance.filesElem.style.left = nextPosition + "%";
+        Instance.filesElem.style.left = nextPosition.ToString(System.Globalization.CultureInfo.InvariantCulture) + "%";
     }
 }
 

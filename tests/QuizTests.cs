@@ -218,6 +218,13 @@ namespace Tests
 			Assert.True(Host.Click("[action=ExcludeButtonClicked]"));
 			Assert.False(File.Exists(Path.Combine(QuizFolder, "Old.xml")));
 			Assert.True(File.Exists(Path.Combine(QuizFolder, "Example.xml")));
+			// The list is read again, and its entries can still be opened.
+			Assert.DoesNotContain("Old", Page);
+			Host.Frames(30);
+			ClickEntry("Example");
+			Assert.True(Host.Click("[action=LoadButtonClicked]"));
+			Host.Frames(12);
+			Assert.Equal("example", Current.uniqueID);
 		}
 
 		[Fact]
