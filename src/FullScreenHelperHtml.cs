@@ -539,7 +539,7 @@ public class FullScreenHelperHtml : MonoBehaviour {
 
         var leftValStr = filesElem.style.left;
         // Assumes style.left is already a percent string set by the markup or by this method.
-        var currPercent = float.Parse(leftValStr.Replace("%", string.Empty));
+        var currPercent = float.Parse(leftValStr.Replace("%", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
        	
        	float fileWidth = Screen.height*0.5f;
        	// Content width: full columns of Screen.height/2 plus a last column of 0.49×height; with 9
@@ -564,7 +564,7 @@ public class FullScreenHelperHtml : MonoBehaviour {
         	newPercent = targetPercent;
         }
 
-        filesElem.style.left = newPercent + "%";
+        filesElem.style.left = newPercent.ToString(System.Globalization.CultureInfo.InvariantCulture) + "%";
 	}
 
 	public List<FileLoadInformation> GetFiles(string path){
