@@ -57,6 +57,7 @@ public class InputManager : MonoBehaviour{
 			spread = 0;
 			wheelSpread = 0;
 			dragging = false;
+			touchCount = Input.touchCount;
 			return;
 		}
 		
@@ -118,6 +119,7 @@ public class InputManager : MonoBehaviour{
 			ignoreRotationFor = 0.2f;
 		}
 		
+		wheelSpread = 0;
 		if(Input.GetAxis("Mouse ScrollWheel") != 0f ){ // mouse wheel (zoom)
 			// Wheel input over GUI elements is dropped so scrolling a panel does not zoom.
 			if(CheckIfOverGUI.IsOverGUI(Input.mousePosition)){

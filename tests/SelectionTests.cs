@@ -88,6 +88,13 @@ namespace Tests
 			Assert.Equal(0.4f, Vector3.Distance(Cam.position, heart), 3);
 			Host.Execute("scroll -10");
 			Assert.Equal(2f, Vector3.Distance(Cam.position, heart), 3);
+
+			// With a button held, the zoom stops when the wheel does.
+			EngineHost.MouseButton(0, true);
+			Host.Execute("scroll 0.05");
+			Host.Frames(5);
+			EngineHost.MouseButton(0, false);
+			Assert.Equal(1.6f, Vector3.Distance(Cam.position, heart), 3);
 		}
 
 		[Fact]
