@@ -265,6 +265,7 @@ public class InstallerService : MonoBehaviour
                     if (buffer == null)
                     {
                         AnalyticsManager.OnEvent("Installer: Fail", "Cannot get crash log file");
+                        Application.Quit();
                     }
                     else
                     {
@@ -275,6 +276,14 @@ public class InstallerService : MonoBehaviour
                         });
                     }
                 }
+                else
+                {
+                    Application.Quit();
+                }
+            }
+            else
+            {
+                Application.Quit();
             }
         }
         else
