@@ -576,6 +576,7 @@ public class InstallerSystem : MonoBehaviour
         }
 
         // remove all "download_" files
+        if (!XDirectory.Exists(packagesFolder)) { return; }
         string[] files = XDirectory.GetFiles(packagesFolder);
         foreach (string file in files)
         {
@@ -1238,7 +1239,9 @@ public class InstallerSystem : MonoBehaviour
         }
         else
         {
-            languageLabels.Add(id + "_duplicated", label);
+            string key = id + "_duplicated";
+            while (languageLabels.ContainsKey(key)) { key += "_duplicated"; }
+            languageLabels.Add(key, label);
         }
     }
 

@@ -155,7 +155,9 @@ namespace Tests
 		[Fact]
 		public void ADownloadTheHostsMapRefusesShowsTheConnectionMessageAndWaits()
 		{
+			// Only online packages, so there is no packages folder.
 			OnlinePackage("http://downloads.example/lessons.zip");
+			Directory.Delete(Path.Combine(folder, "resources", "packages"), true);
 			Runtime();
 			ChooseFolderAndInstall();
 			Assert.True(Until(() => Shows("There is no internet connection. Check it and try again."), 5));
