@@ -46,8 +46,9 @@ public class LightTransition : MonoBehaviour {
 	protected void CheckValues(){
 
 		for(int i = 0; i < lights.Length; i++){
+			ChangeValues(newValues[i],originalValues[i],lights[i]);
 			if(lights[i].intensity != newValues[i]){
-				ChangeValues(newValues[i],originalValues[i],lights[i]);
+				newValues[i] = lights[i].intensity;
 			}else{
 				oldValues[i] = lights[i].intensity;
 			}

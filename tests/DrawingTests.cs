@@ -534,7 +534,7 @@ namespace Tests
 			});
 			transition.Multiply(2);
 			Host.Frames(2);
-			Assert.Equal(1.5f, lamp.intensity);
+			Assert.Equal(3f, lamp.intensity);
 			lamp.intensity = 0.2f;
 			Host.Frames(2);
 			Assert.Equal(3f, lamp.intensity);
