@@ -27,6 +27,7 @@ public class MessageHtmlHelper : MonoBehaviour
     GameObject menuBackBlock;
     bool currBlockInput;
     bool fullScreen;
+    Coroutine fullScreenRoutine;
     public List<MessageHandler> messageQueue = new List<MessageHandler>();
 
     [Serializable]
@@ -110,6 +111,7 @@ public class MessageHtmlHelper : MonoBehaviour
         // Stopping by name first keeps two layout coroutines from building UIs over each other
         // when messages arrive quickly.
         StopCoroutine("SetupMessageInHtml");
+        if (fullScreenRoutine != null) { StopCoroutine(fullScreenRoutine); fullScreenRoutine = null; }
         StartCoroutine("SetupMessageInHtml");
         // Set after starting the coroutine so LateUpdate counts down from the new time even while
         // layout is still in progress.
@@ -122,7 +124,9 @@ public class MessageHtmlHelper : MonoBehaviour
     /// </summary>
     public void ShowFullScreenHtmlMessage(TextAsset htmlMessage, float time, GameObject handler=null, string handleMethod="")
     {
-        StartCoroutine(SetupFullScreenMessage(htmlMessage, handler, handleMethod));
+        StopCoroutine("SetupMessageInHtml");
+        if (fullScreenRoutine != null) { StopCoroutine(fullScreenRoutine); }
+        fullScreenRoutine = StartCoroutine(SetupFullScreenMessage(htmlMessage, handler, handleMethod));
         timeTillDestroy = time;
     }
 
