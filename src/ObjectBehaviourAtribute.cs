@@ -44,9 +44,9 @@ public class ObjectBehaviourAtribute{
 			break;
 			case Operation.PlayAnimation:
 				if(inputTwo.Length>0){
-					// A speed below 1, including negative, starts the clip from its end, so a
-					// negative speed plays it backwards; 1 or more starts from the beginning.
-					if(eXtendsConvert.ToFloat(inputTwo,".")<1){
+					// A negative speed starts the clip from its end, so it plays backwards; 0 or
+					// more starts from the beginning.
+					if(eXtendsConvert.ToFloat(inputTwo,".")<0){
 						target.animation[inputOne].normalizedTime = 1;
 					}else{
 						target.animation[inputOne].normalizedTime = 0;
