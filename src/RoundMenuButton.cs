@@ -245,9 +245,9 @@ public class RoundMenuButton{
 			
 			case ActionType.PlayAnimation:
 				if(inputProperty.Length>0){
-					// Below 1 the clip starts at its end so negative speeds play backwards; speed
+					// Below 0 the clip starts at its end so negative speeds play backwards; speed
 					// is applied after Play.
-					if(eXtendsConvert.ToFloat(inputProperty,".")<1){
+					if(eXtendsConvert.ToFloat(inputProperty,".")<0){
 						target.animation[inputCommand].normalizedTime = 1;
 					}else{
 						target.animation[inputCommand].normalizedTime = 0;
