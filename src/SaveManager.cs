@@ -230,8 +230,8 @@ public class SaveManager : MonoBehaviour
 			(container.GetComponent("SelectableObject") as SelectableObject).minObservationDistance = annotation.distanceFactor;
 			(container.GetComponent("SelectableObject") as SelectableObject).maxObservationDistance = annotation.distanceFactor * 2;
 				
-			// An anchor ID that matches no scene object leaves the container without an
-			// AnnotationPlaque. Saving later reads that component without a null check.
+			// An anchor ID that matches no scene object still gets an AnnotationPlaque with no
+			// anchor, because saving later reads that component without a null check.
 			if(annotation.anchorID == string.Empty)
 			{
 				(container.AddComponent("AnnotationPlaque") as AnnotationPlaque).anchor = null;
@@ -246,6 +246,10 @@ public class SaveManager : MonoBehaviour
 					{
 						(container.AddComponent("AnnotationPlaque") as AnnotationPlaque).anchor = selectable2;
 					}
+				}
+				if(container.GetComponent<AnnotationPlaque>() == null)
+				{
+					(container.AddComponent("AnnotationPlaque") as AnnotationPlaque).anchor = null;
 				}
 			}
 		}
