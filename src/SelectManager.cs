@@ -415,14 +415,18 @@ public class SelectManager : MonoBehaviour
 		
         foreach (SelectableObject other in objects)
         {
-			// Every registered object that is not a descendant of obj is hidden, including obj
+			// Every registered object that is not a descendant or ancestor of obj is hidden, including obj
 			// itself, which is why it is shown again at the end.
-			if(!IsChildOf(obj, other))
+			if(!IsChildOf(obj, other) && !IsChildOf(other, obj))
 			{
             	Hide(other); //MANDA O OBJETO OBTIDO NO FOR ANTERIOR PARA SER "ESCONDIDO"
 			}
 			else
 			{
+				if(IsChildOf(other, obj))
+				{
+					other.gameObject.SetActive(true);
+				}
 				Show(obj);
 			}
         }
