@@ -52,11 +52,11 @@ public class SoftInfluenceBehaviour : MonoBehaviour {
         {
             basicSetup();
         }
-        // Outside the editor the cycle runs about every 0.03 s no matter what Active says, and it
-        // reads influence, so influence must be assigned.
+        // Outside the editor the cycle is checked about every 0.03 s and only runs while Active is
+        // set and influence is assigned.
         if (!XApplication.isEditor)
         {
-            InvokeRepeating("CompareCycle", 0, 0.03f);
+            InvokeRepeating("PlayerCycle", 0, 0.03f);
         }
     }
     void Update()
@@ -64,6 +64,13 @@ public class SoftInfluenceBehaviour : MonoBehaviour {
         // In the editor Active and a null influence are checked every frame, so toggling Active
         // there pauses following without losing the baseline.
         if (XApplication.isEditor && Active && influence != null)
+        {
+            CompareCycle();
+        }
+    }
+    private void PlayerCycle()
+    {
+        if (Active && influence != null)
         {
             CompareCycle();
         }
