@@ -414,7 +414,7 @@ public class StepNotesEditorHandler : MonoBehaviour {
 					// advanced, so the character now at i is examined next.
 					if ( bold ) {
 						// Problem
-						if ( i + 2 < text.Length - 1 ) {
+						if ( i + 2 < text.Length ) {
 							text = text.Substring( 0, i ) + text.Substring( i + 2 );
 						} else {
 							text = text.Substring( 0, i );
@@ -427,7 +427,7 @@ public class StepNotesEditorHandler : MonoBehaviour {
 				} else if ( ( text[ i ] == '[' ) && ( text[ i + 1 ] == '=' ) ) {
 					if ( italic ) {
 						// Problem
-						if ( i + 2 < text.Length - 1 ) {
+						if ( i + 2 < text.Length ) {
 							text = text.Substring( 0, i ) + text.Substring( i + 2 );
 						} else {
 							text = text.Substring( 0, i );
@@ -440,7 +440,7 @@ public class StepNotesEditorHandler : MonoBehaviour {
 				} else if ( ( text[ i ] == '[' ) && ( text[ i + 1 ] == '_' ) ) {
 					if ( underscore ) {
 						// Problem
-						if ( i + 2 < text.Length - 1 ) {
+						if ( i + 2 < text.Length ) {
 							text = text.Substring( 0, i ) + text.Substring( i + 2 );
 						} else {
 							text = text.Substring( 0, i );
@@ -454,7 +454,7 @@ public class StepNotesEditorHandler : MonoBehaviour {
 					string beforeTmp = text.Substring( 0, i );
 					if ( bold ) {
 						if ( italic && ( beforeTmp.LastIndexOf( "[=" ) > beforeTmp.LastIndexOf( "[+" ) ) && underscore && ( beforeTmp.LastIndexOf( "[_" ) > beforeTmp.LastIndexOf( "[+" ) ) ) {
-							if ( i + 2 < text.Length - 1 ) {
+							if ( i + 2 < text.Length ) {
 								if ( ( beforeTmp.LastIndexOf( "[=" ) ) > ( beforeTmp.LastIndexOf( "[_" ) ) ) {
 									text = text.Substring( 0, i ) + "=]_]+][_[=" + text.Substring( i + 2 );
 								} else {
@@ -472,7 +472,7 @@ public class StepNotesEditorHandler : MonoBehaviour {
 							// counted again and their flags stay true.
 							i += 9; // Update tags
 						} else if ( italic && ( beforeTmp.LastIndexOf( "[=" ) > beforeTmp.LastIndexOf( "[+" ) ) ) {
-							if ( i + 2 < text.Length - 1 ) {
+							if ( i + 2 < text.Length ) {
 								text = text.Substring( 0, i ) + "=]+][=" + text.Substring( i + 2 );
 							} else {
 								text = text.Substring( 0, i ) + "=]+][=";
@@ -481,7 +481,7 @@ public class StepNotesEditorHandler : MonoBehaviour {
 							// whose style flag is still set.
 							i += 6; // Update tags
 						} else if ( underscore && ( beforeTmp.LastIndexOf( "[_" ) > beforeTmp.LastIndexOf( "[+" ) ) ) {
-							if ( i + 2 < text.Length - 1 ) {
+							if ( i + 2 < text.Length ) {
 								text = text.Substring( 0, i ) + "_]+][_" + text.Substring( i + 2 );
 							} else {
 								text = text.Substring( 0, i ) + "_]+][_";
@@ -495,7 +495,7 @@ public class StepNotesEditorHandler : MonoBehaviour {
 					} else {
 						// A closer with no open style is removed. continue keeps i in place so the
 						// shifted text is checked at the same index.
-						if ( i + 2 < text.Length - 1 ) {
+						if ( i + 2 < text.Length ) {
 							text = text.Substring( 0, i ) + text.Substring( i + 2 );
 						} else {
 							text = text.Substring( 0, i );
@@ -506,7 +506,7 @@ public class StepNotesEditorHandler : MonoBehaviour {
 					string beforeTmp = text.Substring( 0, i );
 					if ( italic ) {
 						if ( bold && ( beforeTmp.LastIndexOf( "[+" ) > beforeTmp.LastIndexOf( "[=" ) ) && underscore && ( beforeTmp.LastIndexOf( "[_" ) > beforeTmp.LastIndexOf( "[=" ) ) ) {
-							if ( i + 2 < text.Length - 1 ) {
+							if ( i + 2 < text.Length ) {
 								if ( ( beforeTmp.LastIndexOf( "[+" ) ) > ( beforeTmp.LastIndexOf( "[_" ) ) ) {
 									text = text.Substring( 0, i ) + "+]_]=][_[+" + text.Substring( i + 2 );
 								} else {
@@ -521,14 +521,14 @@ public class StepNotesEditorHandler : MonoBehaviour {
 							}
 							i += 9; // Update tags
 						} else if ( bold && ( beforeTmp.LastIndexOf( "[+" ) > beforeTmp.LastIndexOf( "[=" ) ) ) {
-							if ( i + 2 < text.Length - 1 ) {
+							if ( i + 2 < text.Length ) {
 								text = text.Substring( 0, i ) + "+]=][+" + text.Substring( i + 2 );
 							} else {
 								text = text.Substring( 0, i ) + "+]=][+";
 							}
 							i += 6; // Update tags
 						} else if ( underscore && ( beforeTmp.LastIndexOf( "[_" ) > beforeTmp.LastIndexOf( "[=" ) ) ) {
-							if ( i + 2 < text.Length - 1 ) {
+							if ( i + 2 < text.Length ) {
 								text = text.Substring( 0, i ) + "_]=][_" + text.Substring( i + 2 );
 							} else {
 								text = text.Substring( 0, i ) + "_]=][_";
@@ -540,7 +540,7 @@ public class StepNotesEditorHandler : MonoBehaviour {
 						}
 						italic = false;
 					} else {
-						if ( i + 2 < text.Length - 1 ) {
+						if ( i + 2 < text.Length ) {
 							text = text.Substring( 0, i ) + text.Substring( i + 2 );
 						} else {
 							text = text.Substring( 0, i );
@@ -551,7 +551,7 @@ public class StepNotesEditorHandler : MonoBehaviour {
 					string beforeTmp = text.Substring( 0, i );
 					if ( underscore ) {
 						if ( bold && ( beforeTmp.LastIndexOf( "[+" ) > beforeTmp.LastIndexOf( "[_" ) ) && italic && ( beforeTmp.LastIndexOf( "[=" ) > beforeTmp.LastIndexOf( "[_" ) ) ) {
-							if ( i + 2 < text.Length - 1 ) {
+							if ( i + 2 < text.Length ) {
 								if ( ( beforeTmp.LastIndexOf( "[+" ) ) > ( beforeTmp.LastIndexOf( "[=" ) ) ) {
 									text = text.Substring( 0, i ) + "+]=]_][=[+" + text.Substring( i + 2 );
 								} else {
@@ -566,14 +566,14 @@ public class StepNotesEditorHandler : MonoBehaviour {
 							}
 							i += 9; // Update tags
 						} else if ( bold && ( beforeTmp.LastIndexOf( "[+" ) > beforeTmp.LastIndexOf( "[_" ) ) ) {
-							if ( i + 2 < text.Length - 1 ) {
+							if ( i + 2 < text.Length ) {
 								text = text.Substring( 0, i ) + "+]_][+" + text.Substring( i + 2 );
 							} else {
 								text = text.Substring( 0, i ) + "+]_][+";
 							}
 							i += 6; // Update tags
 						} else if ( italic && ( beforeTmp.LastIndexOf( "[=" ) > beforeTmp.LastIndexOf( "[_" ) ) ) {
-							if ( i + 2 < text.Length - 1 ) {
+							if ( i + 2 < text.Length ) {
 								text = text.Substring( 0, i ) + "=]_][=" + text.Substring( i + 2 );
 							} else {
 								text = text.Substring( 0, i ) + "=]_][=";
@@ -585,7 +585,7 @@ public class StepNotesEditorHandler : MonoBehaviour {
 						}
 						underscore = false;
 					} else {
-						if ( i + 2 < text.Length - 1 ) {
+						if ( i + 2 < text.Length ) {
 							text = text.Substring( 0, i ) + text.Substring( i + 2 );
 						} else {
 							text = text.Substring( 0, i );
