@@ -217,7 +217,7 @@ public class StyleSheetCameraBehaviour : MonoBehaviour
 		target.transform.rotation = t.rotation;
 		tweenTime = totalTweenTime;
 
-		idealCameraPosition = target.transform.position + target.transform.forward * distance;
+		idealCameraPosition = idealTargetPosition + target.transform.forward * distance;
 		initCameraPosition = transform.position;
 		transform.LookAt(target.transform);
 	}
@@ -258,8 +258,8 @@ public class StyleSheetCameraBehaviour : MonoBehaviour
 
 	public void SnapToSelectableObject (SelectableObject selectable)
 	{
-		// Snapping cancels any running tween and turns off the tween look-at flag.
-		isLooking = false;
+		// Snapping cancels any running tween.
+		isLooking = true;
 		tweenTime = -1;
 
 		target.transform.position = selectable.GetCenter ().position;
@@ -414,6 +414,8 @@ public class StyleSheetCameraBehaviour : MonoBehaviour
 				// positions.
 				idealCameraDistance = -1;
 			}
+			initTargetPosition = target.transform.position;
+			initCameraPosition = transform.position;
 			tweenTime = totalTweenTime;
 		}
 	}
@@ -426,6 +428,8 @@ public class StyleSheetCameraBehaviour : MonoBehaviour
 			idealCameraPosition = obj.transform.position;
 			idealCameraDistance = dist;
 
+			initTargetPosition = target.transform.position;
+			initCameraPosition = transform.position;
 			tweenTime = totalTweenTime;
 		}
 	}
