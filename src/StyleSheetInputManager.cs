@@ -65,6 +65,7 @@ public class StyleSheetInputManager : MonoBehaviour {
 			spread = 0;
 			dragging = false;
 			wheelSpread = 0;
+			touchCount = Input.touchCount;
 			return;
 		}
 
@@ -138,6 +139,7 @@ public class StyleSheetInputManager : MonoBehaviour {
             ignoreRotationFor = 0.2f;
 		}
 
+        wheelSpread = 0;
         if(Input.GetAxis("Mouse ScrollWheel") != 0)
         {
             // The scroll value is not scaled by screen width, unlike the other spread sources.
@@ -173,8 +175,7 @@ public class StyleSheetInputManager : MonoBehaviour {
 
     public float GetSpread() {
 		
-        // A nonzero wheel value overrides pinch or key spread until all input stops and Update
-        // clears it.
+        // A nonzero wheel value overrides pinch or key spread in the frame the wheel turns.
         if(wheelSpread != 0)
         {
             return wheelSpread;
