@@ -127,6 +127,7 @@ public class TopHtmlMobilePlane : MonoBehaviour
 		}
 
 		myOffset = -99999;
+		lastContentDislocation = -99999f;
 
 		if (isLesson)
 			myUI.SetDimensions(toFollow.style.Computed.PaddedWidth, toFollow.style.Computed.PaddedHeight);
