@@ -102,13 +102,9 @@ public class TransformControl : Tween
 
         if (rotation)
         {
-            // Euler angles are blended per axis, not by rotation: 350 to 10 at 0.5 gives 180, not
-            // 0.
-            transform.eulerAngles =
-            			new Vector3(
-            				mark.startTransform.eulerAngles.x + (mark.endTransform.eulerAngles.x - mark.startTransform.eulerAngles.x) * percentage,
-            				mark.startTransform.eulerAngles.y + (mark.endTransform.eulerAngles.y - mark.startTransform.eulerAngles.y) * percentage,
-            				mark.startTransform.eulerAngles.z + (mark.endTransform.eulerAngles.z - mark.startTransform.eulerAngles.z) * percentage);
+            // Rotation is blended along the shortest turn: 350 to 10 at 0.5 gives 0.
+            transform.rotation =
+            			Quaternion.Slerp(mark.startTransform.rotation, mark.endTransform.rotation, percentage);
         }
 
         if (scale)
