@@ -78,7 +78,7 @@ public class UIHtmlButtonLabel : MonoBehaviour {
 		if (r.height / expectedLineNumber > maxFontHeight)
 			fontSize = (int)maxFontHeight + "px";
 
-		string color = "color:rgba("+textColor.r+", "+textColor.g+", "+textColor.b+", "+textColor.a+");";
+		string color = "color:rgba("+Mathf.RoundToInt(textColor.r*255f)+", "+Mathf.RoundToInt(textColor.g*255f)+", "+Mathf.RoundToInt(textColor.b*255f)+", "+textColor.a+");";
 
 		label.innerHTML = "<div style=\"padding:1px; font-size:" + fontSize + "; " + color + "\">" + myLabelTextID + "</div>";
 		
@@ -105,7 +105,7 @@ public class UIHtmlButtonLabel : MonoBehaviour {
 		if (r.height / expectedLineNumber > maxFontHeight)
 			fontSize = (int)maxFontHeight + "px";
 
-		color = "color:rgba(" + textColor.r + ", " + textColor.g + ", " + textColor.b + ", " + textColor.a + ");";
+		color = "color:rgba(" + Mathf.RoundToInt(textColor.r * 255f) + ", " + Mathf.RoundToInt(textColor.g * 255f) + ", " + Mathf.RoundToInt(textColor.b * 255f) + ", " + textColor.a + ");";
 
 		labelStr = "<div style=\"padding:1px; font-size:" + fontSize + "; " + color + "\">" + myLabelTextID + "</div>";
 
