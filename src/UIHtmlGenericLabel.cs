@@ -83,8 +83,8 @@ public class UIHtmlGenericLabel : MonoBehaviour
         // will look changed and trigger a rebuild.
         if ((scrRect.height / expectedLineNumber) > maxFontHeight) { heightStr = (int)maxFontHeight + "px"; }
 
-        // Color channels are written as 0 to 1 floats, exactly as Unity stores them.
-        string style = "color:rgba(" + textColor.r + ", " + textColor.g + ", " + textColor.b + ", " + textColor.a + ");";
+        // Color channels are written as 0 to 255 integers; alpha stays a 0 to 1 float as CSS expects.
+        string style = "color:rgba(" + Mathf.RoundToInt(textColor.r * 255) + ", " + Mathf.RoundToInt(textColor.g * 255) + ", " + Mathf.RoundToInt(textColor.b * 255) + ", " + textColor.a + ");";
 
         label.innerHTML = "<div style=\"padding:1px; font-size:" + heightStr + "; " + style + "\">" + text + "</div>";
 
@@ -119,7 +119,7 @@ public class UIHtmlGenericLabel : MonoBehaviour
         // at 60px.
         if ((scrRect.height / expectedLineNumber) > maxFontHeight) { heightStr = (int)maxFontHeight + "px"; }
 
-        string style = "color:rgba(" + textColor.r + ", " + textColor.g + ", " + textColor.b + ", " + textColor.a + ");";
+        string style = "color:rgba(" + Mathf.RoundToInt(textColor.r * 255) + ", " + Mathf.RoundToInt(textColor.g * 255) + ", " + Mathf.RoundToInt(textColor.b * 255) + ", " + textColor.a + ");";
 
         string newLabel = "<div style=\"padding:1px; font-size:" + heightStr + "; " + style + "\">" + text + "</div>";
 
