@@ -503,10 +503,6 @@ public class UIMainDemoHtmlCreator : MonoBehaviour, UIMainHtmlCreatorProtocol
     /// </summary>
     public void InputClickedDown(UIEvent myEvent)
     {
-        if (clicked != null)
-        {
-            return;
-        }
         clicked = myEvent.target;
     }
 
@@ -570,8 +566,16 @@ public class UIMainDemoHtmlCreator : MonoBehaviour, UIMainHtmlCreatorProtocol
                 sceneAtParticularStep.scene = scene;
                 DontDestroyOnLoad(go);
 
-                myUI.document.body.innerHTML = loadingHtmls[GlobalSettings.languageIndex].text;
-                StartCoroutine(AsyncLoadingLevel(scene));
+                if (loadingHtmls.Length <= GlobalSettings.languageIndex)
+                {
+                    // direct load
+                    Application.LoadLevel(scene);
+                }
+                else
+                {
+                    myUI.document.body.innerHTML = loadingHtmls[GlobalSettings.languageIndex].text;
+                    StartCoroutine(AsyncLoadingLevel(scene));
+                }
             }else
             {
                 BuyItem(myUI.document.body.getElementByAttribute("id", "Plus" + (int.Parse(vect[0]) - 1)).parentNode.firstChild["action"].Replace("Scene:", string.Empty));
