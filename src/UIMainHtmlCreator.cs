@@ -278,13 +278,10 @@ public class UIMainHtmlCreator : MonoBehaviour, UIMainHtmlCreatorProtocol {
 	}
 
 	/// <summary>
-	/// A click only counts when mouse down and mouse up land on the same element; the first pressed
-	/// element is kept until the click completes or a drag or scroll clears it.
+	/// A click only counts when mouse down and mouse up land on the same element; the latest pressed
+	/// element is kept until the click completes, another press replaces it, or a drag or scroll clears it.
 	/// </summary>
 	public void InputClickedDown(UIEvent myEvent){
-		if (clicked != null){
-			return;
-		}
 		clicked = myEvent.target;
 	}
 
@@ -323,8 +320,12 @@ public class UIMainHtmlCreator : MonoBehaviour, UIMainHtmlCreatorProtocol {
 			// Kept across the scene load so the new scene can read the requested step.
 			DontDestroyOnLoad(stepSelector);
 			
-			myUI.document.body.innerHTML = loadingHtmls[GlobalSettings.languageIndex].text;
-			StartCoroutine(AsyncLoadingLevel(scene));
+			if(loadingHtmls.Length > GlobalSettings.languageIndex){
+				myUI.document.body.innerHTML = loadingHtmls[GlobalSettings.languageIndex].text;
+				StartCoroutine(AsyncLoadingLevel(scene));
+			}else{
+				Application.LoadLevel(scene);
+			}
 		}else if(action == "ScrollLeft"){ 
 			// When a tween is already running, the next snap position is counted from its target,
 			// so rapid clicks move one more 32% section each.
