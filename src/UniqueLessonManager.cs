@@ -197,10 +197,9 @@ public abstract class UniqueLessonManager : MonoBehaviour {
         continue;
       }
 
-      // toSelect is dereferenced here without a null check, so every step reaches SetupStep with a
-      // selectable assigned.
+      // toSelect may be null, so it is only compared when the step assigns a selectable.
       if (step.relevantObjects.Contains(go) // if this step contains this relevant object 
-       || step.toSelect.gameObject == go) { // or this object is the one being selected on this step
+       || (step.toSelect != null && step.toSelect.gameObject == go)) { // or this object is the one being selected on this step
         // An object that is already active gets no new OnEnable from SetActive, so the message is
         // broadcast to rerun its enable logic.
         if (go.activeSelf) {
@@ -286,7 +285,7 @@ public abstract class UniqueLessonManager : MonoBehaviour {
     // The recorded default select is this step's target and is selected last, after all visibility
     // changes.
     this.defaultSelect = step.toSelect;
-    if (step.toSelect.gameObject.activeSelf) {
+    if (step.toSelect != null && step.toSelect.gameObject.activeSelf) {
       step.toSelect.gameObject.BroadcastMessage("OnEnable", SendMessageOptions.DontRequireReceiver);
     }
     selectManager.Select(step.toSelect);
