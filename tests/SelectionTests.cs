@@ -88,6 +88,13 @@ namespace Tests
 			Assert.Equal(0.4f, Vector3.Distance(Cam.position, heart), 3);
 			Host.Execute("scroll -10");
 			Assert.Equal(2f, Vector3.Distance(Cam.position, heart), 3);
+
+			// With a button held, the zoom stops when the wheel does.
+			EngineHost.MouseButton(0, true);
+			Host.Execute("scroll 0.05");
+			Host.Frames(5);
+			EngineHost.MouseButton(0, false);
+			Assert.Equal(1.6f, Vector3.Distance(Cam.position, heart), 3);
 		}
 
 		[Fact]
@@ -218,7 +225,6 @@ namespace Tests
 			GameObject fade = new GameObject("Fade");
 			fade.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
 			ChangeCamera change = Button("DetailButton", heart + new Vector3(-0.1f, -0.1f, 0.15f)).AddComponent<ChangeCamera>();
-			change.delay = 0.1f;
 			change.targetCamera = detail;
 			change.toSelect = Part("Coracao");
 			change.toSelectAfter = Part("ValvasCardiacas");
@@ -278,7 +284,7 @@ namespace Tests
 			Host.Click("DetailButton");
 			Assert.Equal("Coracao", Selected);
 			Assert.NotEqual(Color.clear, GameObject.Find("Fade").renderer.material.color);
-			Host.Frames(20);
+			Host.Frames(40);
 			Assert.True(GameObject.Find("DetailView").activeSelf);
 			Assert.True(detail.enabled && mask.enabled && GameObject.Find("MaskFrame").renderer.enabled);
 			Assert.Null(GameObject.Find("DetailButton"));
