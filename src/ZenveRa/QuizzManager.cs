@@ -228,13 +228,13 @@ namespace ZenveRa
         {
             string retorno = ((TextAsset)Resources.Load("FileBrowser/LoadHtmlFilePrefab")).text;
             int ind = short.Parse(fileInfo.ID.Replace("file",string.Empty));
-            int left = (ind % 4) * 25;
+            int top = (ind % 4) * 25;
             float imgBoxSize = (Screen.height * 0.5f);
-            int top = (ind / 4) * (int)imgBoxSize;
+            int left = (ind / 4) * (int)imgBoxSize;
 
             retorno = retorno.Replace("#ID#", fileInfo.ID);
-            retorno = eXtendsString.Replace(retorno, "#TOP#", left);
-            retorno = eXtendsString.Replace(retorno, "#LEFT#", top);
+            retorno = eXtendsString.Replace(retorno, "#TOP#", top);
+            retorno = eXtendsString.Replace(retorno, "#LEFT#", left);
 
             retorno = retorno.Replace("#DATE#", fileInfo.date);
             retorno = retorno.Replace("#FILENAME#", fileInfo.name);
