@@ -20,7 +20,7 @@ public class CameraHover : MonoBehaviour
 	
 	public float minDist = 1f;      // distancia minima do alvo
 	public float maxDist = 6.0f;    // distancia maxima do alvo
-	public float distance = 3.0f;   // distancia atual entre o objeto e a camera
+	public float distance = defaultDistance;   // distancia atual entre o objeto e a camera
 
 	//Distance in seconds between taps to be detected as a double tap.
 	private const float doubleTapMaxDeltaTime = 0.2f;

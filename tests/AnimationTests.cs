@@ -101,7 +101,7 @@ namespace Tests
 			Assert.Equal(0.75f * 0.75f * 3f + 0.25f, heart.animatorControl.GetAnimationVelocity(), 2);
 			float before = beat.time;
 			Host.Frames(10);
-			Assert.Equal(10 * 0.02f * 1.9375f, beat.time - before, 2);
+			Assert.Equal(10 * Time.FrameStep * 1.9375f, beat.time - before, 2);
 
 			Host.Click("BackBtn");
 			Assert.True(beat.time < 0.1f);
