@@ -239,8 +239,7 @@ public class AngleArcDrawing : MonoBehaviour {
     /// <returns></returns>
     protected Vector3 CreateMiddlePoint(Vector3 p1, Vector3 p2)
     {
-        Vector3 MiddlePoint = new Vector3((p1.x + p2.x) / 2, (p1.y + p2.y) / 2, (p1.z + p2.z) / 2);
-        return MiddlePoint;
+        return new Vector3((p1.x + p2.x) / 2, (p1.y + p2.y) / 2, (p1.z + p2.z) / 2);
     }
     /// <summary>
     /// Simple material copier, used when the same material needs to be applied to a new material that
@@ -250,8 +249,7 @@ public class AngleArcDrawing : MonoBehaviour {
     /// <returns></returns>
     protected Material CopyMaterial(Material original)
     {
-        Material em = new Material(original);
-        return em;
+        return new Material(original);
     }
 
     protected void PrepareMaterial()

@@ -13,7 +13,6 @@ public class Bezier
 	{ 
 		// (1-t)^2·p0 + 2t(1-t)·p1 + t^2·p2; at t = 0.5 the weights are 0.25, 0.5, 0.25, so the
 		// curve passes halfway to the control point, not through it.
-		Vector3 interPoint = Mathf.Pow(1f - t, 2) * p0 + 2f * t * (1f - t) * p1 + Mathf.Pow(t, 2) * p2; 
-		return interPoint; 
+		return Mathf.Pow(1f - t, 2) * p0 + 2f * t * (1f - t) * p1 + Mathf.Pow(t, 2) * p2;
 	}
 }

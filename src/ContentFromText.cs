@@ -161,8 +161,7 @@ public class ContentFromText{
 	public string GetTemplate(string filename)
 	{
 		TextAsset templateFile = Resources.Load("TextFiles/Templates/"+filename) as TextAsset;	
-		string text = templateFile.ToString();
-		return text;
+		return templateFile.ToString();
 	}
 	
 	public string GetField(int linha, int campo)
@@ -213,9 +212,8 @@ public class ContentFromText{
 			if (file != currentPath)
 				SetFilePath(file);
 		
-			string result = GetField(linha,campo);
 			
-			return result;
+			return GetField(linha,campo);
 	}
 	
 	public string ReadAsCSV(int linha, int campo)

@@ -243,15 +243,13 @@ public class LineDrawer : MonoBehaviour
 
 	protected Vector3 CreateMiddlePoint(Vector3 p1, Vector3 p2)
 	{
-		Vector3 result = new Vector3 ((p1.x + p2.x)/2,(p1.y + p2.y)/2,(p1.z + p2.z)/2);
-		return result;
+		return new Vector3 ((p1.x + p2.x)/2,(p1.y + p2.y)/2,(p1.z + p2.z)/2);
 	}
 
 	protected Material CopyMaterial(Material original)
 	{
-		Material d = new Material (original);
 
-		return d;
+		return new Material (original);
 	}
 		
 	void OnDrawGizmos()

@@ -344,10 +344,9 @@ public class SelectableObject : MonoBehaviour {
         int r = (int)(lastHighlightColor.r * 255);
         int g = (int)(lastHighlightColor.g * 255);
         int b = (int)(lastHighlightColor.b * 255);
-        string h = r.ToString("X2")+g.ToString("X2")+b.ToString("X2");
 
 
-        return h;
+        return r.ToString("X2")+g.ToString("X2")+b.ToString("X2");
     }
 
     public string GetUniqueID()

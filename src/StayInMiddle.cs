@@ -16,8 +16,7 @@ public class StayInMiddle : MonoBehaviour {
     /// </summary>
     protected Vector3 CreateMiddlePoint(Vector3 p1, Vector3 p2)
     {
-        Vector3 MiddlePoint = new Vector3((p1.x + p2.x) / 2, (p1.y + p2.y) / 2, (p1.z + p2.z) / 2);
-        return MiddlePoint;
+        return new Vector3((p1.x + p2.x) / 2, (p1.y + p2.y) / 2, (p1.z + p2.z) / 2);
     }
 
 }

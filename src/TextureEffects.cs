@@ -47,8 +47,7 @@ public class TextureEffects : MonoBehaviour {
     }
     protected Material CopyMaterial(Material original)
     {
-        Material em = new Material(original);
-        return em;
+        return new Material(original);
     }
     
 }

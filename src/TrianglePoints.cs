@@ -59,85 +59,72 @@ public class TrianglePoints
 
 	public float SenA()
 	{
-		float theSen = Mathf.Sin(AngleA() * Mathf.Deg2Rad);
-		return theSen;
+		return Mathf.Sin(AngleA() * Mathf.Deg2Rad);
 	}
 
 	public float CosA()
 	{
-		float theCos = Mathf.Cos (AngleA () * Mathf.Deg2Rad);
-		return theCos;
+		return Mathf.Cos (AngleA () * Mathf.Deg2Rad);
 	}
 
 	public float AngleA()
 	{
 		// Vector3.Angle returns 0 to 180 degrees, so the sines and cosines derived from it never
 		// carry a sign from orientation.
-		float theAngleA = Vector3.Angle (B - A, C - A);
-		return theAngleA;
+		return Vector3.Angle (B - A, C - A);
 	}
 
 	public float SenB()
 	{
-		float theSen = Mathf.Sin(AngleB() * Mathf.Deg2Rad);
-		return theSen;
+		return Mathf.Sin(AngleB() * Mathf.Deg2Rad);
 	}
 
 	public float CosB()
 	{
-		float theCos = Mathf.Cos (AngleB () * Mathf.Deg2Rad);
-		return theCos;
+		return Mathf.Cos (AngleB () * Mathf.Deg2Rad);
 	}
 
 	public float AngleB()
 	{
-		float theAngleB = Vector3.Angle (A - B, C - B);
 
-		return theAngleB;
+		return Vector3.Angle (A - B, C - B);
 	}
 
 	public float SenC()
 	{
-		float theSen = Mathf.Sin(AngleC() * Mathf.Deg2Rad);
-		return theSen;
+		return Mathf.Sin(AngleC() * Mathf.Deg2Rad);
 	}
 
 	public float CosC()
 	{
-		float theCos = Mathf.Cos (AngleC () * Mathf.Deg2Rad);
-		return theCos;
+		return Mathf.Cos (AngleC () * Mathf.Deg2Rad);
 	}
 
 	public float AngleC()
 	{
-		float theAngleC = Vector3.Angle (A - C, B - C);
-		return theAngleC;
+		return Vector3.Angle (A - C, B - C);
 	}
 
 	public float GetDistAB()
 	{
-		float result = Vector3.Distance (A, B);
-		return result;
+		return Vector3.Distance (A, B);
 	}
 
 	public float GetDistAC()
 	{
-		float result = Vector3.Distance (A, C);
-		return result;
+		return Vector3.Distance (A, C);
 	}
 
 	public float GetDistBC()
 	{
-		float result = Vector3.Distance (B, C);
-		return result;
+		return Vector3.Distance (B, C);
 	}
 
 	public Vector3 GetCenter()
 	{
 		// The centroid is the plain average of the three corners.
-		Vector3 result = (A + B + C)/3;
 
-		return result;
+		return (A + B + C)/3;
 	}
 		
 }
