@@ -88,7 +88,7 @@ public class AnnotationIn2D : MonoBehaviour {
 						{
 							// t runs from 0 to about 1 across the 22 rewritten vertices, since the
 							// divisor is bezierSegments+2.
-							float t = ((float)i - ((float)vertexCount-1f-(float)bezierSegments-2f)) / (float)(bezierSegments + 2);
+							float t = (i - (vertexCount-1f-bezierSegments-2f)) / (bezierSegments + 2);
 							Vector3 bezier = Mathf.Pow(1-t,2)*p0 + 2*t*(1-t)*p1 + Mathf.Pow(t,2)*p2;
 							line.SetPosition(i,new Vector3(bezier.x,bezier.y,bezier.z));
 							// The curve point midway in the new segment becomes the start of the
@@ -110,7 +110,7 @@ public class AnnotationIn2D : MonoBehaviour {
 						// starting from bezierEntrance instead of the raw buffered point.
 						for(int i=vertexCount-bezierSegments*2-2; i<vertexCount-1; i++)
 						{
-							float t = ((float)i - ((float)vertexCount-1f-(float)bezierSegments*2f-2f)) / (float)(bezierSegments*2);
+							float t = (i - (vertexCount-1f-bezierSegments*2f-2f)) / (bezierSegments*2);
 							Vector3 bezier = Mathf.Pow(1-t,2)*bezierEntrance + 2*t*(1-t)*p1 + Mathf.Pow(t,2)*p2;
 							line.SetPosition(i,new Vector3(bezier.x,bezier.y,bezier.z));
 							if(i == vertexCount-bezierSegments-2)

@@ -47,7 +47,7 @@ public class ArcRenderer : MonoBehaviour {
 		line.SetVertexCount(segments + 1);
 		for(int i = 0; i <= segments; i++)
 		{
-			float t = (float)i / (float)segments;
+			float t = (float)i / segments;
 			Vector3 curPos = (1-t)*(1-t)*start.position+2*(1-t)*t*arcMidPoint+t*t*end.position;
 			line.SetPosition(i,curPos);
 		}		

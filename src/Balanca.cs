@@ -184,7 +184,7 @@ public class Balanca : MonoBehaviour {
 			magnitude = 0;
 		} else {
 			// formula eh : soma da direita - soma da esquerda / maximo entre as duas
-			magnitude = (float) (somaDireita - somaEsquerda) / (float) Mathf.Max(somaDireita, somaEsquerda);
+			magnitude = (float) (somaDireita - somaEsquerda) / Mathf.Max(somaDireita, somaEsquerda);
 		}
 
 		// formula eh : onde a magnitude eh 0, os pesos sao os mesmos

@@ -68,7 +68,7 @@ public class DebuggingObject : MonoBehaviour {
                 self = GetComponent<SelectableObject>();
                 pivot = transform;
                 centerPivot = self.GetCenter();
-                mainCamera = GameObject.FindGameObjectWithTag("MainCamera") as GameObject;
+                mainCamera = GameObject.FindGameObjectWithTag("MainCamera");
             }
             catch
             {

@@ -130,7 +130,7 @@ public class ElectroLine : MonoBehaviour {
     /// </summary>
     Vector3 GetElecPos(int n){
         int ix = n%sx;
-        int iy = (int)(n/sx);
+        int iy = n/sx;
 
         Vector3 v = new Vector3(-ix*dx + 0.5f-dx/2f, -iy*dy + 0.5f-dy/2f);
         return targetTransform.TransformPoint(v);

@@ -329,12 +329,12 @@ public class FileBrowser
         origTitleFontSize = int.Parse(ui.document.getElementById("SceneTitle").style.fontSize.Replace("px", string.Empty));
         origTextFontSize = int.Parse(ui.document.getElementById("path").style.fontSize.Replace("px", string.Empty));
 
-        newFontSizeTitle = String.Empty + (int)(((float)origTitleFontSize) * ((float)Screen.height / 752f)) + "px";
+        newFontSizeTitle = String.Empty + (int)(origTitleFontSize * (Screen.height / 752f)) + "px";
         // Screen.height / 752f is already a float, so there is no integer truncation here.
-        paddingTitle = String.Empty + (int)((((float)origTitleFontSize) * .4f) * (Screen.height / 752f)) + "px";
+        paddingTitle = String.Empty + (int)((origTitleFontSize * .4f) * (Screen.height / 752f)) + "px";
 
-        newFontSizeText = String.Empty + (int)(((float)origTextFontSize) * ((float)Screen.height / 752f)) + "px";
-        paddingText = String.Empty + (int)((((float)origTextFontSize) * .4f) * (Screen.height / 752f)) + "px";
+        newFontSizeText = String.Empty + (int)(origTextFontSize * (Screen.height / 752f)) + "px";
+        paddingText = String.Empty + (int)((origTextFontSize * .4f) * (Screen.height / 752f)) + "px";
 
         PopulateUI(ui);
         ConfigureLoadUI(ui);
@@ -749,7 +749,7 @@ public class FileBrowser
         // Columns after the first: (count-1)/4. Example: 9 entries give 2 extra columns.
         int size = (Instance.filesElem.childElementCount - 1) / 4;
         int minimumPixelSize = (size * (int)blockHeight) + (int)(Screen.height * .49f);
-        float minimumPercent = (((float)minimumPixelSize) / (float)(Screen.width));
+        float minimumPercent = (((float)minimumPixelSize) / Screen.width);
 
         // Keeps the last column visible within about 75% of the width, and never lets this bound
         // exceed the 4% start.

@@ -139,7 +139,7 @@ public class FloatingHtmlPlane : MonoBehaviour {
 		myUI.UpdateResolution();
 		if(copyCreatorLayer)
 		{
-			myUI.Layer = (int)this.gameObject.layer;
+			myUI.Layer = this.gameObject.layer;
 		}
 	}
 	

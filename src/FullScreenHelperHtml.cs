@@ -327,7 +327,7 @@ public class FullScreenHelperHtml : MonoBehaviour {
 		string newFontSizeTitle = string.Empty + (int)(origTitleFontSize *  (float) Screen.height/ 752f) + "px";
 		string paddingTitle = string.Empty + (int)(origTitleFontSize * 0.4f * Screen.height / 752f) + "px";
 		
-		string newFontSizeText = string.Empty + (int)((float)origTextFontSize * (float)Screen.height/ 752f) + "px";
+		string newFontSizeText = string.Empty + (int)((float)origTextFontSize * Screen.height/ 752f) + "px";
 		string paddingText = string.Empty + (int)(origTextFontSize * 0.4f * Screen.height / 752f) + "px";
 		
 		foreach(Element elem in myUI.document.body.getElementsByTagName("div"))
@@ -379,7 +379,7 @@ public class FullScreenHelperHtml : MonoBehaviour {
 
 		prevImg["src"] = string.Empty;
 
-		float aspect = (float)Screen.height / (float) Screen.width;
+		float aspect = (float)Screen.height / Screen.width;
 		prevImg.style.height = (int) (prevImg.style.Computed.PixelWidth * aspect) + "px";
 
 		myUI.document.getElementById("DateOfToday").innerHTML = System.DateTime.Now.ToString("dd/MM/yy");
@@ -479,7 +479,7 @@ public class FullScreenHelperHtml : MonoBehaviour {
 		string newFontSizeTitle = string.Empty + (int)(origTitleFontSize *  (float) Screen.height/ 752f) + "px";
 		string paddingTitle = string.Empty + (int)(origTitleFontSize * 0.4f * Screen.height / 752f) + "px";
 		
-		string newFontSizeText = string.Empty + (int)((float)origTextFontSize * (float)Screen.height/ 752f) + "px";
+		string newFontSizeText = string.Empty + (int)((float)origTextFontSize * Screen.height/ 752f) + "px";
 		string paddingText = string.Empty + (int)(origTextFontSize * 0.4f * Screen.height / 752f) + "px";
 		
 		foreach(Element elem in myUI.document.body.getElementsByTagName("div"))

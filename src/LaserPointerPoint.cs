@@ -22,7 +22,7 @@ public class LaserPointerPoint : MonoBehaviour
   {
     myWidget = gameObject.GetComponent<UIWidget>();
     // The base is looked up among the parent's children, so both must share that parent.
-    myBase =((GameObject)gameObject.transform.parent.gameObject).GetComponentInChildren<LaserPointerBase>();
+    myBase =gameObject.transform.parent.gameObject.GetComponentInChildren<LaserPointerBase>();
     modeManager = ModeManager.Instance;
     mainColor.a = 0;
     myWidget.color = mainColor;

@@ -269,7 +269,7 @@ public class MessageHtmlHelper : MonoBehaviour
         myUI.SetDimensions(width, height);
         // The background is sized as a screen fraction so it matches the measured HTML, e.g.
         // 400x120 on 1920x1080 gives 0.208x0.111.
-        menuBack.GetComponent<UIStretch>().relativeSize = new Vector2((float)width / (float)Screen.width, (float)height / (float)Screen.height);
+        menuBack.GetComponent<UIStretch>().relativeSize = new Vector2((float)width / Screen.width, (float)height / Screen.height);
         menuBack.GetComponent<UIStretch>().ForceUpdate();
 
         yield return null;

@@ -36,7 +36,7 @@ public class NavegationBall : MonoBehaviour
     modeManager = ModeManager.Instance;
     hover = (CameraHover)Camera.main.GetComponent("CameraHover");
     
-    Component[] transforms = ((GameObject)transform.parent.gameObject).GetComponentsInChildren(typeof(Transform), true);
+    Component[] transforms = transform.parent.gameObject.GetComponentsInChildren(typeof(Transform), true);
     foreach (Transform t in transforms) 
     {
       if( t.gameObject.name == "Knob" )

@@ -29,7 +29,7 @@ public class NervosoUniqueManager : UniqueLessonManager {
 	protected override void Initialize() {
 		foreach (SelectableObject obj in GameObject.Find("SceneObjects").GetComponentsInChildren(typeof(SelectableObject), true)) {
 			if (obj.gameObject.name == "Cerebro") {
-				cerebro = (SelectableObject)obj;	
+				cerebro = obj;	
 			}
 		}
 

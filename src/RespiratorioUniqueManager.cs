@@ -18,7 +18,7 @@ public class RespiratorioUniqueManager : UniqueLessonManager {
 	protected override void Initialize() {
 		foreach (SelectableObject obj in GameObject.Find("SceneObjects").GetComponentsInChildren(typeof(SelectableObject), true)) {
 			if (obj.gameObject.name == "Pulmoes") {
-				pulmao = (SelectableObject)obj;	
+				pulmao = obj;	
 			}
 		}
 

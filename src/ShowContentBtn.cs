@@ -31,7 +31,7 @@ public class ShowContentBtn : MonoBehaviour
 
     // Sprite and label are found by child name under the parent, and the names differ per side.
     Transform[] transforms = 
-      ((GameObject)transform.parent.gameObject).GetComponentsInChildren<Transform>( true );
+      transform.parent.gameObject.GetComponentsInChildren<Transform>( true );
     foreach (Transform t in transforms) 
     {
       if( ! rightSide && t.gameObject.name == "ContentBtnImg" )

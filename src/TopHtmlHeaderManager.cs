@@ -285,7 +285,7 @@ public class TopHtmlHeaderManager : MonoBehaviour
 					}
 					else
 					{
-						lastLesson.nextInLine = (UIAnchor)newPlane.GetComponent<UIAnchor>();
+						lastLesson.nextInLine = newPlane.GetComponent<UIAnchor>();
 						lastLesson = newPlane.GetComponent<TopHtmlMobilePlane>();
 						firstPart = null;
 					}
@@ -350,18 +350,18 @@ public class TopHtmlHeaderManager : MonoBehaviour
 						// The last part of the previous lesson yields to this part's lesson plane,
 						// so it is pushed out when the next lesson arrives.
 						if (lastPart != null)
-							lastPart.nextInLine = (UIAnchor)lastLesson.GetComponent<UIAnchor>();
+							lastPart.nextInLine = lastLesson.GetComponent<UIAnchor>();
 						lastPart = firstPart;
 					}
 					else
 					{
-						lastPart.nextInLine = (UIAnchor)newPlane.GetComponent<UIAnchor>();
+						lastPart.nextInLine = newPlane.GetComponent<UIAnchor>();
 						lastPart = newPlane.GetComponent<TopHtmlMobilePlane>();
 					}
 
 					// Every part records its own lesson plane. LateUpdate uses it as the left edge
 					// that parts pin against.
-					newPlane.GetComponent<TopHtmlMobilePlane>().firstInLine = (UIAnchor)lastLesson.GetComponent<UIAnchor>();
+					newPlane.GetComponent<TopHtmlMobilePlane>().firstInLine = lastLesson.GetComponent<UIAnchor>();
 				}
 			}
 		}

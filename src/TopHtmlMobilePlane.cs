@@ -70,7 +70,7 @@ public class TopHtmlMobilePlane : MonoBehaviour
 		else
 		{
 			int newWidth = toFollow.style.Computed.ContentWidth + toFollow.style.Computed.PaddingLeft + toFollow.style.Computed.PaddingRight;
-			myStretch.relativeSize = new Vector2((float)newWidth / topScreenRect.width, toFollow.style.Computed.PaddedHeight / topScreenRect.height);
+			myStretch.relativeSize = new Vector2(newWidth / topScreenRect.width, toFollow.style.Computed.PaddedHeight / topScreenRect.height);
 		}
 		// This self-assignment is kept before the width change, as in RecalculateSize.
 		myToFollow.style.wordSpacing = myToFollow.style.wordSpacing;
@@ -120,7 +120,7 @@ public class TopHtmlMobilePlane : MonoBehaviour
 		else
 		{
 			int newWidth = toFollow.style.Computed.ContentWidth + toFollow.style.Computed.PaddingLeft + toFollow.style.Computed.PaddingRight;
-			myStretch.relativeSize = new Vector2((float)newWidth / topScreenRect.width, toFollow.style.Computed.PaddedHeight / topScreenRect.height);
+			myStretch.relativeSize = new Vector2(newWidth / topScreenRect.width, toFollow.style.Computed.PaddedHeight / topScreenRect.height);
 			myToFollow.style.wordSpacing = myToFollow.style.wordSpacing;
 
 			myToFollow.style.width = "" + toFollow.style.Computed.ContentWidth + "px";

@@ -119,7 +119,7 @@ public class TutorialUniqueManager : UniqueLessonManager {
 					if(el["class"] != null && el["class"] == "contentText") {
 						// Font size scales with screen height against a 550 pixel reference. For
 						// example, an original 20px at 1100 pixels tall becomes 40px.
-						el.style.fontSize = "" + (int)((float)origTextFontSize * (float)Screen.height / 550) + "px";
+						el.style.fontSize = "" + (int)((float)origTextFontSize * Screen.height / 550) + "px";
 					}
 					
 					if(el["action"] != null && el["action"] != string.Empty) {

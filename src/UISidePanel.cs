@@ -111,12 +111,12 @@ public class UISidePanel : MonoBehaviour {
 			float ratioX = (idealRatio)/(relativePos.y);
 			
 			//Calculate pixels that should be set for X
-			float xPixels = (float)(Screen.width)/ratioX;
+			float xPixels = Screen.width/ratioX;
 
 			Vector2 vel = anchor.relativeOffset;
 
 			//Set UIAnchor
-			anchor.relativeOffset = new Vector2(relativePos.x, (xPixels/(float)(Screen.height)));
+			anchor.relativeOffset = new Vector2(relativePos.x, (xPixels/Screen.height));
 
 			vel = anchor.relativeOffset-vel;
 

@@ -134,10 +134,10 @@ public class UISliderController : MonoBehaviour {
 			float ratioX = (idealRatio)/(relativePos.y);
 			
 			//Calculate pixels that should be set for X
-			float xPixels = (float)(Screen.width)/ratioX;
+			float xPixels = Screen.width/ratioX;
 
 			//Set UIAnchor
-			anchor.relativeOffset = new Vector2(relativePos.x, (xPixels/(float)(Screen.height)));
+			anchor.relativeOffset = new Vector2(relativePos.x, (xPixels/Screen.height));
 		}
 	}
 

@@ -154,7 +154,7 @@ public class ZoomSliderController : MonoBehaviour
     UIAnchor uiAnchor = gameObject.GetComponent<UIAnchor>();
     if (uiAnchor != null)
       uiAnchor.relativeOffset = 
-        new Vector2((float)relativePos.x, (float)relativePos.y);
+        new Vector2(relativePos.x, relativePos.y);
   }
 
   //callback for the zoomsliderObject Button

@@ -35,7 +35,7 @@ namespace UnityEngine
 		readonly int startFrame = Time.frameCount;
 		volatile bool sent;
 
-		public WWW(string url) : this(url, (byte[])null, null) { }
+		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
 		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 		/// <summary>postData null is a GET; otherwise a POST, url-encoded unless headers give a Content-Type.</summary>
