@@ -259,7 +259,6 @@ public class StyleSheetCameraBehaviour : MonoBehaviour
 	public void SnapToSelectableObject (SelectableObject selectable)
 	{
 		// Snapping cancels any running tween.
-		isLooking = true;
 		tweenTime = -1;
 
 		target.transform.position = selectable.GetCenter ().position;
