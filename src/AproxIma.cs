@@ -24,8 +24,9 @@ public class AproxIma : AproxProp
 
 	public BoxCollider moveLimit;
 
-	void Start ()
+	protected override void Start ()
 	{
+		base.Start ();
 		if (flipMover != null) {
 			// Half the flip mover's run time at its speed, e.g. endTime 2 and speed 1 give 1
 			// second per flip.

@@ -12,7 +12,7 @@ public abstract class AproxProp : MonoBehaviour {
 	public float maxDist;
 	public float minDist;
 	
-	void Start()
+	protected virtual void Start()
 	{
 		if (target2 == null) {
 			Destroy(this);

@@ -253,7 +253,7 @@ namespace Tests
 					m.maxDist = 6;
 					m.lockAxis = AproxIma.lockDirection.X;
 				}
-				left.target1 = left.transform;
+				// The left magnet's first target is left to its default, itself.
 				right.target1 = right.transform;
 				left.pair = right;
 				left.target2 = right.transform;
