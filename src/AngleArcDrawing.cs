@@ -98,7 +98,7 @@ public class AngleArcDrawing : MonoBehaviour {
             else
             {
                 Debug.Log("LineRenderer missing");
-                GetLR();
+                Start();
             }
         }
         else

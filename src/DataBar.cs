@@ -83,12 +83,11 @@ public class DataBar : MonoBehaviour
     /// </summary>
     public void Update()
     {
-        // Once the growth ends the method returns here, so the mesh renderer is only switched on
-        // or off while growing.
+        // Once the growth ends the bar holds its full height; the mesh renderer is still switched
+        // on or off below.
         if (tween < 0)
         {
             transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y, idealZScale);
-            return;
         }
         else
         {

@@ -38,7 +38,7 @@ namespace Tests
 		[Fact]
 		public void AnAngleGetsAnArcOfOnePointADegreeAndARightAngleASquare()
 		{
-			AngleArcDrawing arc = null, square = null;
+			AngleArcDrawing arc = null, square = null, late = null;
 			GameObject label = null;
 			LoadTestScene(() =>
 			{
@@ -52,6 +52,8 @@ namespace Tests
 				square.squareAtAngle = true;
 				label = new GameObject("AngleLabel");
 				square.textAnchor = label;
+				late = Point("Late", a).gameObject.AddComponent<AngleArcDrawing>();
+				late.B = arc.B;
 			});
 			Host.Frames(1);
 			// 45 degrees: 47 points a degree apart from the C side, then the B side, at the radius.
@@ -68,6 +70,11 @@ namespace Tests
 			Near(corner + new Vector3(1, 1, 0) * square.radius, line.GetPosition(2));
 			Near(corner, line.GetPosition(4));
 			Near(corner + new Vector3(1.3f, 1.3f, 0) * square.radius, label.transform.position);
+
+			// A corner given after the start still gets its arc.
+			late.C = arc.C;
+			Host.Frames(2);
+			Assert.Equal(48, late.GetComponent<LineRenderer>().positionCount);
 
 			// Moving a corner redraws the arc: now 90 degrees without a square.
 			arc.C.position = corner + Vector3.up;
@@ -495,6 +502,10 @@ namespace Tests
 			Host.Frames(160);
 			Assert.Equal(0.05f, bar.transform.localScale.z, 4);
 			Assert.True(cube.enabled);
+			// Grown, it still hides the bar for text only.
+			bar.ShowOnlyText();
+			Host.Frames(1);
+			Assert.False(cube.enabled);
 		}
 
 		[Fact]
