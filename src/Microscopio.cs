@@ -50,14 +50,14 @@ public class Microscopio : MonoBehaviour {
 			
 			if(k.selectable != null) {
 				
-				// Selection is enabled when the scaled size is outside the select range and
-				// disabled inside it.
+				// Selection is disabled when the scaled size is outside the select range and
+				// enabled inside it.
 				bool lockSelect = screenSize < minSelectSize || screenSize > maxSelectSize;
 				
 				if(lockSelect) {
-					k.selectable.enabled = true;
-				} else {
 					k.selectable.enabled = false;
+				} else {
+					k.selectable.enabled = true;
 				}
 			}
 			

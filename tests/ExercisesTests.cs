@@ -630,6 +630,7 @@ namespace Tests
 			CameraHover hover = null;
 			Transform cell = null, virus = null;
 			UISlider slider = null;
+			SelectableObject pickCell = null;
 			Scene(() =>
 			{
 				// The lesson camera's orbit, which the slider pulls out to its farthest while it opens.
@@ -641,6 +642,7 @@ namespace Tests
 				micro.maxShowSize = 5;
 				cell = Child("Cell", micro.transform, 1, 0);
 				virus = Child("Virus", micro.transform, 0, 1);
+				pickCell = cell.gameObject.AddComponent<SelectableObject>();
 				micro.elements.Add(new Microscopio.MicroElement { element = cell, size = 0.1f });
 				micro.elements.Add(new Microscopio.MicroElement { element = virus, size = 0.002f });
 				Transform ui = new GameObject("UI Root").AddComponent<UIRoot>().transform;
@@ -664,10 +666,13 @@ namespace Tests
 			Assert.True(cell.gameObject.activeSelf);
 			Assert.False(virus.gameObject.activeSelf);
 			Assert.Equal(0.1f, cell.localScale.x, 2);
+			// Within its select range the cell can be picked; zoomed past it, not.
+			Assert.True(pickCell.enabled);
 
 			Host.Frames(50);
 			Host.Drag("ZoomSlider", 100, 0);
 			Assert.False(cell.gameObject.activeSelf);
+			Assert.False(pickCell.enabled);
 			Assert.True(virus.gameObject.activeSelf);
 			Assert.Equal(0.2f, virus.localScale.x, 3);
 			Assert.Equal(new Vector3(0, 0.2f, 0), virus.localPosition);
