@@ -25,6 +25,9 @@ public class TransformControlFollower : MonoBehaviour {
 		newControl.loopFrom = targetControl.loopFrom;
 		newControl.loopTo = targetControl.loopTo;
 		newControl.fixPoints = targetControl.fixPoints;
+		newControl.position = targetControl.position;
+		newControl.rotation = targetControl.rotation;
+		newControl.scale = targetControl.scale;
 		
 		// Delays if looping
 		float deltaTime = delay;

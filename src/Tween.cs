@@ -200,9 +200,9 @@ public abstract class Tween : MonoBehaviour
             float raw = animatorControl.currentAnimation().time /
                         animatorControl.currentAnimation()
                                        .length;
-            // This gives a signed distance to the nearest whole loop, in -0.5 to 0.5: raw 2.3
-            // gives 0.3 and raw 2.7 gives -0.3.
-            return raw - Mathf.Round(raw);
+            // This gives the fraction within the current loop, in 0 to 1: raw 2.3 gives 0.3 and
+            // raw 2.7 gives 0.7.
+            return raw - Mathf.Floor(raw);
         }
     }
 
@@ -353,11 +353,11 @@ public abstract class Tween : MonoBehaviour
     public float ClampTime(float frame)
     {
         float minTime = 0;
-        // The loop walks the list in order and stops at the first restart not above the frame;
+        // The loop walks the list in order and stops at the first restart above the frame;
         // minTime is the last restart passed before that, or 0.
         foreach (float time in _restartTimes)
         {
-            if (frame < time)
+            if (frame >= time)
             {
                 minTime = time;
             }

@@ -148,7 +148,8 @@ namespace Tests
 				};
 				// The tweens whose marks take only these shared rules, on the same timeline.
 				go.AddComponent<TilingControl>().marks = new List<TileMark> { new TileMark { startTime = 36f, endTime = 54f, startTile = Vector2.one, endTile = new Vector2(3f, 1f) } };
-				go.AddComponent<VisibilityControl>().marks = new List<VisibilityMark> { new VisibilityMark { startTime = 36f, endTime = 54f, startAlpha = 1f, endAlpha = 0f } };
+				// This one targets the clip, by the place reached within it.
+				go.AddComponent<VisibilityControl>().marks = new List<VisibilityMark> { new VisibilityMark { startTime = 36f, endTime = 54f, startAlpha = 1f, endAlpha = 0f, targetAnimation = "Open" } };
 				go.AddComponent<CenterAnimationControl>().marks = new List<AnimateCenterMark> { new AnimateCenterMark { startTime = 36f, endTime = 54f, startPos = new Vector3(6f, 0f, 0f), endPos = new Vector3(2f, 4f, 0f) } };
 				Transform big = new GameObject("Big").transform;
 				big.localScale = new Vector3(3f, 3f, 3f);
@@ -265,9 +266,9 @@ namespace Tests
 			Near(new Vector3(2f, 0f, 0f), part.transform.position);
 			Near(new Vector3(2f, 2f, 2f), part.transform.localScale);
 			Near(Vector3.zero, part.transform.eulerAngles);
-			// The follower's copy runs 12 frames later, rotation included.
+			// The follower's copy runs 12 frames later, on the same parts.
 			Near(new Vector3(1f, 0f, 0f), follower.transform.position);
-			Assert.Equal(22.5f, follower.transform.eulerAngles.y, 3);
+			Near(Vector3.zero, follower.transform.eulerAngles);
 		}
 
 		[Fact]
