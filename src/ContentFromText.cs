@@ -16,8 +16,9 @@ public class ContentFromText{
 		txt = Resources.Load("TextFiles/"+fileToUse) as TextAsset;
 		currentPath = "TextFiles/"+fileToUse;
 		text = txt.ToString();
-		// SetFile splits on "\r\n" or '\n', so no '\r' stays at the end of a line.
-		lines = (text.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None));
+		// SetFile splits on "\r\n" or '\n', so no '\r' stays at the end of a line; a final line
+		// break makes no blank last line.
+		lines = (text.TrimEnd('\r', '\n').Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None));
 	}
 	
 	public void SetFilePath(string fileToUse)
@@ -26,7 +27,7 @@ public class ContentFromText{
 		currentPath = fileToUse;
 		text = txt.ToString();
 		// Splitting on "\r\n" or '\n' treats each line break as a single break.
-		lines = (text.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None));
+		lines = (text.TrimEnd('\r', '\n').Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None));
 	}
 	
 	public int GetLineCount()
